@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class NsLobbyScene : NsBaseGameScene
+{
+    public override void OnEnter()
+    {
+            
+    }
+}

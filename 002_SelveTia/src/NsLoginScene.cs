@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class NsLoginScene : NsBaseGameScene
+{
+    public override void OnEnter()
+    {
+            
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class NsMainScene : NsBaseGameScene
+{
+    public override void OnEnter()
+    {
+    }
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class NsProjectileControllFactory
+{
+    /// <summary>
+    /// Indexed by ProjectileControllType, so this order must match the enum. The follow-target
+    /// controller has no entry.
+    /// </summary>
+    static NsProjectileControll[] ctrlArray = new NsProjectileControll[]
+    {
+        new NsPjtCtrlToRange(),
+        new NsPjtCtrlPoint(),
+        new NsPjtCtrlBoomerang(),
+        new NsPjtCtrlPointAfterEffect(),
+    };
+
+    public static NsProjectileControll GetControll( ProjectileControllType ctrl )
+    {
+        // Only the upper bound is checked, so a negative value or an enum value without an entry
+        // would index out of range.
+        if( (int)ProjectileControllType.MAX <= (int)ctrl )
+        {
+            NsLog.Error("Invalid Controll Type: type: {0}", ctrl);
+            return null;
+        }
+
+        return ctrlArray[(int)ctrl];
+    }
+}
