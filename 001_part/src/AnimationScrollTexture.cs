@@ -4,6 +4,8 @@ using UnityEngine;
 [Serializable]
 public partial class AnimationScrollTexture : MonoBehaviour
 {
+    public float Speed;
+
     public AnimationScrollTexture()
     {
         Speed = 0.25f;

@@ -4,6 +4,10 @@ using UnityEngine;
 [Serializable]
 public partial class AnimationSpriteSheet : MonoBehaviour
 {
+    public int uvX;
+    public int uvY;
+    public float fps;
+
     public AnimationSpriteSheet()
     {
         uvX = 4;

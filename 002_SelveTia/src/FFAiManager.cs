@@ -9,7 +9,7 @@ using UnityEngine;
 public class FFAiManager : MonoBehaviour
 {
     [SerializeField]
-    private AIType m_initialState = AIType.patrolForThirdStage;
+    private AIType m_initialState = AIType.Idle;
     
     [SerializeField]
     private FFAiFunctor[] m_functors = new FFAiFunctor[ Enum.GetValues( typeof( AIType ) ).Length ];

@@ -705,7 +705,7 @@ public class NsMainScript : NsSingletonBehaviour<NsMainScript>
                         const int generationIntervalSec = 600;
                         int totalFillUpSec = consumed * generationIntervalSec + NsPlayPowerManager.instance.chargingTime;
                         var msg = new AndroidNotificationBuilder(
-                            (int)NsLocalPushType.FullShoes,
+                            (int)LocalPushType.NotifyPlayPowerFull,
                             Localization.Get("CounterKnights"),
                             Localization.Get("LocalPushFullShoes"),
                             totalFillUpSec);
@@ -730,7 +730,7 @@ public class NsMainScript : NsSingletonBehaviour<NsMainScript>
 
                 // The pending refill reminder is cancelled on return, so it cannot fire while the
                 // player is in the game.
-                AndroidNotificationManager.Instance.CancelLocalNotification((int)NsLocalPushType.FullShoes, true);
+                AndroidNotificationManager.Instance.CancelLocalNotification((int)LocalPushType.NotifyPlayPowerFull, true);
             }
         }
     }
@@ -741,11 +741,11 @@ public class NsMainScript : NsSingletonBehaviour<NsMainScript>
 
         switch (notificationid)
         {
-            case (int)NsLocalPushType.FullShoes:
+            case (int)LocalPushType.NotifyPlayPowerFull:
                 {
                 }
                 break;
-            case (int)NsLocalPushType.GiftCoupon:
+            case (int)LocalPushType.NotifyCoupon:
                 {
                 }
                 break;

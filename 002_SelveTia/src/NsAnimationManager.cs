@@ -149,7 +149,7 @@ public class NsAnimationManager
     /// <summary>
     /// indexList가 가진 animation을 순차적으로 제생
     /// </summary>
-    public bool SetAnimation(AnimationIndex[] indexList)
+    public bool SetAnimation(params AnimationIndex[] indexList)
     {
         _reservedAniList.Clear();
 

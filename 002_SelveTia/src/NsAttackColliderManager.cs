@@ -31,7 +31,7 @@ public class NsAttackColliderManager : MonoBehaviour
     void Awake()
     {
         GameObject prefab = NsSingletonBehaviour<NsResourceManager>.instance.Load<GameObject>("Prefab/Collider/colliderPrefab", NsBundleInfo.PrefabCollider);
-        _colliderObject = NsResourceManager.InstantiateDontDestroy(prefab);
+        _colliderObject = NsResourceManager.InstantiateDontDestroy<GameObject>(prefab);
         if (null == _colliderObject)
         {
             NsLog.Error("Cannot Load attackCollider1");
@@ -56,7 +56,7 @@ public class NsAttackColliderManager : MonoBehaviour
         }
 
         _colliderArray[(int)ColliderShape.Box].collider = _collider.GetBoxCollider();
-        _colliderArray[(int)ColliderShape.OneTouch].collider = _collider.GetSphereCollider();
+        _colliderArray[(int)ColliderShape.Pie].collider = _collider.GetSphereCollider();
         _colliderArray[(int)ColliderShape.Sphere].collider = _collider.GetSphereCollider();
 
         _coroutineList = new Dictionary<uint, System.Collections.Generic.IEnumerator<float>>();

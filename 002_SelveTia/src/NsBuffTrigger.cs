@@ -69,7 +69,7 @@ public class NsBuffTrigger {
 		bool result = false;
 		switch (buffTarget) {
 		case BuffTargetObject.PC:
-			if (GameObjectType.CHARACTER == target.gameObjectType) {
+			if (GameObjectType.Character == target.gameObjectType) {
 				result = true;
 			}
 			break;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using MEC;
+using MovementEffects;
 using System;
 using System.Collections.Generic;
 

@@ -184,7 +184,7 @@ public sealed class NsCharacterDeadState : NsObjectBaseState<NsCharacterObject>
     /// </summary>
     public override void OnTagEvent(NsTagEventInfo tagEvent)
     {
-        if (tagEvent.tagParameter == AnimationTag.AnimationTag_ANIMATIONEND)
+        if (tagEvent.tagParameter == AnimationTag.aniEnd)
         {
             // Only NPCs react to the end of the death animation.
             if (_owner.gameObjectType == GameObjectType.NPC)

@@ -55,7 +55,7 @@ public class NsCharacterEvadeState : NsObjectBaseState<NsCharacterObject>
         // Evade ends when its animation ends; without that tag the character stays in evade.
         switch (tagEvent.tagParameter)
         {
-            case AnimationTag.AnimationTag_ANIMATIONEND:
+            case AnimationTag.aniEnd:
                 _owner.stateManager.ChangeState(GameObjectState.IDLE);
                 break;
         }

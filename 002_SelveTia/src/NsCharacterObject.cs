@@ -399,7 +399,7 @@ public class NsCharacterObject : NsBaseObject
 
         // 조작캐릭터 Object이다.
         isMycharacter = false;
-        if( GameObjectType.MyCharacter == _gameObjectType )
+        if( GameObjectType.Character == _gameObjectType )
         {
             NsMyInfo.instance.characterObject = this;
             isMycharacter = true;
@@ -575,7 +575,7 @@ public class NsCharacterObject : NsBaseObject
         }
 
         NsSkillSlot slot = _skillManager.currSlot;
-        NsDecisionProcess.AddCollideInfo(attacker, victim, slot.script);
+        NsDecisionProcess.AddCollideInfo(attacker, victim, slot.script, false);
 
         _skillManager.OnHit( slot.slotIndex, victim );
     }
@@ -1387,7 +1387,7 @@ public class NsCharacterObject : NsBaseObject
 
         NsStatus status = (NsStatus)NsSecurity.DecryptDESMemory( _statusEncrypted[(int)type] );
         
-        status.ChangeStatus(baseValue, max, min, isKeepCurrent);
+        status.ChangeStatus(baseValue, max, min, isKeepCurrent, false);
 
         _statusEncrypted[(int)type] = NsSecurity.EncryptDESMemory( status );
 

@@ -70,7 +70,7 @@ public sealed class NsCharacterRespawnState : NsObjectBaseState<NsCharacterObjec
     {
         switch (tagEvent.tagParameter)
         {
-            case AnimationTag.AnimationTag_ANIMATIONEND:
+            case AnimationTag.aniEnd:
                 _owner.stateManager.ChangeState(GameObjectState.IDLE);
                 break;
         }

@@ -46,7 +46,7 @@ public sealed class NsCharacterRetreatState : NsObjectBaseState<NsCharacterObjec
             // direction.
             _initialPosition = _owner.position;
             _owner.isMovable = true;
-            _owner.SetTargetDirMove(-_owner.viewDir);
+            _owner.SetTargetDirMove(-_owner.viewDir, false);
         }
         
         return true;

@@ -38,7 +38,7 @@ public class NsCharacterTauntState : NsObjectBaseState<NsCharacterObject>
     {
         switch (tagEvent.tagParameter)
         {
-            case AnimationTag.AnimationTag_ANIMATIONEND:
+            case AnimationTag.aniEnd:
                 if (_isLoop == false)
                 {
                     _owner.stateManager.ChangeState(GameObjectState.IDLE);

@@ -7,13 +7,13 @@ public class NsGameInputManager : NsSingletonManaged<NsGameInputManager>
     /// One handler slot per scene type, indexed by the enum value. Slots left unset stay null and
     /// are skipped.
     /// </summary>
-    NsInputHandler[] _sceneHanlderList = new NsInputHandler[(int)SceneType.SCENE_MAX]; 
+    NsInputHandler[] _sceneHanlderList = new NsInputHandler[(int)SceneType.MaxScene]; 
 
     public NsGameInputManager()
     {
-        _sceneHanlderList[(int)SceneType.System] = new NsOutgameInputHandler();
-        _sceneHanlderList[(int)SceneType.Lobby] = new NsOutgameInputHandler();
-        _sceneHanlderList[(int)SceneType.Ingame] = new NsIngameInputHandler();
+        _sceneHanlderList[(int)SceneType.MainScene] = new NsOutgameInputHandler();
+        _sceneHanlderList[(int)SceneType.LobbyScene] = new NsOutgameInputHandler();
+        _sceneHanlderList[(int)SceneType.PlayScene] = new NsIngameInputHandler();
 
         for(int i=0; i<_sceneHanlderList.Length; i++)
         {

@@ -937,7 +937,7 @@ public class NsIntroSceneUI : NsSceneUI
         for (int i = 0; i < NsScriptManager.instance.cashStoreScript.Count; i++)
         {
             NsCashStoreItemsScript script = NsScriptManager.instance.cashStoreScript[i];
-            if (script.type == CashStoreType.None
+            if (script.type == CashStoreType.MaxNum
                 || script.type == CashStoreType.RemoveBannerAd
                 || script.type == CashStoreType.AdToPlayPower
                 || script.type == CashStoreType.AdToGameMoney)
@@ -1666,7 +1666,7 @@ public class NsIntroSceneUI : NsSceneUI
             return 0;
         }
 
-        return scripts[level].cost;
+        return (int)scripts[level].cost;
     }
 
     private bool IsStatusReachMaxLevel(StatusUpgradeType type, int level)
@@ -1805,7 +1805,7 @@ public class NsIntroSceneUI : NsSceneUI
     private void RefreshCashStoreItem(GameObject scrollViewItem, NsCashStoreItemsScript itemScript, NsGameSaveData.NsDetail saveData,
                                                                 DateTime currentTime)
     {
-        if (itemScript.type == CashStoreType.None)
+        if (itemScript.type == CashStoreType.MaxNum)
         {
             return;
         }

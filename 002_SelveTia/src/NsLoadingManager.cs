@@ -486,7 +486,7 @@ public class NsLoadingManager : NsSingletonManaged<NsLoadingManager>
 		for (int i = 0; i < buffGroupScript.buffList.Count; ++i)
 		{
 			// 1.1 캐릭터 변신 버프
-			if(buffGroupScript.buffList[i].buffType == BuffRealType.Transform)
+			if(buffGroupScript.buffList[i].buffType == BuffType.Transform)
 			{
 				NsTransformBuffScript buffScript = buffGroupScript.buffList[i] as NsTransformBuffScript;
 

@@ -79,6 +79,7 @@ public class NsPlayScene : NsBaseGameScene
         m_groundScroller = Object.FindObjectOfType<NsGroundScroller>();
         AddPostEffect();
         m_timing.Initialize();
+        NsSingletonManaged<NsRoomManager>.instance.StartGame();
         m_crazyCameraEffectFactor.x = NsSingletonManaged<NsPlayConstant>.instance.crazyCameraEffectLength;
         m_crazyCameraEffectFactor.y = NsSingletonManaged<NsPlayConstant>.instance.crazyCameraEffectTime;
         m_cameraFeverEffect = NsSingletonBehaviour<NsResourceManager>.instance.Load<GameObject>
@@ -337,6 +338,7 @@ public class NsPlayScene : NsBaseGameScene
         }
 
         NsDecisionProcess.ProcessDecision();
+        NsSingletonManaged<NsTriggerManager>.instance.Update();
         float deltaTime = Time.deltaTime;
         float currentTime = 0.0f;
         bool isValidTiming = (uint.MaxValue != m_currentAttackId);
@@ -1311,7 +1313,7 @@ public class NsPlayScene : NsBaseGameScene
     {
         m_player.SetTargetDirMove(m_player.viewDir, true);
         m_player.stateManager.ChangeState(GameObjectState.MOVE, new NsMoveStateInfo(
-            m_lastFeverSkill == SkillSlot.Skill2 ? NsMoveStateInfo.AnimationType.FastRun : NsMoveStateInfo.AnimationType.Run));
+            m_lastFeverSkill == SkillSlot.Skill2 ? NsMoveStateInfo.AnimationType.Run2 : NsMoveStateInfo.AnimationType.Run));
     }
 
     void InitializePlayerStatus()
@@ -1319,17 +1321,17 @@ public class NsPlayScene : NsBaseGameScene
         NsPlayerStatusScript script = NsSingletonManaged<NsScriptManager>.instance.LoadStatusScript();
         int[] stLevels = NsSingletonManaged<NsMyInfo>.instance.statusLevels;
         NsUpgradableStatus upst = null;
-        upst = script.GetEvasion(stLevels[(int)NsUpgradableStatus.StatusType.Evasion]);
+        upst = script.GetEvasion(stLevels[(int)StatusUpgradeType.Evade]);
         m_player.ChangeStatus(StatusType.EVADE_RATE, upst == null ? 0.0f : upst.status, float.MaxValue, 0.0f, false);
-        upst = script.GetOpportunityAttack(stLevels[(int)NsUpgradableStatus.StatusType.OppAttack]);
+        upst = script.GetOpportunityAttack(stLevels[(int)StatusUpgradeType.OpportunityAttack]);
         m_player.ChangeStatus(StatusType.OPPORTUNITYATTACK_RATE, upst == null ? 0.0f : upst.status, float.MaxValue, 0.0f, false);
-        upst = script.GetMoney(stLevels[(int)NsUpgradableStatus.StatusType.MoneyAdd]);
+        upst = script.GetMoney(stLevels[(int)StatusUpgradeType.Money]);
         m_player.ChangeStatus(StatusType.MONEYADD_RATE, (upst == null ? 0.0f : (upst.status * 0.01f)), float.MaxValue, 0.0f, false);
-        upst = script.GetFeverTime(stLevels[(int)NsUpgradableStatus.StatusType.FeverTime]);
+        upst = script.GetFeverTime(stLevels[(int)StatusUpgradeType.FeverTime]);
         m_player.ChangeStatus(StatusType.FEVERTIME, upst == null ? 0.0f : upst.status, float.MaxValue, 0.0f, false);
-        upst = script.GetCrazyComboTime(stLevels[(int)NsUpgradableStatus.StatusType.CrazyTime]);
+        upst = script.GetCrazyComboTime(stLevels[(int)StatusUpgradeType.CrazyComboTime]);
         m_player.ChangeStatus(StatusType.CRAZYCOMBO_TIME, upst == null ? 0.0f : upst.status, float.MaxValue, 0.0f, false);
-        upst = script.GetHp(stLevels[(int)NsUpgradableStatus.StatusType.HP]);
+        upst = script.GetHp(stLevels[(int)StatusUpgradeType.Hp]);
         float oldHp = m_player.GetStatusValue(StatusType.HP) + (upst == null ? 0.0f : upst.status);
         m_player.ChangeStatus(StatusType.HP, oldHp, oldHp, 0.0f, false);
         // Check first play

@@ -183,7 +183,7 @@ public class NsSkillSlot : IExPoolObject {
         if(_script.eventMap.TryGetValue(SkillEventType.ComboInput, out list)) {
             for(int i = 0; i < list.Count; i++) {
                 NsSkillActionInfo actionInfo = list[i];
-                if(NsResActionScript.ActionType.Skill != actionInfo.actionType) {
+                if(SkillActionType.ActiveSkill != actionInfo.actionType) {
                     continue;
                 }
                 return ((NsActiveSkillInfo)actionInfo).skillID;

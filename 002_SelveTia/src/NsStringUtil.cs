@@ -92,6 +92,11 @@ public static class NsStringUtil
 		return result;
 	}
 
+	public static T ToEnum<T>(string str)
+	{
+		return ToEnum(str, default(T));
+	}
+
 	public static T ToEnum<T>(string str, T defalutValue)
 	{
 		if (false == typeof(T).IsEnum) {

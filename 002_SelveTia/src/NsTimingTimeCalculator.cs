@@ -101,7 +101,7 @@ public class NsTimingTimeCalculator
 
         for (int i = 0; i < taglist.Count; ++i)
         {
-            int tempTagParam = taglist[i].tagParameter;
+            AnimationTag tempTagParam = taglist[i].tagParameter;
 
             switch (tempTagParam)
             {

@@ -75,7 +75,7 @@ public class NsTriggerActiveTimer
 
     void CheckState()
     {
-        if (GameObjectType.C == _targetInfo.target.gameObjectType && _targetInfo.target is NsCharacterObject)
+        if (GameObjectType.Character == _targetInfo.target.gameObjectType && _targetInfo.target is NsCharacterObject)
         {                    
             NsCharacterObject character = _targetInfo.target as NsCharacterObject;
     		bool isIdle = GameObjectState.IDLE == character.stateManager.GetCurrStateType();

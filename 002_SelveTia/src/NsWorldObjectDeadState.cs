@@ -39,7 +39,7 @@ public class NsWorldObjectDeadState : NsObjectBaseState<NsWorldObject>
 
     public override void OnTagEvent(NsTagEventInfo tagEvent)
     {
-        if (tagEvent.tagParameter == AnimationTag.AnimationTag_ANIMATIONEND)
+        if (tagEvent.tagParameter == AnimationTag.aniEnd)
         {
             _owner.SetActiveRender(false);
         }

@@ -13,7 +13,7 @@ public class NsWorldObjectDropState : NsObjectBaseState<NsWorldObject>
         // Drop shows the item again after a dead state hid it.
         _owner.SetActiveRender(true);
         _owner.SetDropFX();
-        NsSingletonManaged<NsDebugInfoManager>.instance.SetEnable(_owner.debugColliderId);
+        NsSingletonManaged<NsDebugInfoManager>.instance.SetEnable(_owner.debugColliderId, true);
         _owner.UpdateTransparency();
         return true;
     }

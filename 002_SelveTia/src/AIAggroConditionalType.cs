@@ -1,0 +1,4 @@
+public enum AIAggroConditionalType
+{
+    Nearest_Distance,
+}

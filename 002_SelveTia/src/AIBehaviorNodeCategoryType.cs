@@ -1,0 +1,8 @@
+public enum AIBehaviorNodeCategoryType
+{
+    None,
+    Composites,
+    Decorators,
+    Actions,
+    Conditionals,
+}

@@ -1,0 +1,8 @@
+public class NsAIScript
+{
+    public int index;
+    public string name;
+    public string description;
+    public NsAggroScript aggro;
+    public NsBehaviorTreeScript behaviorTree;
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using System.Xml;
+
+public class NsBaseBehaviorScript
+{
+    public List<NsBaseBehaviorScript> children = new List<NsBaseBehaviorScript>();
+
+    // Child elements become child nodes in order; comments and unknown elements are skipped.
+    public void Parse(XmlNode xmlNode)
+    {
+        ParseAttributes(xmlNode as XmlElement);
+
+        foreach (XmlNode childNode in xmlNode.ChildNodes)
+        {
+            NsBaseBehaviorScript child = NsAIScriptParser.ParseBehaviorTreeNode(childNode);
+            if (null != child)
+            {
+                children.Add(child);
+            }
+        }
+    }
+
+    protected virtual void ParseAttributes(XmlElement xmlNode)
+    {
+    }
+}

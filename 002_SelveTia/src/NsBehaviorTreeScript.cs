@@ -1,0 +1,5 @@
+public class NsBehaviorTreeScript
+{
+    public float updateTime;
+    public NsBaseBehaviorScript root;
+}

@@ -1,0 +1,11 @@
+public class NsTuple<T1, T2>
+{
+    public T1 First { get; private set; }
+    public T2 Second { get; private set; }
+
+    public NsTuple(T1 first, T2 second)
+    {
+        First = first;
+        Second = second;
+    }
+}
