@@ -33,9 +33,24 @@ public static class Player
         return new string[0];
     }
 
-    // The player's loop: the game's resources first, then the given folders; reads commands until the
-    // input ends, then runs until Application.Quit or the frame limit.
+    // The player's loop: starts the game, runs each command read until the input ends, then runs
+    // until Application.Quit or the frame limit.
     public static void Run(TextReader input, TextWriter output, IEnumerable<string> extraResourceFolders, int frameLimit)
+    {
+        Start(extraResourceFolders);
+        string line;
+        while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
+        {
+            if (!Execute(line, output))
+                return;
+        }
+        while (!EngineHost.QuitRequested && EngineHost.Frame < frameLimit)
+            EngineHost.Step();
+        Quit();
+    }
+
+    // The first scene: its object carries NsMainScript. The game's resources come first.
+    public static void Start(IEnumerable<string> extraResourceFolders)
     {
         EngineHost.Reset();
         EngineHost.ResourceFolders.Clear();
@@ -43,55 +58,53 @@ public static class Player
         EngineHost.ResourceFolders.AddRange(extraResourceFolders);
         new GameObject("MainScript").AddComponent<NsMainScript>();
         EngineHost.Step();
+    }
 
-        string line;
-        while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
+    // One typed command; false once the player has quit.
+    public static bool Execute(string line, TextWriter output)
+    {
+        string[] words = line.Trim().Split(' ', 2);
+        string arg = words.Length > 1 ? words[1] : "";
+        switch (words[0])
         {
-            string[] words = line.Trim().Split(' ', 2);
-            string arg = words.Length > 1 ? words[1] : "";
-            switch (words[0])
-            {
-                case "wait":
-                    int frames = (int)Math.Round(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture) * 60f);
-                    for (int i = 0; i < frames && !EngineHost.QuitRequested; ++i)
-                        EngineHost.Step();
-                    break;
-                case "click":
-                    Click(arg, output);
-                    break;
-                case "type":
-                    string[] nameText = arg.Split(' ', 2);
-                    GameObject field = FindActive(nameText[0]);
-                    if (field != null && field.GetComponent<UIInput>() != null)
-                        field.GetComponent<UIInput>().value = nameText.Length > 1 ? nameText[1] : "";
-                    else
-                        output.WriteLine("no input named " + nameText[0]);
+            case "wait":
+                int frames = (int)Math.Round(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture) * 60f);
+                for (int i = 0; i < frames && !EngineHost.QuitRequested; ++i)
                     EngineHost.Step();
-                    break;
-                case "tap":
-                    EngineHost.MouseButtonDown(0);
-                    EngineHost.Step();
-                    break;
-                case "key":
-                    EngineHost.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
-                    EngineHost.Step();
-                    break;
-                case "screen":
-                    PrintScreen(output);
-                    break;
-                case "quit":
-                    Quit();
-                    return;
-                case "":
-                    break;
-                default:
-                    output.WriteLine("unknown command: " + line);
-                    break;
-            }
+                break;
+            case "click":
+                Click(arg, output);
+                break;
+            case "type":
+                string[] nameText = arg.Split(' ', 2);
+                GameObject field = FindActive(nameText[0]);
+                if (field != null && field.GetComponent<UIInput>() != null)
+                    field.GetComponent<UIInput>().value = nameText.Length > 1 ? nameText[1] : "";
+                else
+                    output.WriteLine("no input named " + nameText[0]);
+                EngineHost.Step();
+                break;
+            case "tap":
+                EngineHost.MouseButtonDown(0);
+                EngineHost.Step();
+                break;
+            case "key":
+                EngineHost.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+                EngineHost.Step();
+                break;
+            case "screen":
+                PrintScreen(output);
+                break;
+            case "quit":
+                Quit();
+                return false;
+            case "":
+                break;
+            default:
+                output.WriteLine("unknown command: " + line);
+                break;
         }
-        while (!EngineHost.QuitRequested && EngineHost.Frame < frameLimit)
-            EngineHost.Step();
-        Quit();
+        return !EngineHost.QuitRequested;
     }
 
     static void Quit()
