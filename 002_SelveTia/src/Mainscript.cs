@@ -697,13 +697,13 @@ public class NsMainScript : NsSingletonBehaviour<NsMainScript>
                 if (NsMyInfo.instance.isNotificationPush == true)
                 {
                     // A reminder is scheduled only when stamina is below the maximum of 10. For
-                    // example, 7 left with 120 s charging gives 3 * 600 + 120 = 1920 s until full.
+                    // example, 7 left with 120 s charging gives 2 * 600 + 120 = 1320 s until full.
                     if (NsPlayPowerManager.instance.numBase < 10)
                     {
                         const int maxShoes = 10;
                         int consumed = maxShoes - NsPlayPowerManager.instance.numBase;
                         const int generationIntervalSec = 600;
-                        int totalFillUpSec = consumed * generationIntervalSec + NsPlayPowerManager.instance.chargingTime;
+                        int totalFillUpSec = (consumed - 1) * generationIntervalSec + NsPlayPowerManager.instance.chargingTime;
                         var msg = new AndroidNotificationBuilder(
                             (int)LocalPushType.NotifyPlayPowerFull,
                             Localization.Get("CounterKnights"),

@@ -938,6 +938,7 @@ public class NsIntroSceneUI : NsSceneUI
         {
             NsCashStoreItemsScript script = NsScriptManager.instance.cashStoreScript[i];
             if (script.type == CashStoreType.MaxNum
+                || script.type == CashStoreType.Jewel
                 || script.type == CashStoreType.RemoveBannerAd
                 || script.type == CashStoreType.AdToPlayPower
                 || script.type == CashStoreType.AdToGameMoney)

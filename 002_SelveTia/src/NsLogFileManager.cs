@@ -26,13 +26,13 @@ public sealed class NsLogFileManager : NsSingletonManaged<NsLogFileManager>
         _exitThread = false;        // 쓰레드를 종료시키는 변수
 
         _logFilePath = GetLogFilePath(Application.platform);    // 로그 파일의 위치입니다.
+        _workController = new System.Threading.ManualResetEvent(false);
 
             if (!string.IsNullOrEmpty(_logFilePath))
             {
                 _logProcessThread = new Thread(ProcessLogFunc);
                 _logProcessThread.Start(_logFilePath);
             }
-        _workController = new System.Threading.ManualResetEvent(false);
         
                 
     }

@@ -51,7 +51,7 @@ public class NsSpriteAnimator : MonoBehaviour
                     iY++;
                 }
                 iX = 0;
-                if (iY / _uvTieY == 1f)
+                if (iY / _uvTieY > 1f)
                 {
                     iY = 1;
                 }

@@ -47,7 +47,10 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(go)) r.Add(go);
                 foreach (Component c in go.comps) if (!c.destroyed && type.IsInstanceOfType(c)) r.Add(c);
             }
-            return r.ToArray();
+            if (!typeof(Object).IsAssignableFrom(type)) return r.ToArray();
+            Object[] a = (Object[])Array.CreateInstance(type, r.Count);
+            r.CopyTo(a);
+            return a;
         }
         public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
 

@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+// Issue 6: the game's added types at work: the scene flow, an FFAiManager NPC, the behaviour-tree parser.
+public class GameTypeTests
+{
+    const string AiXml =
+        "<ROOT><AI_LIST>" +
+        "<AI INDEX=\"7\" NAME=\"Guard\">" +
+        "<AGGRO UPDATE_TIME=\"0.5\"><AGGRO_CONDITIONAL_LIST><AGGRO_CONDITIONAL TYPE=\"Nearest_Distance\" TARGET_TEAM_TYPE=\"Enemy\" RANGE=\"12\"/></AGGRO_CONDITIONAL_LIST></AGGRO>" +
+        "<BEHAVIOR_TREE UPDATE_TIME=\"0.2\"><BT_ROOT><SELECTOR>" +
+        "<SEQUENCE><CONDITIONAL_DISTANCE_OF_TARGET COMPARER=\"Under\" RANGE=\"3\"/><!-- in reach --><ACTION_ATTACK_TO_TARGET/></SEQUENCE>" +
+        "<TIMER INTERVAL_TIME=\"1.5\"><ACTION_FIND_NEAR_TARGET RANGE=\"10\" EXCLUDED_STATE_LIST=\"DEAD|RESPAWN\"/></TIMER>" +
+        "<CHANGER CASE_RETURN_CODE=\"Failure\" RESULT_RETURN_CODE=\"Success\"><ACTION_MOVE_TO_TARGET/></CHANGER>" +
+        "<DANCE/>" +
+        "</SELECTOR></BT_ROOT></BEHAVIOR_TREE></AI>" +
+        "<AI INDEX=\"8\" NAME=\"NoTree\"/>" +
+        "</AI_LIST></ROOT>";
+
+    [Fact]
+    public void BehaviourTreeScriptIsParsedFromTheEncryptedAiTable()
+    {
+        EngineHost.Reset();
+        string folder = Path.Combine(Path.GetTempPath(), "unit-ai-" + System.Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(folder, "ScriptEncrypted", "AI"));
+        NsSecurity.SetKey(GameRun.Licence);
+        File.WriteAllBytes(Path.Combine(folder, "ScriptEncrypted", "AI", "AIScript.bytes"), NsSecurity.EncryptDES(Encoding.UTF8.GetBytes(AiXml)));
+        EngineHost.ResourceFolders.Clear();
+        EngineHost.ResourceFolders.Add(folder);
+
+        Dictionary<int, NsAIScript> scripts = new Dictionary<int, NsAIScript>();
+        NsAIScriptParser.Load(ref scripts);
+
+        Assert.Equal(new[] { 7 }, scripts.Keys);               // the entry without a tree is dropped
+        NsAIScript guard = scripts[7];
+        Assert.Equal("Guard", guard.name);
+        Assert.Equal(0.5f, guard.aggro.updateTime);
+        Assert.Equal(12f, guard.aggro.aggroConditionalList[0].range);
+        Assert.Equal(0.2f, guard.behaviorTree.updateTime);
+        Assert.IsType<NsRootBehaviorScript>(guard.behaviorTree.root);
+        NsBaseBehaviorScript selector = Assert.Single(guard.behaviorTree.root.children);
+        Assert.IsType<NsSelectorBehaviorScript>(selector);
+        Assert.Equal(3, selector.children.Count);              // the unknown DANCE node is left out
+
+        NsBaseBehaviorScript sequence = selector.children[0];
+        Assert.Equal(2, sequence.children.Count);              // the comment is skipped
+        NsConditionalDistanceOfTargetBehaviorScript distance = Assert.IsType<NsConditionalDistanceOfTargetBehaviorScript>(sequence.children[0]);
+        Assert.Equal(AIConditionComparer.Under, distance.comparer);
+        Assert.Equal(3f, distance.range);
+        Assert.IsType<NsActionAttackToTargetBehaviorScript>(sequence.children[1]);
+
+        NsTimerBehaviorScript timer = Assert.IsType<NsTimerBehaviorScript>(selector.children[1]);
+        Assert.Equal(1.5f, timer.intervalTime);
+        NsActionFindNearTargetBehaviorScript find = Assert.IsType<NsActionFindNearTargetBehaviorScript>(Assert.Single(timer.children));
+        Assert.Equal(10f, find.range);
+        Assert.Equal(GameObjectStateMaskable.DEAD | GameObjectStateMaskable.RESPAWN, find.excludedState);
+
+        NsChangerBehaviorScript changer = Assert.IsType<NsChangerBehaviorScript>(selector.children[2]);
+        Assert.Equal(AIBehaviorReturnCode.Success, changer.resultReturnCode);
+        Assert.IsType<NsActionMoveToTargetBehaviorScript>(Assert.Single(changer.children));
+    }
+}

@@ -1,0 +1,297 @@
+using System.Collections.Generic;
+using PlayFab;
+using UnityEngine;
+using Xunit;
+
+// The intro screen's jobs (issue 9), driven through the Player's loop and the screen's buttons.
+public class IntroTests
+{
+    static PlayFabAccount _account;
+
+    // Logo to intro. The stand-in server's account is made as soon as the Google token is known, before
+    // the login reads it, so the login finds the test's money, jewels and play power.
+    static void Intro(int money = 0, int jewel = 0, int pp = 10, string name = "Tester", params string[] products)
+    {
+        GameRun.Start();
+        GameRun.WaitUntil(() => GooglePlayManager.Instance.loadedAuthToken.Length > 0, 30);
+        _account = PlayFabStandIn.CreateAccount(GooglePlayManager.Instance.loadedAuthToken);
+        _account.DisplayName = name;
+        _account.SetCurrency("GM", money);
+        _account.SetCurrency("JW", jewel);
+        _account.SetCurrency("PP", pp);
+        foreach (string sku in products)
+            AndroidInAppPurchaseManager.Client.Inventory.Products.Add(new GoogleProductTemplate { SKU = sku, LocalizedPrice = "$0.99" });
+        GameRun.WaitUntil(() => NsGUIManager.instance.introSceneUI != null && NsSceneManager.instance.curScene is NsIntroScene, 60);
+        GameRun.Do("wait 1");
+    }
+
+    static UILabel Label(string path)
+    {
+        return Player.FindActive(path).GetComponent<UILabel>();
+    }
+
+    // The text of the open dialog box (the global screen's, not the quest panel's ContentLabel).
+    static string Dialog()
+    {
+        if (!NsGlobalScreenUI.instance.IsOpenedDialogBox())
+            return null;
+        foreach (UILabel l in Object.FindObjectsOfType<UILabel>())
+        {
+            if (l.name == "ContentLabel" && l.gameObject.activeInHierarchy && l.GetComponentInParent<NsSceneUI>() == null)
+                return l.text;
+        }
+        return null;
+    }
+
+    static void CloseDialog()
+    {
+        GameRun.Do("key Escape", "wait 0.5");
+        Assert.Null(Dialog());
+    }
+
+    // One row of a store's list, clicked like the named buttons (the rows share their names).
+    static GameObject Row(string panel, int index)
+    {
+        return Player.FindActive(panel + "/ScrollView/Grid").GetComponent<UIGrid>().GetChildList()[index].gameObject;
+    }
+
+    static void ClickRow(string panel, int index, string button = "BuyUpgradeButton")
+    {
+        UICamera.Notify(Row(panel, index).transform.Find(button).gameObject, "OnClick", null);
+        GameRun.Do("wait 0.5");
+    }
+
+    [Fact]
+    public void UpgradeStoreRaisesAStatusForMoneyAndRefusesWhenShort()
+    {
+        Intro(money: 150);
+        GameRun.Do("click UpgradeButton", "wait 1");
+        NsUpgradeStoreItemsScript item = NsScriptManager.instance.upgradeStoreScript[0];
+        int level = NsMyInfo.instance.statusLevels[(int)item.type];
+        int price = int.Parse(Row("UpgradePanel", 0).transform.Find("BuyUpgradeButton/PriceLabel").GetComponent<UILabel>().text);
+
+        ClickRow("UpgradePanel", 0);
+        Assert.Equal(level + 1, NsMyInfo.instance.statusLevels[(int)item.type]);
+        Assert.Equal(150 - price, NsMyInfo.instance.money);
+        Assert.Equal(150 - price, _account.GetCurrency("GM"));
+        Assert.Equal((150 - price).ToString(), Label("MoneyInfo/Label").text);
+        Assert.Equal(NsStringUtil.FromArray(NsMyInfo.instance.statusLevels), _account.Data["statusLevels"]);
+
+        ClickRow("UpgradePanel", 0);
+        Assert.Equal(Localization.Get("NotEnoughMoney"), Dialog());
+        Assert.Equal(level + 1, NsMyInfo.instance.statusLevels[(int)item.type]);
+        Assert.Equal(150 - price, _account.GetCurrency("GM"));
+    }
+
+    [Fact]
+    public void SkillStoreSellsAndEquipsASkillAndRefusesWhenShort()
+    {
+        Intro(money: 400);
+        GameRun.Do("click SkillButton", "wait 1");
+        List<NsSkillStoreItemsScript> skills = NsScriptManager.instance.skillStoreScript;
+
+        ClickRow("SkillPanel", 0);
+        Assert.True(NsMyInfo.instance.HasSkill(skills[0].skillIndex));
+        Assert.Equal(400 - (int)skills[0].price, _account.GetCurrency("GM"));
+        Assert.Equal(NsStringUtil.FromArray(NsMyInfo.instance.purchasedSkills), _account.Data["purchasedSkills"]);
+        Assert.Equal(Localization.Get("EquipSkill"), Row("SkillPanel", 0).transform.Find("BuyUpgradeButton/PriceLabel").GetComponent<UILabel>().text);
+
+        ClickRow("SkillPanel", 0);
+        Assert.Equal(skills[0].skillIndex, NsGameSaveData.instance.LoadSaveData().equippedSkill);
+        Assert.NotNull(Player.FindActive("SkillPanel/SelectedSkill/SelectedSlot"));
+
+        ClickRow("SkillPanel", 1);
+        Assert.Equal(Localization.Get("NotEnoughMoney"), Dialog());
+        Assert.False(NsMyInfo.instance.HasSkill(skills[1].skillIndex));
+        Assert.Equal(400 - (int)skills[0].price, _account.GetCurrency("GM"));
+    }
+
+    [Fact]
+    public void StageSelectSpendsPlayPowerAndRefusesWithNoneLeft()
+    {
+        Intro(pp: 1);
+        GameRun.Do("click PlayButton", "wait 0.5");
+        Assert.NotNull(Player.FindActive("StageSelectPanel"));
+        GameRun.Do("click StageSelectPanel/PlayGameButton", "wait 0.5");
+        Assert.Equal(0, _account.GetCurrency("PP"));
+        Assert.Equal(0, NsPlayPowerManager.instance.numAll);
+        GameRun.WaitUntil(() => !(NsSceneManager.instance.curScene is NsIntroScene), 10);
+    }
+
+    [Fact]
+    public void StageSelectRefusedWithNoPlayPowerWhichRechargesOverTime()
+    {
+        Intro(pp: 0);
+        GameRun.Do("click PlayButton", "wait 0.5", "click StageSelectPanel/PlayGameButton", "wait 0.5");
+        Assert.Equal(Localization.Get("NotEnoughPlayPower"), Dialog());
+        Assert.True(NsSceneManager.instance.curScene is NsIntroScene);
+        Assert.Equal("0/10", Label("PlayPowerInfo/NumLabel").text);
+
+        GameRun.Do("wait " + (NsPlayPowerManager.instance.chargingTime + 2));
+        Assert.Equal(1, NsPlayPowerManager.instance.numAll);
+        Assert.Equal("1/10", Label("PlayPowerInfo/NumLabel").text);
+    }
+
+    [Fact]
+    public void NicknameRefusesASlangWordAndSavesAGoodOne()
+    {
+        Intro(name: null);
+        Assert.NotNull(Player.FindActive("AskNicknamePanel"));
+        GameRun.Do("type AskNicknamePanel/NameLabel idiot", "click AskNicknamePanel/SubmitButton", "wait 0.5");
+        Assert.Equal(Localization.Get("SlangNickname"), Dialog());
+        Assert.Null(_account.DisplayName);
+        CloseDialog();
+
+        GameRun.Do("type AskNicknamePanel/NameLabel Knight7", "click AskNicknamePanel/SubmitButton", "wait 0.5");
+        Assert.Equal("Knight7", _account.DisplayName);
+        Assert.Equal("Knight7", NsMyInfo.instance.nickName);
+        Assert.Null(Player.FindActive("AskNicknamePanel"));
+    }
+
+    [Fact]
+    public void UnknownCouponIsRefused()
+    {
+        Intro();
+        GameRun.Do("click SettingButton", "wait 1", "click SettingPanel/CouponButton",
+            "type InputCouponPanel/NameLabel NOSUCHCODE", "click InputCouponPanel/SubmitButton", "wait 0.5");
+        Assert.Equal(Localization.Get("NotExistCoupon"), Dialog());
+        Assert.Equal(0, _account.GetCurrency("JW"));
+        Assert.NotNull(Player.FindActive("InputCouponPanel"));
+    }
+
+    [Fact]
+    public void SettingsAreSavedAndTheLanguageChangesTheLabels()
+    {
+        Intro();
+        NsGameSaveData.NsDetail before = NsGameSaveData.instance.LoadSaveData();
+        GameRun.Do("click SettingButton", "wait 1", "click SoundToggle", "click BgmToggle", "click PushNotifyToggle", "click LowSpecToggle");
+        NsGameSaveData.NsDetail after = NsGameSaveData.instance.LoadSaveData();
+        Assert.Equal(!before._isHearSound, after._isHearSound);
+        Assert.Equal(!before._isHearBgm, after._isHearBgm);
+        Assert.Equal(!before._isNotificationPush, after._isNotificationPush);
+        Assert.NotEqual(before.qualityIndex == 0, after.qualityIndex == 0);
+        Assert.Equal(after.qualityIndex == 0, Player.FindActive("circleShadowPrefab") != null);
+
+        GameRun.Do("click LanguageButton", "wait 0.2");
+        UICamera.Notify(Player.FindActive("LangSelectPanel/ScrollView/Grid").GetComponent<UIGrid>().GetChildList()[0].gameObject, "OnClick", null);
+        GameRun.Do("click LangSelectPanel/OkButton", "wait 0.2");
+        Assert.Equal("ko", Localization.language);
+        Assert.Equal("ko", NsGameSaveData.instance.LoadSaveDataUnsafe().language);
+    }
+
+    // The cash store's row of a table entry: rewarded ads first, then the billing products, then the trades.
+    static int CashRow(CashStoreType type)
+    {
+        List<NsCashStoreItemsScript> table = NsScriptManager.instance.cashStoreScript;
+        List<string> rows = new List<string>();
+        foreach (NsCashStoreItemsScript s in table)
+            if (s.type == CashStoreType.AdToPlayPower || s.type == CashStoreType.AdToGameMoney)
+                rows.Add(s.productId);
+        foreach (GoogleProductTemplate p in AndroidInAppPurchaseManager.Client.Inventory.Products)
+            rows.Add(p.SKU);
+        foreach (NsCashStoreItemsScript s in table)
+            if (s.type == CashStoreType.JewelToGameMoney || s.type == CashStoreType.JewelToPlayPower)
+                rows.Add(s.productId);
+        return rows.IndexOf(table.Find(s => s.type == type).productId);
+    }
+
+    static NsCashStoreItemsScript Cash(CashStoreType type)
+    {
+        return NsScriptManager.instance.cashStoreScript.Find(s => s.type == type);
+    }
+
+    [Fact]
+    public void CashStoreJewelsUnpaidTradesAndAds()
+    {
+        Intro(jewel: 100, products: new[] { "jewel_10", "remove_banner" });
+        GameRun.Do("click StoreButton", "wait 1");
+
+        ClickRow("StorePanel", CashRow(CashStoreType.Jewel));
+        Assert.Equal(Localization.Get("ErrorPurchase"), Dialog());
+        Assert.Equal(100, _account.GetCurrency("JW"));
+        CloseDialog();
+
+        NsCashStoreItemsScript trade = Cash(CashStoreType.JewelToGameMoney);
+        ClickRow("StorePanel", CashRow(CashStoreType.JewelToGameMoney));
+        Assert.Equal(Localization.Get("PurchaseComplete"), Dialog());
+        Assert.Equal(100 - trade.price, _account.GetCurrency("JW"));
+        Assert.Equal(trade.numAquire, _account.GetCurrency("GM"));
+        Assert.Equal(trade.numAquire.ToString(), Label("MoneyInfo/Label").text);
+        CloseDialog();
+
+        NsCashStoreItemsScript ad = Cash(CashStoreType.AdToGameMoney);
+        ClickRow("StorePanel", CashRow(CashStoreType.AdToGameMoney));
+        Assert.Equal(Localization.Get("GiveReward"), Dialog());
+        Assert.Equal(trade.numAquire + ad.numAquire, _account.GetCurrency("GM"));
+        CloseDialog();
+        ClickRow("StorePanel", CashRow(CashStoreType.AdToGameMoney));
+        Assert.Equal(Localization.Get("WatchAdCooltime"), Dialog());
+        Assert.Equal(trade.numAquire + ad.numAquire, _account.GetCurrency("GM"));
+        CloseDialog();
+
+        AndroidInAppPurchaseManager.TestSetPaid(true);
+        ClickRow("StorePanel", CashRow(CashStoreType.RemoveBannerAd));
+        GameRun.Do("wait 0.5");
+        Assert.Equal(1, NsMyInfo.instance.GetGameStatus(GameStatusType.IsBannerRemoved));
+        Assert.Equal(NsStringUtil.FromArray(NsMyInfo.instance.gameStatus), _account.Data["gameStatus"]);
+        Assert.Empty(AndroidInAppPurchaseManager.Client.Inventory.Purchases);
+    }
+
+    [Fact]
+    public void EscapeClosesTheOpenedPanelsInTurnThenAsksToQuit()
+    {
+        Intro();
+        GameRun.Do("click SettingButton", "wait 1", "click CreditButton", "wait 0.6");
+        Assert.NotNull(Player.FindActive("CreditPanel"));
+        GameRun.Do("key Escape", "wait 0.6");
+        Assert.Null(Player.FindActive("CreditPanel"));
+        Assert.NotNull(Player.FindActive("SettingPanel"));
+        GameRun.Do("key Escape", "wait 0.6");
+        Assert.Null(Player.FindActive("SettingPanel"));
+        GameRun.Do("key Escape", "wait 0.3");
+        Assert.Equal(Localization.Get("AskQuitApp"), Dialog());
+        CloseDialog();
+        Assert.False(EngineHost.QuitRequested);
+    }
+
+    [Fact]
+    public void TutorialPagesAchievementsAndRanking()
+    {
+        Intro();
+        GameRun.Do("click SettingButton", "wait 1", "click HowToPlayButton", "wait 0.3");
+        Assert.True(NsGlobalScreenUI.instance.IsOpenedTutorialPanel());
+        Assert.NotNull(Player.FindActive("Page0"));
+        GameRun.Do("click NextButton", "wait 0.3");
+        Assert.Null(Player.FindActive("Page0"));
+        Assert.NotNull(Player.FindActive("Page1"));
+        GameRun.Do("key Escape", "wait 0.3");
+        Assert.False(NsGlobalScreenUI.instance.IsOpenedTutorialPanel());
+        GameRun.Do("key Escape", "wait 0.6");
+
+        int shown = GooglePlayManager.Instance.AchievementsUIShownCount;
+        GameRun.Do("click AchievementButton");
+        Assert.Equal(shown + 1, GooglePlayManager.Instance.AchievementsUIShownCount);
+
+        GameRun.Do("click RankingButton");
+        GameRun.WaitUntil(() => NsGUIManager.instance.sceneUI is NsRankSceneUI, 10);
+    }
+
+    [Fact]
+    public void ContinuousQuestIsSelectedAndSkipped()
+    {
+        Intro();
+        NsContinuousQuestScript quest = NsContinuousQuestManager.instance.currentQuestInfo;
+        Assert.NotNull(quest);
+        Assert.Equal(quest.index, NsGameSaveData.instance.LoadSaveData().questIndex);
+        GameRun.Do("click QuestSmallButton", "wait 0.5");
+        Assert.True(NsGlobalScreenUI.instance.IsOpenedTutorialPanel());
+        GameRun.Do("key Escape", "wait 0.2");
+        Assert.Equal(NsContinuousQuestManager.instance.MakeContentString(), Label("QuestPanel/ContentLabel").text);
+
+        GameRun.Do("click QuestPanel/SkipButton", "wait 0.3");
+        Assert.Equal(Localization.Get("AskSkipQuest"), Dialog());
+        GameRun.Do("click OkButton", "wait 0.5");
+        Assert.NotNull(NsContinuousQuestManager.instance.currentQuestInfo);
+        Assert.Equal(1, NsContinuousQuestManager.instance.currentQuestInfo.difficulty);
+    }
+}

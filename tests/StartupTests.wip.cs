@@ -1,0 +1,42 @@
+using System.Reflection;
+using PlayFab;
+using UnityEngine;
+using Xunit;
+
+public class StartupTests
+{
+    static byte[] Key() => (byte[])typeof(NsSecurity).GetField("_key", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+    // Started as the README says: the stand-in server serves no "License", so no key and the tables stay closed.
+    [Fact]
+    public void WithoutLicenceTheTablesStayClosed()
+    {
+        GameRun.Start(licensed: false);
+        GameRun.WaitUntil(() => PlayFabStandIn.CurrentAccount != null && PlayFabStandIn.PendingReplies == 0, 10f);
+        GameRun.Do("wait 3");
+
+        Assert.Null(Key());
+        Assert.False(NsScriptManager.instance.IsAlreadyLoaded());
+        Assert.Null(NsScoreManager.instance);
+        Assert.Equal(SceneType.LogoScene, NsSceneManager.instance.currSceneIndex);
+    }
+
+    // Awake, the locale, sign-in, the server's login with the licence, the tables, InitializeFinish, logo to intro.
+    [Fact]
+    public void BehindTheLicenceTheGameStartsUp()
+    {
+        GameRun.Start();
+        GameRun.WaitUntil(() => NsScriptManager.instance.IsAlreadyLoaded(), 10f);
+
+        Assert.Equal("en", Localization.language);
+        Assert.NotNull(Key());
+        Assert.Equal("Klaizard", NsScriptManager.instance.GetCharacterScript(10).name);
+        Assert.Equal(PlayFabStandIn.CurrentAccount.GetCurrency("GM"), NsMyInfo.instance.money);
+        Assert.Equal(PlayFabStandIn.CurrentAccount.GetCurrency("JW"), NsMyInfo.instance.jewel);
+        Assert.Equal(PlayFabStandIn.CurrentAccount.GetCurrency("PP"), NsPlayPowerManager.instance.numBase);
+        Assert.NotNull(NsScoreManager.instance);
+        Assert.Equal(NsPlayConstant.instance.globalHitStiffTime, NsDefine.GlobalStiffTime);
+
+        GameRun.WaitUntil(() => NsSceneManager.instance.currSceneIndex == SceneType.IntroScene, 10f);
+    }
+}
