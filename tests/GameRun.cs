@@ -55,6 +55,8 @@ public static class GameRun
                 b.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
         PlayFabStandIn.Reset();
+        if (Directory.Exists(EngineHost.PersistentDataPath) && Path.GetFileName(EngineHost.PersistentDataPath).StartsWith("gamerun-data-"))
+            Directory.Delete(EngineHost.PersistentDataPath, true);
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "gamerun-data-" + Guid.NewGuid().ToString("N"));
         if (licensed)
             PlayFabStandIn.SetTitleData("License", Licence);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -61,5 +62,55 @@ public class GameTypeTests
         NsChangerBehaviorScript changer = Assert.IsType<NsChangerBehaviorScript>(selector.children[2]);
         Assert.Equal(AIBehaviorReturnCode.Success, changer.resultReturnCode);
         Assert.IsType<NsActionMoveToTargetBehaviorScript>(Assert.Single(changer.children));
+    }
+
+    static void StartedToIntro()
+    {
+        GameRun.Start();
+        GameRun.WaitUntil(() => NsSceneManager.instance.currSceneIndex == SceneType.IntroScene, 20f);
+    }
+
+    [Fact]
+    public void LoadingFlowChangesIntoEachAddedScene()
+    {
+        StartedToIntro();
+        NsSceneManager scenes = NsSceneManager.instance;
+        foreach (SceneType type in new[] { SceneType.WaitRoomScene, SceneType.ResultScene, SceneType.RankScene })
+        {
+            NsLoadingManager.instance.ReserveSceneLoad(type);
+            GameRun.WaitUntil(() => scenes.currSceneIndex == SceneType.LoadingScene, 2f);
+            Time.timeScale = 0f;
+            GameRun.WaitUntil(() => scenes.currSceneIndex == type, 5f);
+
+            Assert.Equal(SceneType.LoadingScene, scenes.prevSceneIndex);
+            Assert.Equal(1f, Time.timeScale);                     // the scene's OnEnter ran
+            Assert.Same(scenes.curScene, Assert.Single(scenes.GetComponents<NsBaseGameScene>(), scene => scene.enabled));
+        }
+        Assert.IsType<NsRankScene>(scenes.curScene);
+        Assert.NotNull(Object.FindObjectOfType<NsRankSceneUI>());   // the rank scene's layout came with it
+    }
+
+    [Fact]
+    public void NpcAiStepsFromIdleThroughItsChargeToAnAttack()
+    {
+        StartedToIntro();
+        NsClientObjectManager objects = NsClientObjectManager.instance;
+        NsCharacterLoadInfo me = new NsCharacterLoadInfo { characterIndex = 10, teamIndex = TeamType.Red, nickName = "Me" };
+        NsCharacterObject player = objects.CreateCharacter(NsScriptManager.instance.GetCharacterScript(10), me);
+        NsNPCObject npc = objects.CreateNPC(NsScriptManager.instance.GetCharacterScript(5), TeamType.Blue, player.position + new Vector3(8f, 0f, 0f), NsDefine.RightBaseYRotation);
+        npc.SetTargetPlayer(player);
+        FieldInfo current = typeof(FFAiManager).GetField("m_currentState", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        List<AIType> states = new List<AIType> { (AIType)current.GetValue(npc.aimanager) };
+        for (int frame = 0; frame < 600 && states.Count < 6; ++frame)
+        {
+            EngineHost.Step();
+            AIType state = (AIType)current.GetValue(npc.aimanager);
+            if (state != states[states.Count - 1])
+                states.Add(state);
+        }
+
+        Assert.Equal(new[] { AIType.Idle, AIType.FindPlayer, AIType.NoticePlayer, AIType.ChargeToPlayer, AIType.Attack, AIType.Idle }, states);
+        Assert.True(npc.position.x - player.position.x < 8f);      // it ran at the player
     }
 }

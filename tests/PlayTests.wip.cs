@@ -29,7 +29,22 @@ public class PlayTests
     [Fact]
     public void Scratch()
     {
-        Play();
-        GameRun.Do("wait 20", "screen");
+        var w = new System.IO.StreamWriter("/tmp/play-out.txt") { AutoFlush = true };
+        Console.SetOut(w);
+        try
+        {
+            Play();
+            for (int i = 0; i < 12; i++)
+            {
+                NsNPCObject npc = null;
+                GameRun.WaitUntil(() => { foreach (NsCharacterObject o in NsClientObjectManager.instance.characterList) if (o is NsNPCObject n && n.stateManager.GetCurrStateType() == GameObjectState.ATTACK && n.aniManager.GetTime() > 0.8f) { npc = n; return true; } return false; }, 30);
+                GameRun.Do("tap", "wait 0.5");
+                string c = "";
+                foreach (NsCharacterObject o in NsClientObjectManager.instance.characterList)
+                    c += string.Format(" [{0} {1} {2} hp={3} pos={4} ani={5:F2}]", o.name, o.stateManager.GetCurrStateType(), o is NsNPCObject n && n.aimanager != null ? "ai" : "", o.GetStatusValue(StatusType.HP), o.position, o.aniManager.GetTime());
+                Console.WriteLine("t={0:F1} score={1} combo={2} money={3}{4}", Time.time, NsScoreManager.instance.score, NsScoreManager.instance.combo, NsScoreManager.instance.money, c);
+            }
+        }
+        finally { GameRun.Do("screen"); w.Flush(); }
     }
 }

@@ -31,7 +31,7 @@ public class SaveAndPauseTests
         Assert.Contains("Version=\"8\"", Xml(Safe, true));
         Assert.Contains("Language=\"en\"", Xml(Unsafe, false));
 
-        GameRun.Do("click SettingButton", "click SoundToggle", "click LanguageButton");
+        GameRun.Do("click SettingButton", "wait 1", "click SoundToggle", "click LanguageButton", "wait 1");
         Transform grid = Player.FindActive("LangSelectPanel/ScrollView/Grid").transform;
         UICamera.Notify(grid.GetChild(0).gameObject, "OnClick", null);
         GameRun.Do("click LangSelectPanel/OkButton");
@@ -70,13 +70,17 @@ public class SaveAndPauseTests
     }
 
     [Fact]
-    public void AchievementsUnlockOnceTheirGoalIsReached()
+    public void AnAchievementUnlocksOnceItsGoalIsReached()
     {
         GameRun.Start();
-        var achievements = GooglePlayManager.Instance.Achievements;
         ToIntro();
-        NsGpgAchievementChecker.instance.Check(GpgAchievementType.Combo, 9);
+        var achievements = GooglePlayManager.Instance.Achievements;
+        NsGpgAchievementChecker.instance.Check(GpgAchievementType.Combo, 2);
         GameRun.Do("wait 0.1");
-        Assert.Empty(achievements.FindAll(a => a.State == GPAchievementState.STATE_UNLOCKED));
+        Assert.DoesNotContain(achievements, a => a.State == GPAchievementState.STATE_UNLOCKED);
+        NsGpgAchievementChecker.instance.Check(GpgAchievementType.Combo, 4);
+        GameRun.Do("wait 0.1");
+        GPAchievement unlocked = Assert.Single(achievements, a => a.State == GPAchievementState.STATE_UNLOCKED);
+        Assert.Equal("achievement_combo_3", unlocked.Id);
     }
 }

@@ -8,7 +8,7 @@ public class ScratchUnitTests
     {
         var w = new System.IO.StreamWriter("/tmp/unit-scratch.txt"); w.AutoFlush = true; Console.SetOut(w);
         GameRun.Start();
-        for (int i = 0; i < 60; i++)
+        for (int i = 0; i < 200; i++)
         {
             EngineHost.Step();
             Console.WriteLine("frame " + EngineHost.Frame + " tok " + GooglePlayManager.Instance.loadedAuthToken + " pend " + PlayFab.PlayFabStandIn.PendingReplies + " conn " + GooglePlayConnection.Instance.IsConnected + " login " + PlayFab.PlayFabClientAPI.IsClientLoggedIn());

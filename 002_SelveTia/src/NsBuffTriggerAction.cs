@@ -40,16 +40,16 @@ public class NsBuffTriggerAction : NsBaseTriggerAction {
 	{					
 		base.ActiveAction(owner, collisionInfo);
 		
-		// The buff is applied to or removed from the trigger owner, not the colliding object.
-		if (owner is NsCharacterObject)
+		if (collisionInfo.target is NsCharacterObject)
 		{
 		    switch (collisionInfo.status)
 			{
 			    case CollilsionState.OnEnter:
-				    NsBuffTrigger.ApplyBuff(_buffGroupIndex, owner, null);
+				    NsBuffTrigger.ApplyBuff(_buffGroupIndex, collisionInfo.target, null);
 				    break;
 			    case CollilsionState.OnLeave:
-				    NsCharacterObject info = owner as NsCharacterObject;
+				    if (false == _zoneOutRemoveBuff) break;
+				    NsCharacterObject info = collisionInfo.target as NsCharacterObject;
 				    // One removal is made per buff in the group, on the assumption that each call
 				    // removes one buff of that group.
 				    NsBuffGroupScript buffGroup = NsSingletonManaged<NsScriptManager>.instance.GetBuffGroupScript(_buffGroupIndex);

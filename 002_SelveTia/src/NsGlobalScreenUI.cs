@@ -93,7 +93,7 @@ public class NsGlobalScreenUI : NsSingletonBehaviour<NsGlobalScreenUI>
 
         // Loading screen
         _loadingScreen = LoadNAttach("LoadingScreenPrefab", cameraObj);
-        _loadingProgress = _loadingScreen.GetComponentInChildren<UIProgressBar>();
+        _loadingProgress = _loadingScreen.GetComponentInChildren<UIProgressBar>(true);
 
         // Screen switch
         _stageSwitchEffect = LoadNAttach("ScreenSwitchTexturePrefab", cameraObj);

@@ -240,7 +240,7 @@ public class NsIntroSceneUI : NsSceneUI
         var saveData = NsGameSaveData.instance.LoadSaveDataUnsafe();
         _selectedLanguageCode = _languageInfo.Get(saveData.language);
 
-        _languageSelectScrollView = _languageSelectPanel.GetComponentInChildren<UIScrollView>();
+        _languageSelectScrollView = _languageSelectPanel.GetComponentInChildren<UIScrollView>(true);
         _languageSelectGrid = FFNGUIUtil.FindUI<UIGrid>(_languageSelectPanel.transform, "Grid");
 
         for (int i = 0; i < _languageInfo.data.Length; i++)
@@ -757,7 +757,7 @@ public class NsIntroSceneUI : NsSceneUI
 
     protected void InitializeUpgradeStorePanel()
     {
-        _upgradeStoreScrollView = _upgradeStorePanel.GetComponentInChildren<UIScrollView>();
+        _upgradeStoreScrollView = _upgradeStorePanel.GetComponentInChildren<UIScrollView>(true);
         _upgradeStoreGrid = FFNGUIUtil.FindUI<UIGrid>(_upgradeStorePanel.transform, "Grid");
 
         int[] myStatusLevels = NsMyInfo.instance.statusLevels;
@@ -810,7 +810,7 @@ public class NsIntroSceneUI : NsSceneUI
 
 
 
-        _skillStoreScrollView = _skillStorePanel.GetComponentInChildren<UIScrollView>();
+        _skillStoreScrollView = _skillStorePanel.GetComponentInChildren<UIScrollView>(true);
         _skillStoreGrid = FFNGUIUtil.FindUI<UIGrid>(_skillStorePanel.transform, "Grid");
 
         var skillStoreScript = NsScriptManager.instance.skillStoreScript;
@@ -849,7 +849,7 @@ public class NsIntroSceneUI : NsSceneUI
             return;
         }
 
-        _cashStoreScrollView = _cashStorePanel.GetComponentInChildren<UIScrollView>();
+        _cashStoreScrollView = _cashStorePanel.GetComponentInChildren<UIScrollView>(true);
         _cashStoreGrid = FFNGUIUtil.FindUI<UIGrid>(_cashStorePanel.transform, "Grid");
 
 

@@ -140,7 +140,7 @@ namespace DG.Tweening
         {
             if (_runner == null) return 0;
             List<Tween> found = _runner.tweens.FindAll(t => t.target == target);
-            foreach (Tween t in found) t.Kill(complete);
+            foreach (Tween t in found) t.KillTween(complete);
             return found.Count;
         }
 
@@ -190,7 +190,7 @@ namespace DG.Tweening
                 catch (Exception e)
                 {
                     Debug.LogWarning("DOTween safe mode: tween killed after an error: " + e);
-                    t.Kill();
+                    t.KillTween();
                 }
             }
         }

@@ -67,7 +67,7 @@ namespace DG.Tweening
             if (!active || !playing) return;
             if (TargetGone)
             {
-                Kill();
+                KillTween();
                 return;
             }
             if (elapsedDelay < delay)
@@ -78,10 +78,10 @@ namespace DG.Tweening
                 elapsedDelay = delay;
             }
             Goto(position + dt);
-            if (completed && autoKill) Kill();
+            if (completed && autoKill) KillTween();
         }
 
-        public void Kill(bool complete = false)
+        internal void KillTween(bool complete = false)
         {
             if (!active || parent != null) return;
             if (complete && loops >= 0 && !completed) Goto(FullDuration);
@@ -201,6 +201,14 @@ namespace DG.Tweening
                 float local = (q >= duration) ? t.FullDuration : Math.Clamp(q - _starts[k], 0f, t.FullDuration);
                 if ((t.started || q >= _starts[k]) && (!t.started || local != t.position)) t.Goto(local);
             }
+        }
+    }
+
+    public static class TweenExtensions
+    {
+        public static void Kill(this Tween t, bool complete = false)
+        {
+            if (t != null) t.KillTween(complete);
         }
     }
 

@@ -10,7 +10,7 @@ public class IntroTests
 
     // Logo to intro. The stand-in server's account is made as soon as the Google token is known, before
     // the login reads it, so the login finds the test's money, jewels and play power.
-    static void Intro(int money = 0, int jewel = 0, int pp = 10, string name = "Tester", params string[] products)
+    static void Intro(int money = 0, int jewel = 0, int pp = 10, string name = "Tester", int[] status = null, params string[] products)
     {
         GameRun.Start();
         GameRun.WaitUntil(() => GooglePlayManager.Instance.loadedAuthToken.Length > 0, 30);
@@ -19,6 +19,8 @@ public class IntroTests
         _account.SetCurrency("GM", money);
         _account.SetCurrency("JW", jewel);
         _account.SetCurrency("PP", pp);
+        if (status != null)
+            _account.Data["gameStatus"] = NsStringUtil.FromArray(status);
         foreach (string sku in products)
             AndroidInAppPurchaseManager.Client.Inventory.Products.Add(new GoogleProductTemplate { SKU = sku, LocalizedPrice = "$0.99" });
         GameRun.WaitUntil(() => NsGUIManager.instance.introSceneUI != null && NsSceneManager.instance.curScene is NsIntroScene, 60);
@@ -107,15 +109,19 @@ public class IntroTests
     }
 
     [Fact]
-    public void StageSelectSpendsPlayPowerAndRefusesWithNoneLeft()
+    public void StageSelectStartsAStagePayingPlayPowerAndTheJumpsMoney()
     {
-        Intro(pp: 1);
+        Intro(money: 150, status: new[] { (int)TutorialStep.End, 0, 1, 2, 0 });
         GameRun.Do("click PlayButton", "wait 0.5");
-        Assert.NotNull(Player.FindActive("StageSelectPanel"));
-        GameRun.Do("click StageSelectPanel/PlayGameButton", "wait 0.5");
-        Assert.Equal(0, _account.GetCurrency("PP"));
-        Assert.Equal(0, NsPlayPowerManager.instance.numAll);
-        GameRun.WaitUntil(() => !(NsSceneManager.instance.curScene is NsIntroScene), 10);
+        Assert.Equal("100", Label("StageSelectPanel/2/Price/PriceLabel").text);
+        Assert.Null(Player.FindActive("StageSelectPanel/2/LockSprite"));
+        Assert.NotNull(Player.FindActive("StageSelectPanel/3/LockSprite"));
+        GameRun.Do("click StageSelectPanel/2/Texture", "click StageSelectPanel/PlayGameButton", "wait 0.5");
+        Assert.Equal(50, _account.GetCurrency("GM"));
+        Assert.Equal(9, _account.GetCurrency("PP"));
+        Assert.Equal(9, NsPlayPowerManager.instance.numAll);
+        Assert.Equal(1, NsMyInfo.instance.currentStage);
+        GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsPlayScene, 20);
     }
 
     [Fact]
@@ -127,8 +133,9 @@ public class IntroTests
         Assert.True(NsSceneManager.instance.curScene is NsIntroScene);
         Assert.Equal("0/10", Label("PlayPowerInfo/NumLabel").text);
 
-        GameRun.Do("wait " + (NsPlayPowerManager.instance.chargingTime + 2));
-        Assert.Equal(1, NsPlayPowerManager.instance.numAll);
+        Assert.True(NsPlayPowerManager.instance.chargingTime > 590);
+        GameRun.WaitUntil(() => NsPlayPowerManager.instance.numAll == 1, 640);
+        GameRun.Do("wait 1.1");
         Assert.Equal("1/10", Label("PlayPowerInfo/NumLabel").text);
     }
 
@@ -160,11 +167,14 @@ public class IntroTests
     }
 
     [Fact]
-    public void SettingsAreSavedAndTheLanguageChangesTheLabels()
+    public void SettingsAreSavedAndTheLanguageIsChanged()
     {
         Intro();
         NsGameSaveData.NsDetail before = NsGameSaveData.instance.LoadSaveData();
-        GameRun.Do("click SettingButton", "wait 1", "click SoundToggle", "click BgmToggle", "click PushNotifyToggle", "click LowSpecToggle");
+        GameRun.Do("click SettingButton", "wait 1");
+        Assert.Equal("Tester", Label("SettingPanel/NickNameLabel").text);
+        Assert.Equal("Game ID : " + _account.PlayFabId, Label("SettingPanel/PlayfabIdLabel").text);
+        GameRun.Do("click SoundToggle", "click BgmToggle", "click PushNotifyToggle", "click LowSpecToggle");
         NsGameSaveData.NsDetail after = NsGameSaveData.instance.LoadSaveData();
         Assert.Equal(!before._isHearSound, after._isHearSound);
         Assert.Equal(!before._isHearBgm, after._isHearBgm);
@@ -173,8 +183,11 @@ public class IntroTests
         Assert.Equal(after.qualityIndex == 0, Player.FindActive("circleShadowPrefab") != null);
 
         GameRun.Do("click LanguageButton", "wait 0.2");
-        UICamera.Notify(Player.FindActive("LangSelectPanel/ScrollView/Grid").GetComponent<UIGrid>().GetChildList()[0].gameObject, "OnClick", null);
+        GameObject korean = Player.FindActive("LangSelectPanel/ScrollView/Grid").GetComponent<UIGrid>().GetChildList()[0].gameObject;
+        UICamera.Notify(korean, "OnClick", null);
+        Assert.True(korean.transform.Find("SelectedSprite").GetComponent<UISprite>().enabled);
         GameRun.Do("click LangSelectPanel/OkButton", "wait 0.2");
+        Assert.Null(Player.FindActive("LangSelectPanel"));
         Assert.Equal("ko", Localization.language);
         Assert.Equal("ko", NsGameSaveData.instance.LoadSaveDataUnsafe().language);
     }
@@ -293,5 +306,26 @@ public class IntroTests
         GameRun.Do("click OkButton", "wait 0.5");
         Assert.NotNull(NsContinuousQuestManager.instance.currentQuestInfo);
         Assert.Equal(1, NsContinuousQuestManager.instance.currentQuestInfo.difficulty);
+    }
+
+    [Fact]
+    public void ContinuousQuestProgressedByPlayIsCompletedWithItsReward()
+    {
+        Intro(status: new[] { (int)TutorialStep.End, 0, 1, 0, 0 });
+        NsContinuousQuestScript quest = NsContinuousQuestManager.instance.currentQuestInfo;
+        Assert.Equal(ContinuousQuestType.QuestPlay, quest.type);
+        GameRun.Do("click PlayButton", "wait 0.5", "click StageSelectPanel/PlayGameButton");
+        GameRun.WaitUntil(() => NsContinuousQuestManager.instance.isCurrentCompleted, 30);
+        GameRun.Do("click StopButton", "wait 0.5", "click QuitButton", "wait 0.5", "click OkButton");
+        GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsIntroScene && NsGUIManager.instance.introSceneUI != null, 30);
+        GameRun.Do("wait 1", "click QuestSmallButton", "wait 0.5");
+        Assert.True(Player.FindActive("QuestPanel/CompleteButton").GetComponent<UIButton>().isEnabled);
+
+        GameRun.Do("click QuestPanel/CompleteButton", "wait 0.5");
+        Assert.Equal(quest.amountReward, _account.GetCurrency("GM"));
+        Assert.Equal(quest.amountReward, NsMyInfo.instance.money);
+        Assert.Equal("x " + quest.amountReward, Label("QuestCompletion/RewardAmountLabel").text);
+        Assert.Equal(2, NsContinuousQuestManager.instance.currentQuestInfo.difficulty);
+        Assert.Equal(NsContinuousQuestManager.instance.currentQuestInfo.index, NsGameSaveData.instance.LoadSaveData().questIndex);
     }
 }

@@ -7,7 +7,8 @@ public class StartupTests
 {
     static byte[] Key() => (byte[])typeof(NsSecurity).GetField("_key", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
-    // Started as the README says: the stand-in server serves no "License", so no key and the tables stay closed.
+    // Started as the README says: the stand-in server serves no "License", so the login answer gives no key,
+    // its first encrypted value throws, InitializeFinish is never reached and the tables stay closed.
     [Fact]
     public void WithoutLicenceTheTablesStayClosed()
     {
@@ -18,7 +19,7 @@ public class StartupTests
         Assert.Null(Key());
         Assert.False(NsScriptManager.instance.IsAlreadyLoaded());
         Assert.Null(NsScoreManager.instance);
-        Assert.Equal(SceneType.LogoScene, NsSceneManager.instance.currSceneIndex);
+        Assert.ThrowsAny<System.Exception>(() => NsMyInfo.instance.money);
     }
 
     // Awake, the locale, sign-in, the server's login with the licence, the tables, InitializeFinish, logo to intro.
@@ -27,6 +28,7 @@ public class StartupTests
     {
         GameRun.Start();
         GameRun.WaitUntil(() => NsScriptManager.instance.IsAlreadyLoaded(), 10f);
+        Assert.Equal(SceneType.LogoScene, NsSceneManager.instance.currSceneIndex);
 
         Assert.Equal("en", Localization.language);
         Assert.NotNull(Key());
