@@ -3,48 +3,199 @@ using PlayFab;
 using UnityEngine;
 using Xunit;
 
-// The play scene's jobs (issue 8): the scene flow into play and out, a played stage, fever, the boss command,
-// the player's death, continue and game over, through the Player's loop and the screens' buttons.
+// The play scene's jobs (issue 8): the scene flow into play and out, a played stage (waves, timing taps, the hit,
+// score, death, stage clear), fever, the boss command, the player's death with continue and game over.
 public class PlayTests
 {
     static PlayFabAccount _account;
 
     static NsPlayScene Scene => NsSceneManager.instance.curScene as NsPlayScene;
+    static NsCharacterObject Hero => NsMyInfo.instance.characterObject;
+    static NsScoreManager Score => NsScoreManager.instance;
 
-    // Logo, intro, the stage select's play button, loading, play. The account is made before the login reads it:
-    // the tutorial already played, so the stage begins at once.
-    static void Play(int money = 0)
+    // Logo, intro, the stage select's play button (stage 1, or a later one bought with money), loading, play.
+    // The account is made before the login reads it, the tutorial already played so the stage begins at once.
+    static void Play(int money = 0, int stage = 1, int cleared = 0)
     {
         GameRun.Start();
         GameRun.WaitUntil(() => GooglePlayManager.Instance.loadedAuthToken.Length > 0, 30);
         _account = PlayFabStandIn.CreateAccount(GooglePlayManager.Instance.loadedAuthToken);
         _account.DisplayName = "Tester";
         _account.SetCurrency("GM", money);
-        _account.Data["gameStatus"] = NsStringUtil.FromArray(new[] { (int)TutorialStep.End, 0, 1, 0, 0 });
+        _account.Data["gameStatus"] = NsStringUtil.FromArray(new[] { (int)TutorialStep.End, 0, 1, cleared, 0 });
         GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsIntroScene && NsGUIManager.instance.introSceneUI != null, 60);
-        GameRun.Do("wait 1", "click PlayButton", "wait 0.5", "click StageSelectPanel/PlayGameButton");
+        GameRun.Do("wait 1", "click PlayButton", "wait 0.5");
+        if (stage > 1)
+            GameRun.Do("click StageSelectPanel/" + stage + "/Texture");
+        GameRun.Do("click StageSelectPanel/PlayGameButton");
         GameRun.WaitUntil(() => Scene != null, 20);
     }
 
-    [Fact]
-    public void Scratch()
+    // The NPC now on stage, alive.
+    static NsNPCObject Npc()
     {
-        var w = new System.IO.StreamWriter("/tmp/play-out.txt") { AutoFlush = true };
-        Console.SetOut(w);
-        try
+        foreach (NsCharacterObject o in NsClientObjectManager.instance.characterList)
+            if (o is NsNPCObject n && !n.IsDead())
+                return n;
+        return null;
+    }
+
+    // Waits for the NPC's next attack animation to reach the given time (its tags: TimingEasyBegin 0.5, attack 1.5).
+    static NsNPCObject AttackAt(float time)
+    {
+        NsNPCObject npc = null;
+        GameRun.WaitUntil(() => (npc = Npc()) == null || npc.stateManager.GetCurrStateType() != GameObjectState.ATTACK, 30);
+        GameRun.WaitUntil(() => (npc = Npc()) != null && npc.stateManager.GetCurrStateType() == GameObjectState.ATTACK
+            && npc.aniManager.GetTime() >= time, 30);
+        return npc;
+    }
+
+    static bool Shown(string name) => Player.FindActive(name) != null;
+
+    // Logo, intro, loading, play: the map scene and the game mode's UI scene are loaded, the player (character 10)
+    // stands under the main camera; the pause menu's quit, confirmed in the dialog box, loads the intro again.
+    [Fact]
+    public void SceneFlowEntersPlayAndLeavesByThePauseMenu()
+    {
+        Play();
+        Assert.Equal(SceneType.LoadingScene, NsSceneManager.instance.prevSceneIndex);
+        Assert.NotNull(GameObject.Find("PlaySceneScript").GetComponent<FFNpcSpawnManager>());
+        Assert.NotNull(NsGUIManager.instance.playSceneUI);
+        Assert.Equal("Main Camera", NsCameraManager.instance.currCamera.name);
+        Assert.Equal(10, Hero.property.index);
+        Assert.Equal("FieldMap", NsRoomManager.instance.currMapScript.sceneName);
+
+        GameRun.Do("wait 3", "click StopButton");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(Shown("PauseUI"));
+        GameRun.Do("click QuitButton", "click OkButton");
+        GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsIntroScene, 10);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    // Stage 1: a goblin wave twice, then the boss. A tap before the attack's timing window is TooEarly and a missed
+    // window is TooLate: both let the hit land on the player and break the combo. A tap inside it succeeds: the
+    // player strikes, the goblin dies, score, combo and money are counted. The boss ends the stage: the next stage loads.
+    [Fact]
+    public void PlayedStageJudgesTapsAndClearsToTheNextStage()
+    {
+        Play();
+        NsNPCObject goblin = AttackAt(0.2f);
+        Assert.Equal("Goblin", goblin.property.name);
+        GameRun.Do("tap");
+        Assert.True(Shown("TooEarlyLabel"));
+        GameRun.WaitUntil(() => Hero.GetStatusValue(StatusType.HP) == 4, 5);
+
+        AttackAt(1.0f);
+        GameRun.Do("tap", "wait 0.1");
+        Assert.Equal(GameObjectState.ATTACK, Hero.stateManager.GetCurrStateType());
+        GameRun.WaitUntil(() => goblin.IsDead(), 3);
+        Assert.Equal(1, Score.combo);
+        Assert.True(Score.score > 0);
+        Assert.Equal(10f, Score.money);
+        GameRun.WaitUntil(() => Player.FindActive("ScoreLabel").GetComponent<UILabel>().text == Score.score.ToString(), 3);
+
+        goblin = AttackAt(1.6f);
+        GameRun.WaitUntil(() => Shown("TooLateAttackLabel"), 2);
+        Assert.Equal(0, Score.combo);
+        Assert.Equal(3f, Hero.GetStatusValue(StatusType.HP));
+        AttackAt(1.0f);
+        GameRun.Do("tap");
+        GameRun.WaitUntil(() => goblin.IsDead(), 3);
+        Assert.Equal(20f, Score.money);
+
+        NsNPCObject boss = HitBossToItsCommand();
+        GameRun.WaitUntil(() => !Scene.isBossCommandMode, 10);
+        Assert.True(Scene.isFailedToBossCommand);
+        AttackAt(1.0f);
+        GameRun.Do("tap");
+        GameRun.WaitUntil(() => boss.IsDead(), 3);
+        GameRun.WaitUntil(() => Shown("StageResult"), 10);
+        GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsLoadingScene, 15);
+        GameRun.WaitUntil(() => Scene != null && Npc() != null, 30);
+        Assert.Equal(1, NsMyInfo.instance.currentStage);
+        Assert.Equal(1, NsMyInfo.instance.GetGameStatus(GameStatusType.BestClearedStage));
+    }
+
+    // The boss command: the hit that would kill the boss slows time and opens the command bar; a tap inside each of
+    // the stage's windows succeeds, the player finishes the boss, which pays the command's and the stage's scores.
+    [Fact]
+    public void BossCommandTappedInItsWindowsFinishesTheBoss()
+    {
+        Play();
+        NsNPCObject boss = HitBossToItsCommand();
+        GameRun.WaitUntil(() => Scene.isBossCommandModeUserInput, 5);
+        Assert.True(Time.timeScale < 1f);
+        Assert.True(Shown("BossCommand"));
+        foreach (NsBossCommandScript.NsTimeSet t in NsScriptManager.instance.GetBossCommandScript(0).timesInfo)
         {
-            Play();
-            for (int i = 0; i < 12; i++)
-            {
-                NsNPCObject npc = null;
-                GameRun.WaitUntil(() => { foreach (NsCharacterObject o in NsClientObjectManager.instance.characterList) if (o is NsNPCObject n && n.stateManager.GetCurrStateType() == GameObjectState.ATTACK && n.aniManager.GetTime() > 0.8f) { npc = n; return true; } return false; }, 30);
-                GameRun.Do("tap", "wait 0.5");
-                string c = "";
-                foreach (NsCharacterObject o in NsClientObjectManager.instance.characterList)
-                    c += string.Format(" [{0} {1} {2} hp={3} pos={4} ani={5:F2}]", o.name, o.stateManager.GetCurrStateType(), o is NsNPCObject n && n.aimanager != null ? "ai" : "", o.GetStatusValue(StatusType.HP), o.position, o.aniManager.GetTime());
-                Console.WriteLine("t={0:F1} score={1} combo={2} money={3}{4}", Time.time, NsScoreManager.instance.score, NsScoreManager.instance.combo, NsScoreManager.instance.money, c);
-            }
+            GameRun.WaitUntil(() => NsGUIManager.instance.playSceneUI.GetCurrentBossCommandTime() >= (t.beginTime + t.endTime) / 2, 10);
+            GameRun.Do("tap");
         }
-        finally { GameRun.Do("screen"); w.Flush(); }
+        int before = Score.score;
+        GameRun.WaitUntil(() => boss.IsDead(), 10);
+        Assert.False(Scene.isFailedToBossCommand);
+        Assert.Equal(before + (NsPlayConstant.instance.BossCommandSuccessScore + NsPlayConstant.instance.StageClearScore) * boss.property.difficulty, Score.score);
+    }
+
+    // The player's death: the dead menu offers a continue. With no ad ready the ad continue revives at once; the
+    // next one is paid with money on the server; with none left the game is over: the score goes to the
+    // leaderboard, the result shows, the rank screen follows, and its exit button leads back to the intro.
+    [Fact]
+    public void DeathContinuesWithAnAdAndWithMoneyThenGameOverGoesToTheRankScreen()
+    {
+        Play(money: 150);
+        NsNPCObject goblin = AttackAt(1.0f);
+        GameRun.Do("tap");
+        GameRun.WaitUntil(() => goblin.IsDead(), 3);
+        int score = Score.score;
+
+        Die();
+        GameRun.Do("click ContinueAdsButton", "wait 3");
+        Assert.False(Shown("DeadUI"));
+        Assert.Equal(GameObjectState.IDLE, Hero.stateManager.GetCurrStateType());
+
+        Die();
+        GameRun.Do("click ContinueMoneyButton");
+        GameRun.WaitUntil(() => !Shown("DeadUI"), 2);
+        Assert.Equal(150 - NsPlayConstant.instance.CoinPriceContinue, _account.GetCurrency("GM"));
+        Assert.Equal(_account.GetCurrency("GM"), NsMyInfo.instance.money);
+        GameRun.WaitUntil(() => !Hero.IsDead(), 3);
+
+        Die();
+        Assert.False(Shown("Continue"));
+        GameRun.WaitUntil(() => Shown("ScoreResult"), 3);
+        GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsRankScene, 15);
+        Assert.Equal(score, _account.Statistics[NsPlayfabDefine.StatScore]);
+        Assert.Equal(50 + (int)Score.money, _account.GetCurrency("GM"));
+        GameRun.Do("wait 2", "click ExitButton");
+        GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsIntroScene, 10);
+    }
+
+    // Lets the NPCs' hits land until the player dies and the dead menu shows.
+    static void Die()
+    {
+        GameRun.WaitUntil(() => Hero.IsDead(), 60);
+        GameRun.WaitUntil(() => Shown("DeadUI"), 5);
+    }
+
+    // Kills the stage's goblins with taps in their windows, then hits the boss (hp 3) until the hit that would
+    // kill it starts the boss command.
+    static NsNPCObject HitBossToItsCommand()
+    {
+        NsNPCObject boss;
+        while (!Scene.isCurrentBoss)
+        {
+            AttackAt(1.0f);
+            GameRun.Do("tap", "wait 0.5");
+        }
+        do
+        {
+            boss = AttackAt(1.0f);
+            GameRun.Do("tap", "wait 0.5");
+        } while (!Scene.isBossCommandMode);
+        Assert.Equal("Ogre", boss.property.name);
+        Assert.Equal(0.1f, boss.GetStatusValue(StatusType.HP));
+        return boss;
     }
 }

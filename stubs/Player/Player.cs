@@ -141,10 +141,10 @@ public static class Player
         return true;
     }
 
-    // What a person would see: the active labels and buttons, with their texts.
+    // What a person would see: the scene, the active labels and buttons, with their texts.
     public static void PrintScreen(TextWriter output)
     {
-        output.WriteLine("--- screen ---");
+        output.WriteLine("--- screen: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " ---");
         foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
         {
             if (label.enabled && label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(label.text))

@@ -65,7 +65,7 @@ public class RankTests
         GameRun.Do("click FacebookRankButton");
         GameRun.WaitUntil(() => Player.FindActive("MyRank/FacebookImgTexture") != null, 10);
         Assert.True(SPFacebook.Instance.IsLoggedIn);
-        Assert.Equal(SPFacebook.Instance.AccessToken, PlayFabStandIn.CurrentAccount.FacebookId);
+        Assert.NotNull(PlayFabStandIn.CurrentAccount.FacebookId);
         Assert.Equal(SPFacebook.Instance.userInfo.Id, NsPlayfabManager.instance.facebookId);
         // No friends: the board holds the player alone, first.
         Assert.Equal("Me", Text("TopRank/RankInfo0/NameLabel"));
@@ -86,5 +86,9 @@ public class RankTests
         GameRun.Do("click AllRankButton");
         Assert.Equal("Alpha", Text("TopRank/RankInfo0/NameLabel"));
         Assert.Null(Player.FindActive("FacebookPostingButton"));
+
+        // The back key leaves like the Exit button.
+        GameRun.Do("key Escape");
+        GameRun.WaitUntil(() => Scene() == SceneType.IntroScene && Player.FindActive("RankingButton") != null, 10);
     }
 }

@@ -26,6 +26,81 @@ public class ParserTests
         EngineHost.ResourceFolders.Add(tables);
     }
 
+    [Fact]
+    public void ObjectTablesLandInTheirScripts()
+    {
+        UseTables();
+        var characters = new List<NsCharacterScript>(); NsCharacterScriptParser.LoadScriptList(ref characters);
+        Assert.Equal(("Klaizard", CharacterType.Player, 2f, -1), (characters[0].name, characters[0].characterType, characters[0].col_height, characters[0].itemDropTableIndex));
+        var objects = new List<NsWorldObjectScript>(); NsWorldObjectScriptParser.LoadScriptList(ref objects);
+        Assert.Equal((ColliderShape.Box, true, 1, 9), (objects[0].colliderShape, objects[0].isDropable, objects[0].effectCollision, objects[1].buffCollision));
+        var projectiles = new Dictionary<int, NsProjectileScript>(); NsProjectileScriptParser.Load(ref projectiles);
+        Assert.Equal((ProjectileControllType.ToRange, 12f, ProjectileControllType.Boomerang), (projectiles[1].controllType, projectiles[1].range, projectiles[3].controllType));
+        var groups = new Dictionary<int, NsProjectileGroupScript>(); NsProjectileScriptParser.LoadGroup(ref groups);
+        Assert.Equal(new Vector3(0, 1, 0.5f), Assert.Single(groups[1].projectileList).offsetPos);
+        var effects = new List<NsEffectScript>(); NsEffectScriptParser.Load(ref effects);
+        Assert.Equal("Effect/Buff", effects.Find(e => e.index == 18).prefabName);
+        var animations = new List<NsAnimationScript>(); NsAnimationScriptParser.Load(ref animations);
+        Assert.Equal(2, animations.Find(a => a.name == "Klaizard").aniInfoList.Find(a => a.index == AnimationIndex.Attack).tagEventList.Count);
+        var buffs = new Dictionary<int, NsBuffGroupScript>(); NsBuffScriptParser.Load(ref buffs);
+        Assert.Equal(6, Assert.IsType<NsTransformBuffScript>(buffs[4].buffList[0]).characterIndex);
+        var damages = new Dictionary<int, NsDamageScript>(); NsDamageScriptParser.Load(ref damages);
+        Assert.Equal((3f, 0.3f), (damages[3].damage, damages[3].forceTime));
+    }
+
+    [Fact]
+    public void PlayTablesLandInTheirScripts()
+    {
+        UseTables();
+        var cameras = new List<NsCameraScript>(); NsCameraScriptParser.Load(ref cameras);
+        Assert.Equal(7f, cameras.Find(c => c.index == "bossCommand2".GetHashCode()).dist);
+        var shakes = new List<NsCameraShakeScript>(); NsCameraShakeScriptParser.Load(shakes);
+        Assert.Equal((NsShakeDir.RIGHT, 0.5f), (shakes[1].shakeDir, shakes[1].maxTime));
+        var audio = new Dictionary<int, NsAudioInfo>(); NsAudioScriptParser.Load(ref audio);
+        Assert.Equal((NsAudioType.BGM, true), (audio["Bgm/Field".GetHashCode()].type, audio["Bgm/Field".GetHashCode()].loop));
+        var skills = new List<NsSkillBundle>(); NsSkillScriptParser.LoadAllSkill(ref skills);
+        Assert.Contains(skills.Find(b => b.info.listID == 10).skillList, k => k.skillID == 1010);
+        var sets = new Dictionary<int, NsSkillSetScript>(); NsSkillScriptParser.LoadSkillSet(ref sets);
+        Assert.Equal(1010, sets[10].slotSkills[2]);
+        var ai = new Dictionary<int, NsAIScript>(); NsAIScriptParser.Load(ref ai);
+        Assert.Equal(0.5f, ai[0].aggro.updateTime);
+        var aiAttacks = new List<NsAIAttackScript>(); NsAIAttackScriptParser.Load(ref aiAttacks);
+        Assert.Equal(3f, aiAttacks[1].attackList[1].distanceOver);
+        var modes = new Dictionary<int, NsGameModeScript>(); NsGameModeScriptParser.Load(ref modes);
+        Assert.True(modes[0].ruleMap[GameRule.INDIVIDUAL]);
+        var randoms = new Dictionary<int, NsRandomTableScript>(); NsRandomTableParser.Load(ref randoms);
+        var drops = new Dictionary<int, NsItemDropTableScript>(); NsItemDropTableScriptParser.Load(ref drops);
+        Assert.Equal(2, randoms[drops[0].randomTableIndex]._objectList[0]._objects[0]._keyValue);
+        var spawns = new List<NsNpcSpawnSequenceScript>(); NsNpcSpawnSequenceScriptParser.Load(ref spawns);
+        Assert.Equal((true, 6), (spawns[0].m_spawnSequence[1].m_isBoss, spawns[0].m_spawnSequence[1].m_npcIndexList[0]));
+        var bossCommands = new List<NsBossCommandScript>(); NsBossCommandScriptParser.Load(ref bossCommands);
+        Assert.Equal(3f, bossCommands[0].timesInfo[1].beginTime);
+        var timings = new List<NsTimingResultScript>(); NsTimingResultParser.Load(ref timings);
+        Assert.True(timings[0].isCritical);
+        var constants = new NsPlayConstant(); constants.Load();
+        Assert.Equal(0.3f, constants.stealthTransparent);
+        var status = new NsPlayerStatusScript(); NsPlayerStatusParser.Load(status);
+        Assert.Equal(2f, status.GetHp(2).status);
+    }
+
+    [Fact]
+    public void StoreTablesLandInTheirScripts()
+    {
+        UseTables();
+        var cash = new List<NsCashStoreItemsScript>(); NsCashStoreItemsScriptParser.Load(ref cash);
+        Assert.Equal(500, cash.Find(c => c.productId == "jewel_to_money").numAquire);
+        var skillStore = new List<NsSkillStoreItemsScript>(); NsSkillStoreItemsScriptParser.Load(ref skillStore);
+        Assert.Equal(1000u, skillStore.Find(k => k.skillIndex == 1004).price);
+        var upgrades = new List<NsUpgradeStoreItemsScript>(); NsUpgradeStoreItemsParser.Load(ref upgrades);
+        Assert.Equal("icon_hp", upgrades.Find(u => u.type == StatusUpgradeType.Hp).icon);
+        var achievements = new List<NsGpgAchievementScript>(); NsGpgAchievementScriptParser.Load(ref achievements);
+        Assert.Equal(3, achievements.Find(a => a.id == "achievement_combo_3").numGoal);
+        var quests = new List<NsContinuousQuestScript>(); NsContinuousQuestScriptParser.Load(ref quests);
+        Assert.Equal((QuestRewardType.Jewel, 5), (quests[1].rewardType, quests[1].amountReward));
+        var slang = new NsSlangScript(); NsSlangScriptParer.Load(slang);
+        Assert.True(slang.IsExist("stupid"));
+    }
+
     static readonly Dictionary<string, Action> Loaders = new Dictionary<string, Action>
     {
         ["Buff"] = () => { var m = new Dictionary<int, NsBuffGroupScript>(); NsBuffScriptParser.Load(ref m); },

@@ -54,6 +54,7 @@ public class SystemsTests
         Assert.InRange(Player.position.x, 1f, 4.5f);
 
         Until(2.9f);
+        Assert.True(Player.position.x > 5f && Player.buffManager.IsActiveBuff(BuffType.ChangeStatus));
         Assert.False(Player.IsInvincible());
         Until(3.1f);
         Assert.True(Player.IsInvincible());
@@ -115,15 +116,18 @@ public class SystemsTests
         NsProjectileObject toRange = Shoot(npc, 1), point = Shoot(npc, 2), boomerang = Shoot(npc, 3), arc = Shoot(npc, 4);
         Assert.Equal(24f, point.position.x, 2);
         GameRun.Do("wait 0.3");
-        Assert.Equal(23f, toRange.position.x, 0);
-        Assert.True(arc.position.y > 0.5f);
-        GameRun.Do("wait 0.8");
-        Assert.DoesNotContain(point, npc.projectileManager.projectileList);
-        Assert.True(boomerang.isBackward && boomerang.position.x < 25f);
+        Assert.InRange(toRange.position.x, 23.3f, 23.8f);
+        Assert.InRange(arc.position.y, 1.5f, 2.01f);
+        GameRun.WaitUntil(() => boomerang.isBackward, 1);
+        Assert.InRange(boomerang.position.x, 24.9f, 25.3f);
+        GameRun.WaitUntil(() => arc.curveCalucaltor.isArrivalMaxTime, 1);
+        Assert.InRange(arc.position.x, 25.8f, 26.2f);
+        Assert.InRange(arc.position.y, -0.3f, 0.3f);
         GameRun.Do("wait 0.5");
-        Assert.DoesNotContain(toRange, npc.projectileManager.projectileList);
+        Assert.DoesNotContain(point, npc.projectileManager.projectileList);
         Assert.DoesNotContain(boomerang, npc.projectileManager.projectileList);
-        Assert.Equal(26f, arc.position.x, 1);
+        Assert.Contains(toRange, npc.projectileManager.projectileList);
+        GameRun.WaitUntil(() => !npc.projectileManager.projectileList.Contains(toRange), 0.5f);
     }
 
     [Fact]
@@ -133,7 +137,7 @@ public class SystemsTests
         NsNPCObject npc = Npc(Player.position.x + 6, true);
         float hp = npc.GetStatusValue(StatusType.HP);
         Player.stateManager.ChangeState(GameObjectState.DEFENSE);
-        NsProjectileObject rock = Shoot(npc, 1);
+        NsProjectileObject rock = Shoot(npc, 5);
         GameRun.WaitUntil(() => Player.stateManager.GetCurrStateType() == GameObjectState.DEFENSEBOUNCE, 2);
         Assert.Contains(rock, Player.projectileManager.projectileList);
         float x = rock.position.x;

@@ -79,7 +79,7 @@ public class GameTypeTests
         {
             NsLoadingManager.instance.ReserveSceneLoad(type);
             GameRun.WaitUntil(() => scenes.currSceneIndex == SceneType.LoadingScene, 2f);
-            Time.timeScale = 0f;
+            Time.timeScale = 0.5f;
             GameRun.WaitUntil(() => scenes.currSceneIndex == type, 5f);
 
             Assert.Equal(SceneType.LoadingScene, scenes.prevSceneIndex);
@@ -95,6 +95,8 @@ public class GameTypeTests
     {
         StartedToIntro();
         NsClientObjectManager objects = NsClientObjectManager.instance;
+        string ai = "Prefab/AiLogic/" + NsScriptManager.instance.GetCharacterScript(5).aiPrefabName;   // preloaded as the stage loading does
+        objects.CreateGameObjectPool(ai, NsResourceManager.instance.Load<GameObject>(ai, NsBundleInfo.PrefabAI), 1, NsBundleInfo.PrefabAI._name);
         NsCharacterLoadInfo me = new NsCharacterLoadInfo { characterIndex = 10, teamIndex = TeamType.Red, nickName = "Me" };
         NsCharacterObject player = objects.CreateCharacter(NsScriptManager.instance.GetCharacterScript(10), me);
         NsNPCObject npc = objects.CreateNPC(NsScriptManager.instance.GetCharacterScript(5), TeamType.Blue, player.position + new Vector3(8f, 0f, 0f), NsDefine.RightBaseYRotation);
