@@ -48,7 +48,6 @@ public class NsBuffTriggerAction : NsBaseTriggerAction {
 				    NsBuffTrigger.ApplyBuff(_buffGroupIndex, collisionInfo.target, null);
 				    break;
 			    case CollilsionState.OnLeave:
-				    if (false == _zoneOutRemoveBuff) break;
 				    NsCharacterObject info = collisionInfo.target as NsCharacterObject;
 				    // One removal is made per buff in the group, on the assumption that each call
 				    // removes one buff of that group.

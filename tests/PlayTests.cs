@@ -1,4 +1,3 @@
-using System;
 using PlayFab;
 using UnityEngine;
 using Xunit;
@@ -87,6 +86,8 @@ public class PlayTests
         GameRun.WaitUntil(() => Hero.GetStatusValue(StatusType.HP) == 4, 5);
 
         AttackAt(1.0f);
+        Assert.True(Scene.IsExistTiming());
+        Assert.True(Shown("TimingNoticeSprite"));
         GameRun.Do("tap", "wait 0.1");
         Assert.Equal(GameObjectState.ATTACK, Hero.stateManager.GetCurrStateType());
         GameRun.WaitUntil(() => goblin.IsDead(), 3);
@@ -109,12 +110,41 @@ public class PlayTests
         Assert.True(Scene.isFailedToBossCommand);
         AttackAt(1.0f);
         GameRun.Do("tap");
+        int score = Score.score;
         GameRun.WaitUntil(() => boss.IsDead(), 3);
+        Assert.Equal(score + NsPlayConstant.instance.StageClearScore * boss.property.difficulty, Score.score);
         GameRun.WaitUntil(() => Shown("StageResult"), 10);
         GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsLoadingScene, 15);
         GameRun.WaitUntil(() => Scene != null && Npc() != null, 30);
         Assert.Equal(1, NsMyInfo.instance.currentStage);
         Assert.Equal(1, NsMyInfo.instance.GetGameStatus(GameStatusType.BestClearedStage));
+    }
+
+    // Fever: stage 2, bought from the stage select, sends goblins one by one; each kill fills the fever gauge and
+    // the fifth starts fever mode: the player runs, goblins charge in and any tap strikes, each kill scoring; when
+    // the player's fever time is over the mode ends and the gauge is empty.
+    [Fact]
+    public void FeverModeFollowsAFullGaugeAndEndsAfterItsTime()
+    {
+        Play(money: 100, stage: 2, cleared: 2);
+        Assert.Equal(1, NsMyInfo.instance.currentStage);
+        Assert.Equal(0, _account.GetCurrency("GM"));
+        for (int i = 0; i < 5; i++)
+        {
+            Assert.False(Hero.isFeverMode);
+            NsNPCObject goblin = AttackAt(1.0f);
+            GameRun.Do("tap");
+            GameRun.WaitUntil(() => goblin.IsDead(), 3);
+            Assert.Equal((i + 1) * 0.2f, Score.feverGaugeRate, 3);
+        }
+        Assert.True(Hero.isFeverMode);
+        GameRun.WaitUntil(() => Shown("FeverModeEffect") && Npc() != null, 5);
+        int score = Score.score;
+        for (int i = 0; i < 8; i++)
+            GameRun.Do("tap", "wait 0.4");
+        Assert.True(Score.score > score);
+        GameRun.WaitUntil(() => !Hero.isFeverMode, 15);
+        Assert.Equal(0f, Score.feverGaugeRate);
     }
 
     // The boss command: the hit that would kill the boss slows time and opens the command bar; a tap inside each of
@@ -149,6 +179,7 @@ public class PlayTests
         GameRun.Do("tap");
         GameRun.WaitUntil(() => goblin.IsDead(), 3);
         int score = Score.score;
+        int money = (int)Score.money;
 
         Die();
         GameRun.Do("click ContinueAdsButton", "wait 3");
@@ -167,7 +198,7 @@ public class PlayTests
         GameRun.WaitUntil(() => Shown("ScoreResult"), 3);
         GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsRankScene, 15);
         Assert.Equal(score, _account.Statistics[NsPlayfabDefine.StatScore]);
-        Assert.Equal(50 + (int)Score.money, _account.GetCurrency("GM"));
+        Assert.Equal(50 + money, _account.GetCurrency("GM"));
         GameRun.Do("wait 2", "click ExitButton");
         GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsIntroScene, 10);
     }
