@@ -42,11 +42,12 @@ public static class GameRun
         return _tables = root;
     }
 
-    // A fresh game, as a new process: no key (only the server's login gives it), no managed singletons,
+    // A fresh game, as a new process: the last game's objects gone first, no key (only the server's login gives it), no managed singletons,
     // stand-in server reset, a new persistent data folder.
     public static void Start(bool licensed = true)
     {
         string tables = Tables();
+        EngineHost.Reset();
         typeof(NsSecurity).GetField("_key", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         foreach (Type t in typeof(NsScriptManager).Assembly.GetTypes())
         {

@@ -107,9 +107,15 @@ public static class Player
         return !EngineHost.QuitRequested;
     }
 
+    // As Unity quits: OnApplicationQuit, then every object is destroyed (OnDisable, OnDestroy).
     static void Quit()
     {
         EngineHost.SendToAll("OnApplicationQuit");
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+        {
+            if (t != null && t.parent == null)
+                UnityEngine.Object.DestroyImmediate(t.gameObject);
+        }
     }
 
     // An active object by name, or by a path of names ending in that object.
