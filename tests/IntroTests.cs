@@ -171,7 +171,10 @@ public class IntroTests
     {
         Intro();
         NsGameSaveData.NsDetail before = NsGameSaveData.instance.LoadSaveData();
-        GameRun.Do("click SettingButton", "wait 1");
+        GameRun.Do("click SkillButton", "wait 1");
+        // The skill's text (UILocalize, key SkillWhirlwind) is shown in English before the language is changed.
+        Assert.Equal("Whirlwind: strikes all around", Row("SkillPanel", 0).transform.Find("ExplanationLabel").GetComponent<UILabel>().text);
+        GameRun.Do("click SkillPanel/CloseButton", "wait 1", "click SettingButton", "wait 1");
         Assert.Equal("Tester", Label("SettingPanel/NickNameLabel").text);
         Assert.Equal("Game ID : " + _account.PlayFabId, Label("SettingPanel/PlayfabIdLabel").text);
         GameRun.Do("click SoundToggle", "click BgmToggle", "click PushNotifyToggle", "click LowSpecToggle");
@@ -190,6 +193,8 @@ public class IntroTests
         Assert.Null(Player.FindActive("LangSelectPanel"));
         Assert.Equal("ko", Localization.language);
         Assert.Equal("ko", NsGameSaveData.instance.LoadSaveDataUnsafe().language);
+        GameRun.Do("click SettingPanel/CloseButton", "wait 1", "click SkillButton", "wait 1");
+        Assert.Equal("회오리 베기: 주위의 적을 모두 공격", Row("SkillPanel", 0).transform.Find("ExplanationLabel").GetComponent<UILabel>().text);
     }
 
     // The cash store's row of a table entry: rewarded ads first, then the billing products, then the trades.

@@ -3,8 +3,9 @@ using UnityEngine;
 using Xunit;
 
 // The ends of a stage's play (issue 8, last bullet), on the branches the played-stage tests (PlayTests) leave:
-// a Perfect kill's share of the fever gauge, a boss command failed by a tap outside its window, and the dead
-// menu's refused money continue and its exit to game over, which keeps a better earlier score on the leaderboard.
+// a Perfect kill's share of the fever gauge, the chargers left at fever's end and the last stage's all clear,
+// a boss command failed by a tap outside its window and a tap after its last window, and the dead menu's
+// refused money continue and its exit to game over, which keeps a better earlier score on the leaderboard.
 public class PlayEndTests
 {
     static PlayFabAccount _account;
@@ -14,7 +15,7 @@ public class PlayEndTests
     static NsScoreManager Score => NsScoreManager.instance;
 
     // Logo, intro, the stage select's play button, loading, play; the tutorial already played.
-    static void Play(int money = 0, int bestScore = 0)
+    static void Play(int money = 0, int bestScore = 0, int stage = 1)
     {
         GameRun.Start();
         GameRun.WaitUntil(() => GooglePlayManager.Instance.loadedAuthToken.Length > 0, 30);
@@ -23,9 +24,9 @@ public class PlayEndTests
         _account.SetCurrency("GM", money);
         if (bestScore > 0)
             _account.Statistics[NsPlayfabDefine.StatScore] = bestScore;
-        _account.Data["gameStatus"] = NsStringUtil.FromArray(new[] { (int)TutorialStep.End, 0, 1, 0, 0 });
+        _account.Data["gameStatus"] = NsStringUtil.FromArray(new[] { (int)TutorialStep.End, 0, 1, stage, 0 });
         GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsIntroScene && NsGUIManager.instance.introSceneUI != null, 60);
-        GameRun.Do("wait 1", "click PlayButton", "wait 0.5", "click StageSelectPanel/PlayGameButton");
+        GameRun.Do("wait 1", "click PlayButton", "wait 0.5", "click StageSelectPanel/" + stage + "/Texture", "click StageSelectPanel/PlayGameButton");
         GameRun.WaitUntil(() => Scene != null, 20);
     }
 
@@ -35,6 +36,11 @@ public class PlayEndTests
             if (o is NsNPCObject n && !n.IsDead())
                 return n;
         return null;
+    }
+
+    static int NumAlive()
+    {
+        return NsClientObjectManager.instance.characterList.FindAll(o => o is NsNPCObject && !o.IsDead()).Count;
     }
 
     // The NPC's next attack at the given animation time (Attack: TimingEasyBegin 0.5, the Perfect frames from 1.3, attack 1.5).
@@ -66,12 +72,40 @@ public class PlayEndTests
         Assert.False(Hero.isFeverMode);
     }
 
-    // The boss command: a tap before the first window fails it at once: the bar's first mark turns red, time runs
-    // at full speed again, the boss fights on, and its death pays the stage's clear score but no command score.
+    // Stage 2 (the last, bought from the stage select): five kills start fever; with no tap the chargers pile up, and
+    // at fever's end the game puts them down unpaid (no money, no score); the wave goes on to the stage's end, and with
+    // no next map the game is all cleared: the score is saved to the leaderboard and the rank screen follows.
     [Fact]
-    public void BossCommandTappedOutsideItsWindowFailsAndPaysNoCommandScore()
+    public void FeverEndPutsItsChargersDownUnpaidAndTheLastStageIsAllCleared()
     {
-        Play();
+        Play(money: 100, stage: 2);
+        for (int i = 0; i < 5; i++)
+        {
+            NsNPCObject goblin = AttackAt(1.0f);
+            GameRun.Do("tap");
+            GameRun.WaitUntil(() => goblin.IsDead(), 3);
+        }
+        Assert.True(Hero.isFeverMode);
+        float money = Score.money;
+        int score = Score.score, chargers = 0;
+        GameRun.WaitUntil(() => { chargers = System.Math.Max(chargers, NumAlive()); return !Hero.isFeverMode; }, 15);
+        Assert.True(chargers > 1);
+        Assert.Equal(0, NumAlive());
+        Assert.Equal(money, Score.money);
+        Assert.Equal(score, Score.score);
+
+        GameRun.WaitUntil(() => Shown("StageResult"), 5);
+        GameRun.WaitUntil(() => Shown("AllClearTextLabel"), 10);
+        Assert.Equal(1, NsMyInfo.instance.GetGameStatus(GameStatusType.IsAllCleared));
+        GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsRankScene, 15);
+        Assert.Equal(score, _account.Statistics[NsPlayfabDefine.StatScore]);
+        Assert.Equal((int)money, _account.GetCurrency("GM"));
+    }
+
+    // Kills the stage's goblins with taps in their windows, then hits the boss until the hit that would kill it opens
+    // the command bar for input.
+    static NsNPCObject BossCommand()
+    {
         while (!Scene.isCurrentBoss)
         {
             AttackAt(1.0f);
@@ -84,6 +118,16 @@ public class PlayEndTests
             GameRun.Do("tap", "wait 0.5");
         } while (!Scene.isBossCommandMode);
         GameRun.WaitUntil(() => Scene.isBossCommandModeUserInput, 5);
+        return boss;
+    }
+
+    // The boss command: a tap before the first window fails it at once: the bar's first mark turns red, time runs
+    // at full speed again, the boss fights on, and its death pays the stage's clear score but no command score.
+    [Fact]
+    public void BossCommandTappedOutsideItsWindowFailsAndPaysNoCommandScore()
+    {
+        Play();
+        NsNPCObject boss = BossCommand();
         Assert.True(NsGUIManager.instance.playSceneUI.GetCurrentBossCommandTime() < NsScriptManager.instance.GetBossCommandScript(0).timesInfo[0].beginTime);
 
         GameRun.Do("tap");
@@ -99,6 +143,28 @@ public class PlayEndTests
         GameRun.WaitUntil(() => Shown("StageResult"), 10);
         Assert.Equal("0", Text("BossCmdScoreLabel"));
         Assert.Equal((NsPlayConstant.instance.StageClearScore * boss.property.difficulty).ToString(), Text("StageClearScoreLabel"));
+    }
+
+    // A tap after the last window is judged, while the success is shown, judges nothing (no read past the windows'
+    // list, no exception in the play scene's Update) and the command stays a success.
+    [Fact]
+    public void BossCommandIgnoresATapAfterItsLastWindow()
+    {
+        Play();
+        BossCommand();
+        foreach (NsBossCommandScript.NsTimeSet t in NsScriptManager.instance.GetBossCommandScript(0).timesInfo)
+        {
+            GameRun.WaitUntil(() => NsGUIManager.instance.playSceneUI.GetCurrentBossCommandTime() >= (t.beginTime + t.endTime) / 2, 10);
+            GameRun.Do("tap");
+        }
+        System.IO.TextWriter console = System.Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        GameRun.Do("wait 0.1", "tap");
+        System.Console.SetOut(console);
+        Assert.True(Scene.isBossCommandModeUserInput);
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.False(Scene.isFailedToBossCommand);
     }
 
     // Dead with no money: the money continue is refused (nothing charged, the dead menu stays); its game-over button

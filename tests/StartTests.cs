@@ -7,9 +7,10 @@ using Xunit;
 
 public class StartTests
 {
-    // As a new process: no key, no game managers, a fresh stand-in server and data folder.
+    // As a new process: the last game gone, no key, no game managers, a fresh stand-in server and data folder.
     static void Fresh()
     {
+        EngineHost.Reset();
         typeof(NsSecurity).GetField("_key", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         foreach (Type t in typeof(NsScriptManager).Assembly.GetTypes())
         {
@@ -18,6 +19,8 @@ public class StartTests
                 b.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
         PlayFabStandIn.Reset();
+        if (Path.GetFileName(EngineHost.PersistentDataPath).StartsWith("start-") && Directory.Exists(EngineHost.PersistentDataPath))
+            Directory.Delete(EngineHost.PersistentDataPath, true);
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
     }
 

@@ -29,7 +29,7 @@ public class UiTweenTests
     {
         StartIn("ja-JP", true);
         Assert.Equal("ja", Localization.language);
-        Assert.Equal("Quit the game?", Localization.Get("AskQuitApp"));
+        Assert.Equal("ゲームを終了しますか？", Localization.Get("AskQuitApp"));
         Assert.Equal("ja", NsGameSaveData.instance.LoadSaveDataUnsafe().language);
 
         StartIn("de-DE", false);

@@ -355,7 +355,7 @@ public class NsPlayScene : NsBaseGameScene
         if (player.IsDead() == false)
         {
             bool istouch = Input.GetMouseButtonDown(0) && !m_uiScene.IsTouchedUI();
-            if (istouch && isBossCommandModeUserInput)
+            if (istouch && isBossCommandModeUserInput && m_currentBossJudgeIndex < m_currentStageBossCmdScript.timesInfo.Count)
             {
                 CheckBossCommand();
             }
