@@ -42,11 +42,10 @@ public static class GameRun
         return _tables = root;
     }
 
-    // A fresh game, as a new process: the last game's objects gone first, no key (only the server's login gives it), no managed singletons,
-    // stand-in server reset, a new persistent data folder.
-    public static void Start(bool licensed = true)
+    // As a new process: the last game's objects gone first, no key (only the server's login gives it),
+    // no managed singletons, stand-in server reset, a new persistent data folder.
+    public static void Fresh()
     {
-        string tables = Tables();
         EngineHost.Reset();
         typeof(NsSecurity).GetField("_key", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         foreach (Type t in typeof(NsScriptManager).Assembly.GetTypes())
@@ -59,6 +58,13 @@ public static class GameRun
         if (Directory.Exists(EngineHost.PersistentDataPath) && Path.GetFileName(EngineHost.PersistentDataPath).StartsWith("gamerun-data-"))
             Directory.Delete(EngineHost.PersistentDataPath, true);
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "gamerun-data-" + Guid.NewGuid().ToString("N"));
+    }
+
+    // A fresh game behind the licence (its "License" title data) with the test tables.
+    public static void Start(bool licensed = true)
+    {
+        string tables = Tables();
+        Fresh();
         if (licensed)
             PlayFabStandIn.SetTitleData("License", Licence);
         Player.Start(new[] { tables });

@@ -2,7 +2,7 @@ using PlayFab;
 using UnityEngine;
 using Xunit;
 
-// Issue 5: the start-up login on the PlayFab stand-in, billing answered unpaid, ads never ready.
+// The start-up login on the PlayFab stand-in (billing and ads are tried through the store screen in IntroTests).
 public class ServiceTests
 {
     // The start, up to the moment the login request is on its way to the stand-in server.
@@ -37,33 +37,5 @@ public class ServiceTests
         Assert.Equal(4, NsPlayPowerManager.instance.numBase);
         Assert.InRange(NsPlayPowerManager.instance.chargingTime, 590, 600);
         Assert.Equal(account.Data["deviceInfo"], SystemInfo.deviceModel + " / " + SystemInfo.operatingSystem);
-    }
-
-    [Fact]
-    public void UnpaidPurchaseGrantsNothing()
-    {
-        StartUntilLoginSent();
-        LoggedIn();
-        Assert.True(AndroidManager.instance.IsInappConnected());
-        BillingResult answer = null;
-
-        Assert.True(AndroidManager.instance.Purchase("jewel_100", r => answer = r));
-        GameRun.WaitUntil(() => answer != null, 1f);
-
-        Assert.False(answer.IsSuccess);
-        Assert.Null(AndroidManager.instance.GetPurchaseDetail("jewel_100"));
-        Assert.Empty(PlayFabStandIn.ValidatedReceipts);
-        Assert.Equal(0, PlayFabStandIn.CurrentAccount.GetCurrency("JW"));
-        Assert.Equal(0, NsMyInfo.instance.jewel);
-    }
-
-    [Fact]
-    public void AdWithNoNetworkReadyRewardsAtOnce()
-    {
-        StartUntilLoginSent();
-        LoggedIn();
-        int rewarded = 0;
-        AdsManager.instance.AdvertisingShow(() => rewarded++);
-        Assert.Equal(1, rewarded);
     }
 }

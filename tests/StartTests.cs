@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Reflection;
 using PlayFab;
@@ -7,29 +6,12 @@ using Xunit;
 
 public class StartTests
 {
-    // As a new process: the last game gone, no key, no game managers, a fresh stand-in server and data folder.
-    static void Fresh()
-    {
-        EngineHost.Reset();
-        typeof(NsSecurity).GetField("_key", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        foreach (Type t in typeof(NsScriptManager).Assembly.GetTypes())
-        {
-            Type b = t.BaseType;
-            if (b != null && b.IsGenericType && b.GetGenericTypeDefinition() == typeof(NsSingletonManaged<>))
-                b.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        }
-        PlayFabStandIn.Reset();
-        if (Path.GetFileName(EngineHost.PersistentDataPath).StartsWith("start-") && Directory.Exists(EngineHost.PersistentDataPath))
-            Directory.Delete(EngineHost.PersistentDataPath, true);
-        EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
-    }
-
     // The README's start: the logo flow signs in and logs in to the stand-in server, which serves
     // no licence, so the tables stay closed.
     [Fact]
     public void TheReadmeStartLogsInAndStaysBehindTheLicence()
     {
-        Fresh();
+        GameRun.Fresh();
         StringWriter output = new StringWriter();
         Player.Run(new StringReader("wait 5\nscreen\nquit\n"), output, new string[0], 3600);
 
@@ -38,6 +20,7 @@ public class StartTests
         Assert.Single(PlayFabStandIn.Accounts);
         Assert.Null(typeof(NsSecurity).GetField("_key", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
         Assert.False(NsScriptManager.instance.IsAlreadyLoaded());
+        Assert.Null(NsScoreManager.instance);
     }
 
     // Without the network permissions the logo asks first in the global dialog box; its OK button,
@@ -45,7 +28,7 @@ public class StartTests
     [Fact]
     public void ThePermissionDialogsOkRequestsThemAndTheLoginFollows()
     {
-        Fresh();
+        GameRun.Fresh();
         Player.Start(new string[0]);
         PermissionsManager.TestSetGranted(AN_Permission.INTERNET, false);
         StringWriter output = new StringWriter();

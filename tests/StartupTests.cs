@@ -7,21 +7,6 @@ public class StartupTests
 {
     static byte[] Key() => (byte[])typeof(NsSecurity).GetField("_key", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
-    // Started as the README says: the stand-in server serves no "License", so the login answer gives no key,
-    // its first encrypted value throws, InitializeFinish is never reached and the tables stay closed.
-    [Fact]
-    public void WithoutLicenceTheTablesStayClosed()
-    {
-        GameRun.Start(licensed: false);
-        GameRun.WaitUntil(() => PlayFabStandIn.CurrentAccount != null && PlayFabStandIn.PendingReplies == 0, 10f);
-        GameRun.Do("wait 3");
-
-        Assert.Null(Key());
-        Assert.False(NsScriptManager.instance.IsAlreadyLoaded());
-        Assert.Null(NsScoreManager.instance);
-        Assert.ThrowsAny<System.Exception>(() => NsMyInfo.instance.money);
-    }
-
     // Awake, the locale, sign-in, the server's login with the licence, the tables, InitializeFinish, logo to intro.
     [Fact]
     public void BehindTheLicenceTheGameStartsUp()
