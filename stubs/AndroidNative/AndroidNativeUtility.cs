@@ -42,7 +42,6 @@ public enum AN_Permission
 
 public enum AN_PermissionState
 {
-    DENIED = -1,
     GRANTED = 0
 }
 

@@ -40,15 +40,13 @@ public class BillingResult
     public const int USER_CANCELED = 1;
     public const int ITEM_NOT_OWNED = 8;
 
-    public BillingResult(int response, string message, GooglePurchaseTemplate purchase)
+    public BillingResult(int response, GooglePurchaseTemplate purchase)
     {
         Response = response;
-        Message = message;
         Purchase = purchase;
     }
 
     public int Response { get; private set; }
-    public string Message { get; private set; }
     public GooglePurchaseTemplate Purchase { get; private set; }
 
     public bool IsSuccess
@@ -101,13 +99,13 @@ public class AndroidInAppPurchaseManager : Singleton<AndroidInAppPurchaseManager
         StandInDeferred.Next(() =>
         {
             IsConnected = true;
-            Raise(ActionBillingSetupFinished, new BillingResult(BillingResult.OK, "Setup successful.", null));
+            Raise(ActionBillingSetupFinished, new BillingResult(BillingResult.OK, null));
         });
     }
 
     public void RetrieveProducDetails()
     {
-        StandInDeferred.Next(() => Raise(ActionRetrieveProducsFinished, new BillingResult(BillingResult.OK, "OK", null)));
+        StandInDeferred.Next(() => Raise(ActionRetrieveProducsFinished, new BillingResult(BillingResult.OK, null)));
     }
 
     public void Purchase(string SKU)
@@ -117,12 +115,12 @@ public class AndroidInAppPurchaseManager : Singleton<AndroidInAppPurchaseManager
         {
             if (!paid)
             {
-                Raise(ActionProductPurchased, new BillingResult(BillingResult.USER_CANCELED, "User canceled.", null));
+                Raise(ActionProductPurchased, new BillingResult(BillingResult.USER_CANCELED, null));
                 return;
             }
             GooglePurchaseTemplate purchase = new GooglePurchaseTemplate(SKU);
             Inventory.Purchases.Add(purchase);
-            Raise(ActionProductPurchased, new BillingResult(BillingResult.OK, "OK", purchase));
+            Raise(ActionProductPurchased, new BillingResult(BillingResult.OK, purchase));
         });
     }
 
@@ -133,11 +131,11 @@ public class AndroidInAppPurchaseManager : Singleton<AndroidInAppPurchaseManager
             GooglePurchaseTemplate purchase = Inventory.GetPurchaseDetails(SKU);
             if (purchase == null)
             {
-                Raise(ActionProductConsumed, new BillingResult(BillingResult.ITEM_NOT_OWNED, "Item not owned.", null));
+                Raise(ActionProductConsumed, new BillingResult(BillingResult.ITEM_NOT_OWNED, null));
                 return;
             }
             Inventory.Purchases.Remove(purchase);
-            Raise(ActionProductConsumed, new BillingResult(BillingResult.OK, "OK", purchase));
+            Raise(ActionProductConsumed, new BillingResult(BillingResult.OK, purchase));
         });
     }
 

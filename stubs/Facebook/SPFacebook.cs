@@ -63,14 +63,12 @@ public class FB_PostResult : FB_Result
 
 public class FB_AppRequestResult : FB_Result
 {
-    public FB_AppRequestResult(string requestId, List<string> recipients) : base(null)
+    FB_AppRequestResult() : base(null)
     {
-        ReuqestId = requestId;
-        Recipients = recipients;
     }
 
-    public string ReuqestId { get; private set; }
-    public List<string> Recipients { get; private set; }
+    public string ReuqestId { get; }
+    public List<string> Recipients { get; }
 }
 
 public class FB_UserInfo

@@ -108,16 +108,4 @@ public class EventDelegate
         list.Add(del);
         return del;
     }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-    {
-        var del = new EventDelegate(callback);
-        list.Add(del);
-        return del;
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        return list.RemoveAll(d => d.mCallback == callback) > 0;
-    }
 }

@@ -15,8 +15,6 @@ public class UIButtonColor : UIWidgetContainer
     public enum State
     {
         Normal,
-        Hover,
-        Pressed,
         Disabled,
     }
 
@@ -42,12 +40,6 @@ public class UIButtonColor : UIWidgetContainer
             if (mState == State.Normal)
                 ApplyColor();
         }
-    }
-
-    public virtual bool isEnabled
-    {
-        get { return enabled; }
-        set { enabled = value; }
     }
 
     public void CacheDefaultColor()
@@ -92,7 +84,7 @@ public class UIButton : UIButtonColor
     public List<EventDelegate> onClick = new List<EventDelegate>();
     [SerializeField] string mNormalSprite;
 
-    public override bool isEnabled
+    public bool isEnabled
     {
         get
         {
@@ -212,7 +204,6 @@ public class UIInput : UIWidgetContainer
     public static UIInput current;
     public UILabel label;
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    public List<EventDelegate> onSubmit = new List<EventDelegate>();
     [SerializeField] string mValue = "";
 
     public string value
@@ -228,11 +219,6 @@ public class UIInput : UIWidgetContainer
                 label.text = value;
             Run(onChange);
         }
-    }
-
-    public void Submit()
-    {
-        Run(onSubmit);
     }
 
     void Run(List<EventDelegate> list)

@@ -1,6 +1,5 @@
 // Stand-in for NGUI's Localization (CSV table, one column per language), UILocalize, ByteReader (CSV rows) and BetterList<T>.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -25,15 +24,6 @@ public static class Localization
             mIndex = -1;
             mLanguages = new string[0];
         };
-    }
-
-    public static string[] knownLanguages
-    {
-        get
-        {
-            Load();
-            return mLanguages;
-        }
     }
 
     public static string language
@@ -144,10 +134,6 @@ public class ByteReader
             mOffset = 1;
     }
 
-    public ByteReader(TextAsset asset) : this(asset.bytes)
-    {
-    }
-
     public bool canRead
     {
         get { return mOffset < mText.Length; }
@@ -211,7 +197,7 @@ public class ByteReader
     }
 }
 
-public class BetterList<T> : IEnumerable<T>
+public class BetterList<T>
 {
     public T[] buffer = new T[0];
     public int size;
@@ -224,12 +210,6 @@ public class BetterList<T> : IEnumerable<T>
                 throw new IndexOutOfRangeException();
             return buffer[i];
         }
-        set
-        {
-            if ((uint)i >= (uint)size)
-                throw new IndexOutOfRangeException();
-            buffer[i] = value;
-        }
     }
 
     public void Add(T item)
@@ -237,21 +217,5 @@ public class BetterList<T> : IEnumerable<T>
         if (size == buffer.Length)
             Array.Resize(ref buffer, Math.Max(8, size * 2));
         buffer[size++] = item;
-    }
-
-    public void Clear()
-    {
-        size = 0;
-    }
-
-    public IEnumerator<T> GetEnumerator()
-    {
-        for (int i = 0; i < size; ++i)
-            yield return buffer[i];
-    }
-
-    IEnumerator IEnumerable.GetEnumerator()
-    {
-        return GetEnumerator();
     }
 }

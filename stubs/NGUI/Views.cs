@@ -1,14 +1,11 @@
-// Stand-in for NGUI's UIScrollView, UIDragScrollView, UIGrid, UICamera (with its MouseOrTouch) and UIEventListener.
+// Stand-in for NGUI's UIScrollView, UIDragScrollView, UIGrid and UICamera (with its MouseOrTouch).
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
 {
-    public Vector2 dragAmount;
-
     public void ResetPosition()
     {
-        dragAmount = Vector2.zero;
     }
 }
 
@@ -22,7 +19,6 @@ public class UIGrid : UIWidgetContainer
     public enum Arrangement
     {
         Horizontal,
-        Vertical,
     }
 
     public Arrangement arrangement = Arrangement.Horizontal;
@@ -74,15 +70,10 @@ public class UICamera : MonoBehaviour
     public class MouseOrTouch
     {
         public GameObject pressed;
-        public GameObject current;
     }
 
-    public static UICamera current;
-    public static MouseOrTouch currentTouch;
     public static int currentTouchID = -1;
     public static Vector3 lastWorldPosition;
-    public static GameObject hoveredObject;
-    public static GameObject selectedObject;
     public static List<MouseOrTouch> activeTouches = new List<MouseOrTouch>();
 
     static UICamera()
@@ -90,10 +81,7 @@ public class UICamera : MonoBehaviour
         EngineHost.Reseted += () =>
         {
             activeTouches.Clear();
-            currentTouch = null;
             currentTouchID = -1;
-            current = null;
-            hoveredObject = selectedObject = null;
             UIButton.current = null;
         };
     }
@@ -103,49 +91,15 @@ public class UICamera : MonoBehaviour
         if (go == null || !go.activeInHierarchy)
             return;
         lastWorldPosition = go.transform.position;
-        hoveredObject = go;
         if (funcName == "OnPress" && obj is bool down)
         {
             activeTouches.RemoveAll(t => t.pressed == go);
             if (down)
-            {
-                currentTouch = new MouseOrTouch { pressed = go, current = go };
-                activeTouches.Add(currentTouch);
-                selectedObject = go;
-            }
+                activeTouches.Add(new MouseOrTouch { pressed = go });
         }
         if (obj == null)
             go.SendMessage(funcName, SendMessageOptions.DontRequireReceiver);
         else
             go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
-    }
-}
-
-public class UIEventListener : MonoBehaviour
-{
-    public delegate void VoidDelegate(GameObject go);
-    public delegate void BoolDelegate(GameObject go, bool state);
-
-    public VoidDelegate onClick;
-    public BoolDelegate onPress;
-
-    void OnClick()
-    {
-        if (onClick != null)
-            onClick(gameObject);
-    }
-
-    void OnPress(bool isPressed)
-    {
-        if (onPress != null)
-            onPress(gameObject, isPressed);
-    }
-
-    public static UIEventListener Get(GameObject go)
-    {
-        UIEventListener listener = go.GetComponent<UIEventListener>();
-        if (listener == null)
-            listener = go.AddComponent<UIEventListener>();
-        return listener;
     }
 }

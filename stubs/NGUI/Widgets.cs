@@ -1,12 +1,7 @@
-// Stand-in for NGUI's drawn elements: UIRect, UIWidget, UILabel, UIBasicSprite, UISprite, UITexture, UIPanel, UIRoot.
+// Stand-in for NGUI's drawn elements: UIWidget, UILabel, UIBasicSprite, UISprite, UITexture, UIPanel, UIRoot.
 using UnityEngine;
 
-public abstract class UIRect : MonoBehaviour
-{
-    public abstract float alpha { get; set; }
-}
-
-public class UIWidget : UIRect
+public class UIWidget : MonoBehaviour
 {
     [SerializeField] protected Color mColor = new Color(1f, 1f, 1f, 1f);
     [SerializeField] protected int mWidth = 100;
@@ -19,7 +14,7 @@ public class UIWidget : UIRect
         set { mColor = value; }
     }
 
-    public override float alpha
+    public float alpha
     {
         get { return mColor.a; }
         set { mColor.a = value; }
@@ -93,27 +88,20 @@ public class UISprite : UIBasicSprite
 public class UITexture : UIBasicSprite
 {
     [SerializeField] Texture mTexture;
-    [SerializeField] Material mMat;
 
     public Texture mainTexture
     {
         get { return mTexture; }
         set { mTexture = value; }
     }
-
-    public Material material
-    {
-        get { return mMat; }
-        set { mMat = value; }
-    }
 }
 
-public class UIPanel : UIRect
+public class UIPanel : MonoBehaviour
 {
     [SerializeField] float mAlpha = 1f;
     [SerializeField] int mDepth;
 
-    public override float alpha
+    public float alpha
     {
         get { return mAlpha; }
         set { mAlpha = Mathf.Clamp01(value); }

@@ -23,7 +23,6 @@ namespace PlayFab.ClientModels
     public class LoginResult
     {
         public string PlayFabId;
-        public string SessionTicket;
         public bool NewlyCreated;
         public GetPlayerCombinedInfoResultPayload InfoResultPayload;
     }
@@ -62,8 +61,6 @@ namespace PlayFab.ClientModels
     public class VirtualCurrencyRechargeTime
     {
         public int SecondsToRecharge;
-        public DateTime RechargeTime;
-        public int RechargeMax;
     }
 
     public class AndroidDevicePushNotificationRegistrationRequest
@@ -102,7 +99,6 @@ namespace PlayFab.ClientModels
 
     public class GetUserDataResult
     {
-        public Dictionary<string, UserDataRecord> Data;
     }
 
     public class StatisticUpdate
@@ -285,8 +281,6 @@ namespace PlayFab.ClientModels
 
     public class ScriptExecutionError
     {
-        public string Error;
-        public string Message;
         public string StackTrace;
     }
 }

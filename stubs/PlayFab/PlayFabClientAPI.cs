@@ -76,7 +76,6 @@ namespace PlayFab
                 return new LoginResult
                 {
                     PlayFabId = account.PlayFabId,
-                    SessionTicket = account.PlayFabId + "-" + PlayFabStandIn.NextTicket(),
                     NewlyCreated = created,
                     InfoResultPayload = payload
                 };
@@ -88,7 +87,6 @@ namespace PlayFab
             Call(resultCallback, errorCallback, a =>
             {
                 Require(!string.IsNullOrEmpty(request.DeviceToken), PlayFabErrorCode.InvalidParams, "DeviceToken is required");
-                a.PushDeviceToken = request.DeviceToken;
                 return new AndroidDevicePushNotificationRegistrationResult();
             });
         }
@@ -133,7 +131,7 @@ namespace PlayFab
             {
                 var owner = string.IsNullOrEmpty(request.PlayFabId) ? a : PlayFabStandIn.Accounts.FirstOrDefault(o => o.PlayFabId == request.PlayFabId);
                 Require(owner != null, PlayFabErrorCode.AccountNotFound, "User not found");
-                return new GetUserDataResult { Data = UserData(owner, request.Keys) };
+                return new GetUserDataResult();
             });
         }
 

@@ -11,7 +11,6 @@ namespace PlayFab
 
     public enum PlayFabErrorCode
     {
-        Unknown = 1,
         InvalidParams = 1000,
         AccountNotFound = 1001,
         AccountBanned = 1002,
@@ -75,7 +74,6 @@ namespace PlayFab
     public static class PlayFabAndroidPlugin
     {
         public static string SenderId;
-        public static bool RoutingEnabled = true;
 
         public static void Init(string senderId)
         {
@@ -89,7 +87,6 @@ namespace PlayFab
 
         public static void UpdateRouting(bool enable)
         {
-            RoutingEnabled = enable;
         }
     }
 }

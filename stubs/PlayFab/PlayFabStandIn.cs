@@ -15,7 +15,6 @@ namespace PlayFab
         public string GoogleToken;
         public string DisplayName;
         public string FacebookId;
-        public string PushDeviceToken;
         public bool Banned;
         public readonly Dictionary<string, string> Data = new Dictionary<string, string>();
         public readonly Dictionary<string, int> Statistics = new Dictionary<string, int>();
@@ -81,7 +80,7 @@ namespace PlayFab
             int seconds = SecondsToRecharge();
             return new Dictionary<string, VirtualCurrencyRechargeTime>
             {
-                { "PP", new VirtualCurrencyRechargeTime { SecondsToRecharge = seconds, RechargeTime = PlayFabStandIn.ServerTime.AddSeconds(seconds), RechargeMax = PlayFabStandIn.PPMax } }
+                { "PP", new VirtualCurrencyRechargeTime { SecondsToRecharge = seconds } }
             };
         }
     }
@@ -99,7 +98,6 @@ namespace PlayFab
         static readonly Dictionary<string, KeyValuePair<string, int>> _coupons = new Dictionary<string, KeyValuePair<string, int>>(StringComparer.OrdinalIgnoreCase);
         static readonly List<KeyValuePair<int, Action>> _queue = new List<KeyValuePair<int, Action>>();
         static PlayFabPump _pump;
-        static int _tickets;
 
         public static DateTime ServerTime => ClockStart.AddSeconds(Time.realtimeSinceStartup) + ClockOffset;
         public static IReadOnlyDictionary<string, string> TitleData => _titleData;
@@ -114,14 +112,12 @@ namespace PlayFab
             _titleData.Clear();
             _coupons.Clear();
             _queue.Clear();
-            _tickets = 0;
             PlayFabSettings.TitleId = null;
             PlayFabGoogleCloudMessaging._RegistrationReadyCallback = null;
             PlayFabGoogleCloudMessaging._RegistrationCallback = null;
             PlayFabGoogleCloudMessaging._MessageCallback = null;
             PlayFabGoogleCloudMessaging.Token = null;
             PlayFabAndroidPlugin.SenderId = null;
-            PlayFabAndroidPlugin.RoutingEnabled = true;
         }
 
         public static void SetTitleData(string key, string value)
@@ -142,11 +138,6 @@ namespace PlayFab
             var account = new PlayFabAccount { PlayFabId = (0x5E1F00A0 + Accounts.Count).ToString("X16"), GoogleToken = googleToken };
             Accounts.Add(account);
             return account;
-        }
-
-        internal static int NextTicket()
-        {
-            return ++_tickets;
         }
 
         internal static void Enqueue(Action reply)
@@ -252,7 +243,7 @@ namespace PlayFab
                         break;
                     }
                     default:
-                        result.Error = new ScriptExecutionError { Error = "CloudScriptNotFound", Message = "No function named " + request.FunctionName + " was found to execute" };
+                        result.Error = new ScriptExecutionError();
                         break;
                 }
             }
@@ -260,7 +251,7 @@ namespace PlayFab
             {
                 var apiError = new JsonObject { { "code", 400UL }, { "error", fault.Code.ToString() }, { "errorCode", (ulong)fault.Code }, { "errorMessage", fault.Message } };
                 result.Logs.Add(new LogStatement { Data = new JsonObject { { "apiError", apiError } } });
-                result.Error = new ScriptExecutionError { Error = "JavascriptException", Message = fault.Message, StackTrace = "Error: " + fault.Message + "\n    at handlers." + request.FunctionName };
+                result.Error = new ScriptExecutionError { StackTrace = "Error: " + fault.Message + "\n    at handlers." + request.FunctionName };
                 result.FunctionResult = null;
             }
             return result;

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-    public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum QueueMode { PlayNow = 2 }
 
     public class AnimationClip : Object
     {
@@ -143,12 +143,6 @@ namespace UnityEngine
 
         public bool isPlaying { get { return States.Exists(s => s.enabled); } }
 
-        public bool IsPlaying(string name)
-        {
-            AnimationState s = this[name];
-            return s != null && s.enabled;
-        }
-
         public void AddClip(AnimationClip clip, string newName)
         {
             States.RemoveAll(s => s.name == (newName ?? clip.name));
@@ -244,11 +238,6 @@ namespace UnityEngine
             {
                 Start(st, targetWeight, fadeLength, false);
             }
-        }
-
-        public void Stop()
-        {
-            States.ForEach(s => s.Stop());
         }
 
         public void Rewind()

@@ -3,29 +3,24 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+    public enum AnimatorUpdateMode { UnscaledTime = 2 }
 
     public class RuntimeAnimatorController : Object
     {
         internal readonly List<AnimationClip> _clips = new List<AnimationClip>();
-        public AnimationClip[] animationClips { get { return _clips.ToArray(); } }
     }
 
     public class AnimationClipPair
     {
         public AnimationClip originalClip;
-        public AnimationClip overrideClip;
     }
 
     public class AnimatorOverrideController : RuntimeAnimatorController
     {
-        RuntimeAnimatorController _source;
         public RuntimeAnimatorController runtimeAnimatorController
         {
-            get { return _source; }
             set
             {
-                _source = value;
                 _clips.Clear();
                 if (value != null)
                 {
@@ -36,7 +31,7 @@ namespace UnityEngine
 
         public AnimationClipPair[] clips
         {
-            get { return _clips.ConvertAll(c => new AnimationClipPair { originalClip = c, overrideClip = c }).ToArray(); }
+            get { return _clips.ConvertAll(c => new AnimationClipPair { originalClip = c }).ToArray(); }
         }
     }
 
@@ -80,12 +75,6 @@ namespace UnityEngine
                 }
                 return _controller;
             }
-            set
-            {
-                _controller = value;
-                _current = value != null && value._clips.Count > 0 ? value._clips[0] : null;
-                _time = 0f;
-            }
         }
 
         public Vector3 deltaPosition { get { return Vector3.zero; } }
@@ -93,7 +82,6 @@ namespace UnityEngine
 
         public float playbackTime
         {
-            get { return _time; }
             set { _time = value; }
         }
 

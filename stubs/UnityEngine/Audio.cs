@@ -18,7 +18,7 @@ namespace UnityEngine
         bool _playing;
 
         public bool isPlaying { get { return _playing || _oneShot > 0f; } }
-        public float time { get { return _time; } set { _time = value; } }
+        public float time { set { _time = value; } }
 
         public void Play()
         {

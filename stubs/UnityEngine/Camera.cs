@@ -3,8 +3,8 @@ using System;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-    [Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+    public enum CameraClearFlags { Skybox = 1, Depth = 3 }
+    [Flags] public enum DepthTextureMode { Depth = 1 }
 
     public class Camera : Behaviour
     {

@@ -1,7 +1,7 @@
 // Stand-in for Unity's colliders, Rigidbody and CharacterController (UnityEngine): shapes in world space from the transforms.
 namespace UnityEngine
 {
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4, CollidedSides = 1, CollidedAbove = 2, CollidedBelow = 4 }
+    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4, CollidedBelow = 4 }
 
     public abstract class Collider : Component
     {

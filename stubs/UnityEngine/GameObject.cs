@@ -14,14 +14,9 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type c in components) AddComponent(c);
-        }
         internal GameObject(string name, bool register)
         {
             this.name = name;
@@ -76,11 +71,6 @@ namespace UnityEngine
             foreach (Component c in comps) if (Is(c, type)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in comps) if (!c.destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-            return null;
-        }
         public T[] GetComponents<T>() => Cast<T>(GetComponents(typeof(T)));
         public Component[] GetComponents(Type type) => comps.FindAll(c => Is(c, type)).ToArray();
         static T[] Cast<T>(Component[] a) => Array.ConvertAll(a, c => (T)(object)c);
@@ -101,12 +91,6 @@ namespace UnityEngine
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Cast<T>(GetComponentsInChildren(typeof(T), includeInactive));
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-        {
-            result.Clear();
-            result.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             Component[] a = GetComponentsInChildren(type, includeInactive);
@@ -121,7 +105,6 @@ namespace UnityEngine
                 if (includeInactive || p.gameObject.activeInHierarchy) foreach (Component c in p.gameObject.comps) if (Is(c, type)) r.Add(c);
             return r.ToArray();
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => Cast<T>(GetComponentsInParent(typeof(T), includeInactive));
         public Component GetComponentInParent(Type type)
         {
             Component[] a = GetComponentsInParent(type);
@@ -130,7 +113,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
 
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -145,18 +127,9 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && !mb.destroyed && Loop.Find(mb.GetType(), methodName, value) != null)
                 {
                     any = true;
-                    Loop.Call(mb, methodName, value, false);
+                    Loop.Call(mb, methodName, value);
                 }
             return any;
-        }
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool any = false;
-            Walk(g => any |= g.Send(methodName, parameter));
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
 
         internal static IEnumerable<GameObject> Roots()
@@ -180,11 +153,5 @@ namespace UnityEngine
             return null;
         }
         public static GameObject[] FindGameObjectsWithTag(string tag) => Loop.objects.FindAll(g => !g.destroyed && g.tag == tag && g.activeInHierarchy).ToArray();
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] a = FindGameObjectsWithTag(tag);
-            return a.Length > 0 ? a[0] : null;
-        }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
     }
 }

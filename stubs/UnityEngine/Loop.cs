@@ -1,4 +1,4 @@
-// Stand-in for Unity's player loop: message calls, lifecycle, coroutines, Invoke, deferred destroys; EngineHost drives it.
+// Stand-in for Unity's player loop: message calls, lifecycle, coroutines, deferred destroys; EngineHost drives it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,7 +28,6 @@ namespace UnityEngine
             Loop.objects.Clear();
             Loop.components.Clear();
             Loop.routines.Clear();
-            Loop.invokes.Clear();
             Loop.destroyQueue.Clear();
             Time.Reset();
             Input.Reset();
@@ -47,12 +46,10 @@ namespace UnityEngine
         }
         public static void KeyDown(KeyCode k) => Input.Press(k);
         public static void MouseButtonDown(int button) => Input.Press(KeyCode.Mouse0 + button);
-        public static Vector3 MousePosition { set => Input.mousePosition = value; }
-        public static void SetAxis(string name, float value) => Input.axes[name] = value;
         public static void SendToAll(string message, object arg = null)
         {
             foreach (Component c in Loop.components.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed && mb.go.activeInHierarchy) Loop.Call(mb, message, arg, false);
+                if (c is MonoBehaviour mb && !mb.destroyed && mb.go.activeInHierarchy) Loop.Call(mb, message, arg);
         }
     }
 
@@ -61,16 +58,8 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
-
-        internal class Invocation
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public float at, rate;
-        }
 
         internal static MethodInfo Find(Type type, string name, object arg)
         {
@@ -90,12 +79,11 @@ namespace UnityEngine
             return methods[(type, name, kind)] = arg == null ? m0 ?? m1 : m1 ?? m0;
         }
 
-        internal static object Call(MonoBehaviour mb, string name, object arg, bool log)
+        internal static object Call(MonoBehaviour mb, string name, object arg)
         {
             MethodInfo m = Find(mb.GetType(), name, arg);
             if (m == null)
             {
-                if (log) Debug.LogError("Method " + name + " not found on " + mb.GetType().Name);
                 return null;
             }
             try
@@ -112,7 +100,7 @@ namespace UnityEngine
         static void Message(MonoBehaviour mb, string name)
         {
             if (Find(mb.GetType(), name, null) == null) return;
-            if (Call(mb, name, null, false) is IEnumerator e) StartCoroutine(mb, e, name);
+            if (Call(mb, name, null) is IEnumerator e) StartCoroutine(mb, e, name);
         }
 
         internal static void Reconcile(GameObject root)
@@ -181,7 +169,6 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 StopCoroutines(mb, r => true);
-                invokes.RemoveAll(i => i.owner == (object)mb);
                 if (mb.awoken) Message(mb, "OnDestroy");
             }
             c.destroyed = true;
@@ -316,13 +303,6 @@ namespace UnityEngine
             }
             Each("FixedUpdate");
             Physics.Step();
-            foreach (Invocation i in invokes.ToArray())
-            {
-                if (i.at > Time.time || !invokes.Contains(i)) continue;
-                if (i.rate > 0f) i.at += i.rate;
-                else invokes.Remove(i);
-                if (!i.owner.destroyed) Call(i.owner, i.method, null, true);
-            }
             Each("Update", mb =>
             {
                 if (!mb.started) { mb.started = true; Message(mb, "Start"); }
@@ -367,13 +347,6 @@ namespace UnityEngine
         public object Current => null;
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
     }
 
     public class AsyncOperation : YieldInstruction

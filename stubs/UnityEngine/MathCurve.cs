@@ -6,7 +6,6 @@ namespace UnityEngine
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
         public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
@@ -14,12 +13,7 @@ namespace UnityEngine
     public class AnimationCurve
     {
         List<Keyframe> k = new List<Keyframe>();
-        public AnimationCurve() { }
-        public AnimationCurve(params Keyframe[] keys) { foreach (Keyframe x in keys) AddKey(x); }
-        public Keyframe[] keys { get => k.ToArray(); set { k.Clear(); foreach (Keyframe x in value) AddKey(x); } }
-        public int length => k.Count;
-        public Keyframe this[int i] => k[i];
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
+        public Keyframe[] keys { get => k.ToArray(); }
         public int AddKey(Keyframe key)
         {
             int i = 0;
@@ -38,11 +32,6 @@ namespace UnityEngine
             Keyframe a = k[i - 1], b = k[i];
             float dt = b.time - a.time, s = (t - a.time) / dt, s2 = s * s, s3 = s2 * s;
             return (2f * s3 - 3f * s2 + 1f) * a.value + (s3 - 2f * s2 + s) * a.outTangent * dt + (-2f * s3 + 3f * s2) * b.value + (s3 - s2) * b.inTangent * dt;
-        }
-        public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
-        {
-            float d = (v1 - v0) / (t1 - t0);
-            return new AnimationCurve(new Keyframe(t0, v0, 0f, d), new Keyframe(t1, v1, d, 0f));
         }
     }
 }

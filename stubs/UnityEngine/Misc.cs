@@ -34,7 +34,7 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning = 2, Log, Exception }
 
     public static class Debug
     {
@@ -45,23 +45,12 @@ namespace UnityEngine
             Console.WriteLine(t == LogType.Log ? s : t + ": " + s);
         }
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogException(Exception e) => Write(LogType.Exception, e);
-        public static void LogException(Exception e, Object context) => Write(LogType.Exception, e);
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-    public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian = 18, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { WindowsPlayer = 2, WindowsEditor = 7, Android = 11 }
 
     public static class Application
     {
@@ -72,10 +61,6 @@ namespace UnityEngine
         public static string temporaryCachePath => Path.Combine(persistentDataPath, "cache");
         public static string dataPath => EngineHost.ResourceFolders.Count > 0 ? Path.GetDirectoryName(Path.GetFullPath(EngineHost.ResourceFolders[0])) : Directory.GetCurrentDirectory();
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static string version { get; set; } = "1.0";
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Korean;
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static void Quit()
         {
             EngineHost.QuitRequested = true;
@@ -83,15 +68,11 @@ namespace UnityEngine
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
-
     public static class Screen
     {
         public static int width => 1280;
         public static int height => 720;
         public static float dpi => 320f;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static void SetResolution(int width, int height, bool fullscreen) { }
     }
 
     public static class SystemInfo
@@ -124,15 +105,9 @@ namespace UnityEngine
         internal static void Reset() => data = null;
         static T Get<T>(string key, T def) => Data.TryGetValue(key, out object v) && v is T t ? t : def;
         static void Set(string key, object v) { Data[key] = v; Save(); }
-        public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
-        public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
-        public static bool HasKey(string key) => Data.ContainsKey(key);
         public static void DeleteKey(string key) { Data.Remove(key); Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
         public static void Save()
         {
             List<string> lines = new List<string>();
@@ -161,11 +136,9 @@ namespace UnityEngine
     {
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "GroundCollider", "Character", "GroundFOWBlocker" };
         int mask;
-        public int value { get => mask; set => mask = value; }
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
         public static int GetMask(params string[] layerNames)
         {
             int m = 0;
@@ -177,29 +150,19 @@ namespace UnityEngine
     public sealed class SerializeField : Attribute { }
     public sealed class HideInInspector : Attribute { }
     public sealed class ExecuteInEditMode : Attribute { }
-    public sealed class DisallowMultipleComponent : Attribute { }
     public class PropertyAttribute : Attribute { }
     public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-    public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-    public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
-    public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
+    public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0, m_Type1;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type a, Type b) { m_Type0 = a; m_Type1 = b; }
     }
 
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text { get { using (StreamReader r = new StreamReader(new MemoryStream(data), System.Text.Encoding.UTF8, true)) return r.ReadToEnd(); } }
         public byte[] bytes => data;
@@ -221,21 +184,15 @@ namespace UnityEngine
 
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        readonly byte[] data;
         public string error { get; }
-        public bool isDone => true;
-        public float progress => 1f;
         public WWW(string url)
         {
             string path = url.StartsWith("file://") ? url.Substring(7).TrimStart('/') : null;
             if (path != null && !Path.IsPathRooted(path)) path = "/" + path;
-            if (path != null && File.Exists(path)) data = File.ReadAllBytes(path);
-            else error = path != null ? "Couldn't open file " + path : "Cannot resolve destination host";
+            if (path == null || !File.Exists(path)) error = path != null ? "Couldn't open file " + path : "Cannot resolve destination host";
         }
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
         public override bool keepWaiting => false;
-        public byte[] bytes => data ?? new byte[0];
-        public string text => data != null ? System.Text.Encoding.UTF8.GetString(data) : "";
         public AssetBundle assetBundle => null;
         public void Dispose() { }
     }

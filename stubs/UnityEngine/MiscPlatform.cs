@@ -19,9 +19,7 @@ namespace UnityEngine
         static T Result<T>(string method) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(method) : default;
         public void Call(string methodName, params object[] args) => Record(methodName, args);
         public T Call<T>(string methodName, params object[] args) { Record(methodName, args); return Result<T>(methodName); }
-        public void CallStatic(string methodName, params object[] args) => Record(methodName, args);
         public T CallStatic<T>(string methodName, params object[] args) { Record(methodName, args); return Result<T>(methodName); }
-        public T Get<T>(string fieldName) => Result<T>(fieldName);
         public T GetStatic<T>(string fieldName) => Result<T>(fieldName);
         public void Dispose() { }
     }

@@ -54,16 +54,8 @@ namespace UnityEngine
         }
         public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, false, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, false, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, false, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, position, rotation);
+        public static Object Instantiate(Object original) => Cloner.Clone(original);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
         internal object ShallowCopy() { Object o = (Object)MemberwiseClone(); o.id = ++nextId; return o; }
     }
 
@@ -75,32 +67,15 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
         public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
-        public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string tag) => go.CompareTag(tag);
         protected internal virtual void EngineTick(float deltaTime) { }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public Component GetComponent(string type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public Component[] GetComponents(Type type) => go.GetComponents(type);
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type) => go.GetComponentInChildren(type);
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => go.GetComponentsInChildren(includeInactive, result);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => go.GetComponentsInChildren(type, includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public Component GetComponentInParent(Type type) => go.GetComponentInParent(type);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName) => go.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
-        public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-        public void BroadcastMessage(string methodName) => go.BroadcastMessage(methodName);
-        public void BroadcastMessage(string methodName, object parameter) => go.BroadcastMessage(methodName, parameter);
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => go.BroadcastMessage(methodName, parameter, options);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => go.BroadcastMessage(methodName, options);
     }
 
     public class Behaviour : Component
@@ -122,23 +97,8 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, onEnabled, started;
-        public static void print(object message) => Debug.Log(message);
         public Coroutine StartCoroutine(IEnumerator routine) => Loop.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            object r = Loop.Call(this, methodName, value, true);
-            return r is IEnumerator e ? Loop.StartCoroutine(this, e, methodName) : null;
-        }
         public void StopCoroutine(IEnumerator routine) => Loop.StopCoroutines(this, c => c.root == routine);
-        public void StopCoroutine(Coroutine routine) => Loop.StopCoroutines(this, c => c == routine);
         public void StopCoroutine(string methodName) => Loop.StopCoroutines(this, c => c.method == methodName);
-        public void StopAllCoroutines() => Loop.StopCoroutines(this, c => true);
-        public void Invoke(string methodName, float time) => Loop.invokes.Add(new Loop.Invocation { owner = this, method = methodName, at = Time.time + time, rate = -1f });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Loop.invokes.Add(new Loop.Invocation { owner = this, method = methodName, at = Time.time + time, rate = repeatRate });
-        public void CancelInvoke() => Loop.invokes.RemoveAll(i => i.owner == (object)this);
-        public void CancelInvoke(string methodName) => Loop.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
-        public bool IsInvoking() => Loop.invokes.Exists(i => i.owner == (object)this);
-        public bool IsInvoking(string methodName) => Loop.invokes.Exists(i => i.owner == (object)this && i.method == methodName);
     }
 }

@@ -12,7 +12,7 @@ namespace UnityEngine
         static readonly Assembly engine = typeof(Object).Assembly;
         static readonly HashSet<Type> core = new HashSet<Type> { typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(GameObject) };
 
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        internal static Object Clone(Object original)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -31,17 +31,8 @@ namespace UnityEngine
             foreach ((Component a, Component b) in pairs) CopyFields(a, b, map);
             root.name = src.name + "(Clone)";
             Transform t = root.transform;
-            if (parent != null) t.SetParent(parent, false);
-            if (worldStays || parent == null)
-            {
-                t.position = src.transform.position;
-                t.rotation = src.transform.rotation;
-            }
-            if (pos.HasValue)
-            {
-                t.position = pos.Value;
-                t.rotation = rot.Value;
-            }
+            t.position = src.transform.position;
+            t.rotation = src.transform.rotation;
             root.hidden = false;
             Loop.Reconcile(root);
             return (Object)map[original];

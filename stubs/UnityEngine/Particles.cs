@@ -9,8 +9,6 @@ namespace UnityEngine
         float _time;
         bool _playing = true;
 
-        public bool isPlaying { get { return _playing; } }
-
         public void Play(bool withChildren)
         {
             _playing = true;
@@ -73,8 +71,6 @@ namespace UnityEngine
     public class ParticleEmitter : Component
     {
         public bool enabled = true;
-        public bool emit = true;
-        public float minEnergy = 3f;
         public float maxEnergy = 3f;
 
         public void Simulate(float deltaTime)

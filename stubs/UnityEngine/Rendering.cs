@@ -4,8 +4,8 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
-    public enum RenderQueue { Background = 1000, Geometry = 2000, AlphaTest = 2450, GeometryLast = 2500, Transparent = 3000, Overlay = 4000 }
+    public enum ShadowCastingMode { Off = 0, On = 1 }
+    public enum RenderQueue { Geometry = 2000, Transparent = 3000 }
 }
 
 namespace UnityEngine
@@ -87,9 +87,7 @@ namespace UnityEngine
         public Shader shader { get { return _shader; } set { _shader = value; } }
         public int renderQueue { get { return _queue < 0 ? (int)RenderQueue.Geometry : _queue; } set { _queue = value; } }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         T Get<T>(string key, T fallback)
         {
@@ -126,12 +124,6 @@ namespace UnityEngine
         public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
         [SerializeField] Material _shared;
         [System.NonSerialized] Material _own;
-
-        public Material sharedMaterial
-        {
-            get { return _shared; }
-            set { _shared = value; _own = null; }
-        }
 
         // As in Unity, reading material gives this renderer its own copy of the shared one.
         public Material material
@@ -182,9 +174,7 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        static int _level;
-        public static void SetQualityLevel(int index) { _level = index; }
-        public static int GetQualityLevel() { return _level; }
+        public static void SetQualityLevel(int index) { }
     }
 
     public static class Graphics

@@ -49,7 +49,6 @@ namespace UnityEngine
         }
 
         public static Object Load(string path) => Load(path, typeof(Object));
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type systemTypeInstance)
         {
             Type type = systemTypeInstance ?? typeof(Object);
@@ -82,8 +81,6 @@ namespace UnityEngine
             return o;
         }
 
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
         public static ResourceRequest LoadAsync(string path, Type type)
         {
             ResourceRequest r = new ResourceRequest { asset = Load(path, type) };
@@ -96,12 +93,6 @@ namespace UnityEngine
             AsyncOperation op = new AsyncOperation();
             op.Complete();
             return op;
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            foreach (KeyValuePair<(string, Type), Object> kv in new List<KeyValuePair<(string, Type), Object>>(cache))
-                if (kv.Value == assetToUnload) cache.Remove(kv.Key);
         }
     }
 }

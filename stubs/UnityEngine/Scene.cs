@@ -1,5 +1,4 @@
 // Stand-in for Unity's SceneManager, Scene and LoadSceneMode (UnityEngine.SceneManagement).
-using System;
 using System.Collections.Generic;
 using System.IO;
 

@@ -1,7 +1,7 @@
 // Stand-in for Unity's uGUI pieces the debug billboards use (UnityEngine, UnityEngine.UI, UnityEngine.EventSystems): RectTransform anchors, Text, CanvasRenderer colours; nothing is drawn.
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperCenter = 1, MiddleLeft = 3 }
 
     // Kept as a component beside the object's Transform: anchors and anchored position, the hierarchy and scale are the Transform's.
     public class RectTransform : Component
@@ -9,7 +9,7 @@ namespace UnityEngine
         public Vector2 anchoredPosition;
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-        public Vector3 localScale { get { return transform.localScale; } set { transform.localScale = value; } }
+        public Vector3 localScale { set { transform.localScale = value; } }
 
         public void SetParent(RectTransform parent, bool worldPositionStays)
         {
