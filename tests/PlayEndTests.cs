@@ -1,6 +1,7 @@
 using PlayFab;
 using UnityEngine;
 using Xunit;
+using static PlayRun;
 
 // The ends of a stage's play (issue 8, last bullet), on the branches the played-stage tests (PlayTests) leave:
 // a Perfect kill's share of the fever gauge, the chargers left at fever's end and the last stage's all clear,
@@ -8,61 +9,17 @@ using Xunit;
 // refused money continue and its exit to game over, which keeps a better earlier score on the leaderboard.
 public class PlayEndTests
 {
-    static PlayFabAccount _account;
-
-    static NsPlayScene Scene => NsSceneManager.instance.curScene as NsPlayScene;
-    static NsCharacterObject Hero => NsMyInfo.instance.characterObject;
-    static NsScoreManager Score => NsScoreManager.instance;
-
-    // Logo, intro, the stage select's play button, loading, play; the tutorial already played.
-    static void Play(int money = 0, int bestScore = 0, int stage = 1)
-    {
-        GameRun.Start();
-        GameRun.WaitUntil(() => GooglePlayManager.Instance.loadedAuthToken.Length > 0, 30);
-        _account = PlayFabStandIn.CreateAccount(GooglePlayManager.Instance.loadedAuthToken);
-        _account.DisplayName = "Tester";
-        _account.SetCurrency("GM", money);
-        if (bestScore > 0)
-            _account.Statistics[NsPlayfabDefine.StatScore] = bestScore;
-        _account.Data["gameStatus"] = NsStringUtil.FromArray(new[] { (int)TutorialStep.End, 0, 1, stage, 0 });
-        GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsIntroScene && NsGUIManager.instance.introSceneUI != null, 60);
-        GameRun.Do("wait 1", "click PlayButton", "wait 0.5", "click StageSelectPanel/" + stage + "/Texture", "click StageSelectPanel/PlayGameButton");
-        GameRun.WaitUntil(() => Scene != null, 20);
-    }
-
-    static NsNPCObject Npc()
-    {
-        foreach (NsCharacterObject o in NsClientObjectManager.instance.characterList)
-            if (o is NsNPCObject n && !n.IsDead())
-                return n;
-        return null;
-    }
-
     static int NumAlive()
     {
         return NsClientObjectManager.instance.characterList.FindAll(o => o is NsNPCObject && !o.IsDead()).Count;
     }
-
-    // The NPC's next attack at the given animation time (Attack: TimingEasyBegin 0.5, the Perfect frames from 1.3, attack 1.5).
-    static NsNPCObject AttackAt(float time)
-    {
-        NsNPCObject npc = null;
-        GameRun.WaitUntil(() => (npc = Npc()) == null || npc.stateManager.GetCurrStateType() != GameObjectState.ATTACK, 30);
-        GameRun.WaitUntil(() => (npc = Npc()) != null && npc.stateManager.GetCurrStateType() == GameObjectState.ATTACK
-            && npc.aniManager.GetTime() >= time, 30);
-        return npc;
-    }
-
-    static bool Shown(string name) => Player.FindActive(name) != null;
-
-    static string Text(string name) => Player.FindActive(name).GetComponent<UILabel>().text;
 
     // A tap in the window's last frames (the Perfect row, critical) starts a crazy combo; the kill then fills the
     // fever gauge by one and a half of a plain kill's share (FeverComboScore 20 of 100 points).
     [Fact]
     public void APerfectKillFillsTheFeverGaugeByOneAndAHalfShares()
     {
-        Play();
+        Play(cleared: 1);
         NsNPCObject goblin = AttackAt(1.4f);
         GameRun.Do("tap");
         Assert.Equal(1, Score.crazyCombo);
@@ -78,7 +35,7 @@ public class PlayEndTests
     [Fact]
     public void FeverEndPutsItsChargersDownUnpaidAndTheLastStageIsAllCleared()
     {
-        Play(money: 100, stage: 2);
+        Play(money: 100, stage: 2, cleared: 2);
         for (int i = 0; i < 5; i++)
         {
             NsNPCObject goblin = AttackAt(1.0f);
@@ -98,8 +55,8 @@ public class PlayEndTests
         GameRun.WaitUntil(() => Shown("AllClearTextLabel"), 10);
         Assert.Equal(1, NsMyInfo.instance.GetGameStatus(GameStatusType.IsAllCleared));
         GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsRankScene, 15);
-        Assert.Equal(score, _account.Statistics[NsPlayfabDefine.StatScore]);
-        Assert.Equal((int)money, _account.GetCurrency("GM"));
+        Assert.Equal(score, Account.Statistics[NsPlayfabDefine.StatScore]);
+        Assert.Equal((int)money, Account.GetCurrency("GM"));
     }
 
     // Kills the stage's goblins with taps in their windows, then hits the boss until the hit that would kill it opens
@@ -126,7 +83,7 @@ public class PlayEndTests
     [Fact]
     public void BossCommandTappedOutsideItsWindowFailsAndPaysNoCommandScore()
     {
-        Play();
+        Play(cleared: 1);
         NsNPCObject boss = BossCommand();
         Assert.True(NsGUIManager.instance.playSceneUI.GetCurrentBossCommandTime() < NsScriptManager.instance.GetBossCommandScript(0).timesInfo[0].beginTime);
 
@@ -150,7 +107,7 @@ public class PlayEndTests
     [Fact]
     public void BossCommandIgnoresATapAfterItsLastWindow()
     {
-        Play();
+        Play(cleared: 1);
         BossCommand();
         foreach (NsBossCommandScript.NsTimeSet t in NsScriptManager.instance.GetBossCommandScript(0).timesInfo)
         {
@@ -173,7 +130,7 @@ public class PlayEndTests
     [Fact]
     public void DeadMenuRefusesAContinueWhenShortAndItsExitKeepsABetterScore()
     {
-        Play(bestScore: 99999);
+        Play(cleared: 1, bestScore: 99999);
         NsNPCObject goblin = AttackAt(1.0f);
         GameRun.Do("tap");
         GameRun.WaitUntil(() => goblin.IsDead(), 3);
@@ -184,14 +141,14 @@ public class PlayEndTests
         GameRun.Do("click ContinueMoneyButton", "wait 0.5");
         Assert.True(NsGlobalScreenUI.instance.IsOpenedDialogBox());
         Assert.True(Shown("DeadUI"));
-        Assert.Equal(0, _account.GetCurrency("GM"));
+        Assert.Equal(0, Account.GetCurrency("GM"));
         GameRun.Do("key Escape", "wait 0.5", "click GameOverButton");
         Assert.False(Shown("Continue"));
         GameRun.WaitUntil(() => Shown("ScoreResult"), 3);
         GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsRankScene, 15);
-        Assert.Equal(99999, _account.Statistics[NsPlayfabDefine.StatScore]);
-        Assert.Equal(1, _account.Statistics["Combo"]);
-        Assert.Equal(10, _account.GetCurrency("GM"));
+        Assert.Equal(99999, Account.Statistics[NsPlayfabDefine.StatScore]);
+        Assert.Equal(1, Account.Statistics["Combo"]);
+        Assert.Equal(10, Account.GetCurrency("GM"));
         Assert.Equal(10, NsMyInfo.instance.money);
     }
 }

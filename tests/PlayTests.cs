@@ -1,56 +1,12 @@
 using PlayFab;
 using UnityEngine;
 using Xunit;
+using static PlayRun;
 
 // The play scene's jobs (issue 8): the scene flow into play and out, a played stage (waves, timing taps, the hit,
 // score, death, stage clear), fever, the boss command, the player's death with continue and game over.
 public class PlayTests
 {
-    static PlayFabAccount _account;
-
-    static NsPlayScene Scene => NsSceneManager.instance.curScene as NsPlayScene;
-    static NsCharacterObject Hero => NsMyInfo.instance.characterObject;
-    static NsScoreManager Score => NsScoreManager.instance;
-
-    // Logo, intro, the stage select's play button (stage 1, or a later one bought with money), loading, play.
-    // The account is made before the login reads it, the tutorial already played so the stage begins at once.
-    static void Play(int money = 0, int stage = 1, int cleared = 0)
-    {
-        GameRun.Start();
-        GameRun.WaitUntil(() => GooglePlayManager.Instance.loadedAuthToken.Length > 0, 30);
-        _account = PlayFabStandIn.CreateAccount(GooglePlayManager.Instance.loadedAuthToken);
-        _account.DisplayName = "Tester";
-        _account.SetCurrency("GM", money);
-        _account.Data["gameStatus"] = NsStringUtil.FromArray(new[] { (int)TutorialStep.End, 0, 1, cleared, 0 });
-        GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsIntroScene && NsGUIManager.instance.introSceneUI != null, 60);
-        GameRun.Do("wait 1", "click PlayButton", "wait 0.5");
-        if (stage > 1)
-            GameRun.Do("click StageSelectPanel/" + stage + "/Texture");
-        GameRun.Do("click StageSelectPanel/PlayGameButton");
-        GameRun.WaitUntil(() => Scene != null, 20);
-    }
-
-    // The NPC now on stage, alive.
-    static NsNPCObject Npc()
-    {
-        foreach (NsCharacterObject o in NsClientObjectManager.instance.characterList)
-            if (o is NsNPCObject n && !n.IsDead())
-                return n;
-        return null;
-    }
-
-    // Waits for the NPC's next attack animation to reach the given time (its tags: TimingEasyBegin 0.5, attack 1.5).
-    static NsNPCObject AttackAt(float time)
-    {
-        NsNPCObject npc = null;
-        GameRun.WaitUntil(() => (npc = Npc()) == null || npc.stateManager.GetCurrStateType() != GameObjectState.ATTACK, 30);
-        GameRun.WaitUntil(() => (npc = Npc()) != null && npc.stateManager.GetCurrStateType() == GameObjectState.ATTACK
-            && npc.aniManager.GetTime() >= time, 30);
-        return npc;
-    }
-
-    static bool Shown(string name) => Player.FindActive(name) != null;
-
     // Logo, intro, loading, play: the map scene and the game mode's UI scene are loaded, the player (character 10)
     // stands under the main camera; the pause menu's quit, confirmed in the dialog box, loads the intro again.
     [Fact]
@@ -128,7 +84,7 @@ public class PlayTests
     {
         Play(money: 100, stage: 2, cleared: 2);
         Assert.Equal(1, NsMyInfo.instance.currentStage);
-        Assert.Equal(0, _account.GetCurrency("GM"));
+        Assert.Equal(0, Account.GetCurrency("GM"));
         for (int i = 0; i < 5; i++)
         {
             Assert.False(Hero.isFeverMode);
@@ -189,16 +145,16 @@ public class PlayTests
         Die();
         GameRun.Do("click ContinueMoneyButton");
         GameRun.WaitUntil(() => !Shown("DeadUI"), 2);
-        Assert.Equal(150 - NsPlayConstant.instance.CoinPriceContinue, _account.GetCurrency("GM"));
-        Assert.Equal(_account.GetCurrency("GM"), NsMyInfo.instance.money);
+        Assert.Equal(150 - NsPlayConstant.instance.CoinPriceContinue, Account.GetCurrency("GM"));
+        Assert.Equal(Account.GetCurrency("GM"), NsMyInfo.instance.money);
         GameRun.WaitUntil(() => !Hero.IsDead(), 3);
 
         Die();
         Assert.False(Shown("Continue"));
         GameRun.WaitUntil(() => Shown("ScoreResult"), 3);
         GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsRankScene, 15);
-        Assert.Equal(score, _account.Statistics[NsPlayfabDefine.StatScore]);
-        Assert.Equal(50 + money, _account.GetCurrency("GM"));
+        Assert.Equal(score, Account.Statistics[NsPlayfabDefine.StatScore]);
+        Assert.Equal(50 + money, Account.GetCurrency("GM"));
         GameRun.Do("wait 2", "click ExitButton");
         GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsIntroScene, 10);
     }
