@@ -1,4 +1,3 @@
-using PlayFab;
 using UnityEngine;
 using Xunit;
 using static PlayRun;
