@@ -2,8 +2,8 @@ using PlayFab;
 using UnityEngine;
 
 // The way into play that the play tests share: logo, intro, the stage select's play button (stage 1, or a later
-// one bought with money), loading, play. The account is made before the login reads it, the tutorial already
-// played so the stage begins at once.
+// one bought with money), loading, play. The account is made before the login reads it, the tutorial played
+// (or up to the given step) so the stage begins at once.
 static class PlayRun
 {
     public static PlayFabAccount Account;
@@ -12,7 +12,7 @@ static class PlayRun
     public static NsCharacterObject Hero => NsMyInfo.instance.characterObject;
     public static NsScoreManager Score => NsScoreManager.instance;
 
-    public static void Play(int money = 0, int stage = 1, int cleared = 0, int bestScore = 0)
+    public static void Play(int money = 0, int stage = 1, int cleared = 0, int bestScore = 0, TutorialStep tutorial = TutorialStep.End)
     {
         GameRun.Start();
         GameRun.WaitUntil(() => GooglePlayManager.Instance.loadedAuthToken.Length > 0, 30);
@@ -21,7 +21,7 @@ static class PlayRun
         Account.SetCurrency("GM", money);
         if (bestScore > 0)
             Account.Statistics[NsPlayfabDefine.StatScore] = bestScore;
-        Account.Data["gameStatus"] = NsStringUtil.FromArray(new[] { (int)TutorialStep.End, 0, 1, cleared, 0 });
+        Account.Data["gameStatus"] = NsStringUtil.FromArray(new[] { (int)tutorial, 0, 1, cleared, 0 });
         GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsIntroScene && NsGUIManager.instance.introSceneUI != null, 60);
         GameRun.Do("wait 1", "click PlayButton", "wait 0.5");
         if (stage > 1)

@@ -27,6 +27,20 @@ public class PlayTests
         Assert.Equal(1f, Time.timeScale);
     }
 
+    // The play scene's tutorial handler leaves with it: after a play, closing the intro's how-to-play panel keeps
+    // the intro, the tutorial step and the time scale as they were.
+    [Fact]
+    public void TutorialClosedOnTheIntroAfterAPlayRunsNoPlayHandler()
+    {
+        Play(tutorial: TutorialStep.FeverMode);
+        GameRun.Do("wait 3", "click StopButton", "click QuitButton", "click OkButton");
+        GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsIntroScene && NsGUIManager.instance.introSceneUI != null, 20);
+        GameRun.Do("wait 1", "click SettingButton", "wait 1", "click HowToPlayButton", "wait 0.3", "click CloseButton", "wait 1");
+        Assert.True(NsSceneManager.instance.curScene is NsIntroScene);
+        Assert.Equal((int)TutorialStep.FeverMode, NsMyInfo.instance.GetGameStatus(GameStatusType.IsPlayedTutorial));
+        Assert.Equal(1f, Time.timeScale);
+    }
+
     // Stage 1: a goblin wave twice, then the boss. A tap before the attack's timing window is TooEarly and a missed
     // window is TooLate: both let the hit land on the player and break the combo. A tap inside it succeeds: the
     // player strikes, the goblin dies, score, combo and money are counted. The boss ends the stage: the next stage loads.

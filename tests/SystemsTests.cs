@@ -166,6 +166,14 @@ public class SystemsTests
         Assert.Equal(y, barrel.position.y);
     }
 
+    // The camera takes the row of the stage's own map (TriggerMap's distance 6), not map 0's (FieldMap's 10).
+    [Fact]
+    public void TheCameraTakesTheRowOfTheStagesMap()
+    {
+        Stage();
+        Assert.Equal(6f, NsCameraManager.instance.currCamera.distance);
+    }
+
     [Fact]
     public void TheCameraFollowsThePlayerAndShakesFromTheShakeTable()
     {

@@ -299,6 +299,7 @@ public class NsPlayScene : NsBaseGameScene
         NsSingletonBehaviour<NsCameraManager>.instance.RemoveUsedCamera();
         NsSingletonManaged<NsScoreManager>.instance.Destroy();
         NsCoroutine.KillCoroutinesTag("ps");
+        NsSingletonBehaviour<NsGlobalScreenUI>.instance.SetTutorialClosedAction(null);
         NsSingletonBehaviour<AndroidManager>.instance.SetShowAdmobBanner(false);
     }
 

@@ -36,6 +36,7 @@ public class NsRoomManager : NsSingletonManaged<NsRoomManager>
     public void StartLoading(NsMapScript mapScript, NsLoadingInfo loadingInfo)
     {
         currMapScript = mapScript;
+        mapID = loadingInfo._mapID;
 
         int totalActorCount = loadingInfo._playerList.Count + loadingInfo._npcList.Count;
         if (0 < totalActorCount)
