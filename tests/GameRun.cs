@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // Starts the game behind the licence: the test's own "License" title data and its own tables
-// (tests/Data/ScriptEncrypted/**, encrypted at run time into a temp resources folder).
+// (tests/Data/ScriptEncrypted/**, encrypted at run time into a temp resources folder, with the map scenes).
 public static class GameRun
 {
     public const string Licence = "test-licence";
@@ -24,20 +24,23 @@ public static class GameRun
         throw new DirectoryNotFoundException("tests/Data");
     }
 
-    // Each tests/Data/ScriptEncrypted file, encrypted with the licence key, at <temp>/ScriptEncrypted/<path>.bytes.
+    // Each tests/Data/ScriptEncrypted file, encrypted with the licence key, at <temp>/ScriptEncrypted/<path>.bytes;
+    // the other tests/Data files (the map scenes that the map table names) as they are.
     public static string Tables()
     {
         NsSecurity.SetKey(Licence);
         if (_tables != null)
             return _tables;
-        string src = Path.Combine(DataFolder(), "ScriptEncrypted");
+        string src = DataFolder();
         string root = Path.Combine(Path.GetTempPath(), "gamerun-tables-" + Guid.NewGuid().ToString("N"));
         foreach (string file in Directory.GetFiles(src, "*", SearchOption.AllDirectories))
         {
             string rel = Path.GetRelativePath(src, file);
-            string dest = Path.Combine(root, "ScriptEncrypted", Path.ChangeExtension(rel, ".bytes"));
+            bool table = rel.StartsWith("ScriptEncrypted");
+            string dest = Path.Combine(root, table ? Path.ChangeExtension(rel, ".bytes") : rel);
             Directory.CreateDirectory(Path.GetDirectoryName(dest));
-            File.WriteAllBytes(dest, NsSecurity.EncryptDES(File.ReadAllBytes(file)));
+            byte[] bytes = File.ReadAllBytes(file);
+            File.WriteAllBytes(dest, table ? NsSecurity.EncryptDES(bytes) : bytes);
         }
         return _tables = root;
     }

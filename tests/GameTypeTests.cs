@@ -13,9 +13,9 @@ public class GameTypeTests
         "<AI INDEX=\"7\" NAME=\"Guard\">" +
         "<AGGRO UPDATE_TIME=\"0.5\"><AGGRO_CONDITIONAL_LIST><AGGRO_CONDITIONAL TYPE=\"Nearest_Distance\" TARGET_TEAM_TYPE=\"Enemy\" RANGE=\"12\"/></AGGRO_CONDITIONAL_LIST></AGGRO>" +
         "<BEHAVIOR_TREE UPDATE_TIME=\"0.2\"><BT_ROOT><SELECTOR>" +
-        "<SEQUENCE><CONDITIONAL_DISTANCE_OF_TARGET COMPARER=\"Under\" RANGE=\"3\"/><!-- in reach --><ACTION_ATTACK_TO_TARGET/></SEQUENCE>" +
-        "<TIMER INTERVAL_TIME=\"1.5\"><ACTION_FIND_NEAR_TARGET RANGE=\"10\" EXCLUDED_STATE_LIST=\"DEAD|RESPAWN\"/></TIMER>" +
-        "<CHANGER CASE_RETURN_CODE=\"Failure\" RESULT_RETURN_CODE=\"Success\"><ACTION_MOVE_TO_TARGET/></CHANGER>" +
+        "<SEQUENCE><CONDITIONAL_DISTANCE_OF_TARGET/><!-- in reach --><ACTION_ATTACK_TO_TARGET/></SEQUENCE>" +
+        "<TIMER><ACTION_FIND_NEAR_TARGET/></TIMER>" +
+        "<CHANGER><ACTION_MOVE_TO_TARGET/></CHANGER>" +
         "<DANCE/>" +
         "</SELECTOR></BT_ROOT></BEHAVIOR_TREE></AI>" +
         "<AI INDEX=\"8\" NAME=\"NoTree\"/>" +
@@ -48,19 +48,13 @@ public class GameTypeTests
 
         NsBaseBehaviorScript sequence = selector.children[0];
         Assert.Equal(2, sequence.children.Count);              // the comment is skipped
-        NsConditionalDistanceOfTargetBehaviorScript distance = Assert.IsType<NsConditionalDistanceOfTargetBehaviorScript>(sequence.children[0]);
-        Assert.Equal(AIConditionComparer.Under, distance.comparer);
-        Assert.Equal(3f, distance.range);
+        Assert.IsType<NsConditionalDistanceOfTargetBehaviorScript>(sequence.children[0]);
         Assert.IsType<NsActionAttackToTargetBehaviorScript>(sequence.children[1]);
 
         NsTimerBehaviorScript timer = Assert.IsType<NsTimerBehaviorScript>(selector.children[1]);
-        Assert.Equal(1.5f, timer.intervalTime);
-        NsActionFindNearTargetBehaviorScript find = Assert.IsType<NsActionFindNearTargetBehaviorScript>(Assert.Single(timer.children));
-        Assert.Equal(10f, find.range);
-        Assert.Equal(GameObjectStateMaskable.DEAD | GameObjectStateMaskable.RESPAWN, find.excludedState);
+        Assert.IsType<NsActionFindNearTargetBehaviorScript>(Assert.Single(timer.children));
 
         NsChangerBehaviorScript changer = Assert.IsType<NsChangerBehaviorScript>(selector.children[2]);
-        Assert.Equal(AIBehaviorReturnCode.Success, changer.resultReturnCode);
         Assert.IsType<NsActionMoveToTargetBehaviorScript>(Assert.Single(changer.children));
     }
 

@@ -8,8 +8,6 @@ public class NsBaseBehaviorScript
     // Child elements become child nodes in order; comments and unknown elements are skipped.
     public void Parse(XmlNode xmlNode)
     {
-        ParseAttributes(xmlNode as XmlElement);
-
         foreach (XmlNode childNode in xmlNode.ChildNodes)
         {
             NsBaseBehaviorScript child = NsAIScriptParser.ParseBehaviorTreeNode(childNode);
@@ -18,9 +16,5 @@ public class NsBaseBehaviorScript
                 children.Add(child);
             }
         }
-    }
-
-    protected virtual void ParseAttributes(XmlElement xmlNode)
-    {
     }
 }

@@ -54,7 +54,6 @@ namespace PlayFab
                     Require(request.CreateAccount, PlayFabErrorCode.AccountNotFound, "User not found");
                     account = PlayFabStandIn.CreateAccount(request.AccessToken);
                 }
-                Require(!account.Banned, PlayFabErrorCode.AccountBanned, "The account making this request is currently banned");
                 PlayFabStandIn.CurrentAccount = account;
                 var p = request.InfoRequestParameters ?? new GetPlayerCombinedInfoRequestParams();
                 var payload = new GetPlayerCombinedInfoResultPayload();
@@ -258,7 +257,6 @@ namespace PlayFab
             Call(resultCallback, errorCallback, a =>
             {
                 Require(!string.IsNullOrEmpty(request.ReceiptJson) && !string.IsNullOrEmpty(request.Signature), PlayFabErrorCode.InvalidReceipt, "Receipt or signature missing");
-                PlayFabStandIn.ValidatedReceipts.Add(request.ReceiptJson);
                 return new ValidateGooglePlayPurchaseResult();
             });
         }

@@ -15,7 +15,6 @@ namespace PlayFab
         public string GoogleToken;
         public string DisplayName;
         public string FacebookId;
-        public bool Banned;
         public readonly Dictionary<string, string> Data = new Dictionary<string, string>();
         public readonly Dictionary<string, int> Statistics = new Dictionary<string, int>();
         public readonly HashSet<string> RedeemedCoupons = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
@@ -90,25 +89,21 @@ namespace PlayFab
         public const int PPMax = 10;
         public const int PPRechargeSeconds = 600;
         public static readonly DateTime ClockStart = new DateTime(2018, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-        public static TimeSpan ClockOffset;
         public static readonly List<PlayFabAccount> Accounts = new List<PlayFabAccount>();
-        public static readonly List<string> ValidatedReceipts = new List<string>();
         public static PlayFabAccount CurrentAccount { get; internal set; }
         static readonly Dictionary<string, string> _titleData = new Dictionary<string, string>();
         static readonly Dictionary<string, KeyValuePair<string, int>> _coupons = new Dictionary<string, KeyValuePair<string, int>>(StringComparer.OrdinalIgnoreCase);
         static readonly List<KeyValuePair<int, Action>> _queue = new List<KeyValuePair<int, Action>>();
         static PlayFabPump _pump;
 
-        public static DateTime ServerTime => ClockStart.AddSeconds(Time.realtimeSinceStartup) + ClockOffset;
+        public static DateTime ServerTime => ClockStart.AddSeconds(Time.realtimeSinceStartup);
         public static IReadOnlyDictionary<string, string> TitleData => _titleData;
         public static int PendingReplies => _queue.Count;
 
         public static void Reset()
         {
             Accounts.Clear();
-            ValidatedReceipts.Clear();
             CurrentAccount = null;
-            ClockOffset = TimeSpan.Zero;
             _titleData.Clear();
             _coupons.Clear();
             _queue.Clear();

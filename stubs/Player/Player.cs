@@ -1,5 +1,5 @@
 // Stand-in for the Unity player: loads the first scene's object (NsMainScript), runs the player loop
-// and takes typed commands from standard input (see shared/DESIGN.md, "The start").
+// and takes typed commands from standard input (wait, click, type, tap, key, screen, quit).
 using System;
 using System.Collections.Generic;
 using System.IO;
