@@ -118,8 +118,8 @@ public class FFNpcSpawnManager : MonoBehaviour
         var player = m_playerChar.Target as NsCharacterObject;
         var data = m_script.m_spawnSequence[m_currentSequenceIndex];
 
-        // An empty npc list leaves the wave target at 0, and no OnNpcDead call will arrive to
-        // advance past it.
+        // An empty npc list leaves the wave target at 0; such a wave is closed right after the
+        // spawn step below.
         m_numSequenceNpc = data.m_npcIndexList.Count;
         m_currentNpcDeadCounter = 0;
 
@@ -139,6 +139,11 @@ public class FFNpcSpawnManager : MonoBehaviour
         if ( m_onSequenceChanged != null )
         {
             m_onSequenceChanged();
+        }
+
+        if ( m_numSequenceNpc == 0 )
+        {
+            OnNpcDead();
         }
 
     }
