@@ -112,7 +112,18 @@ public class NsAnimationTrack
             _elapsedTime = animationTime;
         }
 
-        CheckTagEvent();
+        if (prevElapsedTime > _elapsedTime)
+        {
+            // On a wrap, the tags up to the clip end fire before the end is handled.
+            float wrappedTime = _elapsedTime;
+            _elapsedTime = length;
+            CheckTagEvent();
+            _elapsedTime = wrappedTime;
+        }
+        else
+        {
+            CheckTagEvent();
+        }
 
         // The time going backwards means the engine clip wrapped. Reaching the length means a
         // one-shot clip finished.
@@ -144,8 +155,10 @@ public class NsAnimationTrack
         // origin to zero.
         if (_isAniEnd && isLoop)
         {
+            Vector3 endDelta = _deltaPos;
             _isAniEnd = false;
             Start();
+            _deltaPos = endDelta;
         }
     }
 
@@ -212,8 +225,7 @@ public class NsAnimationTrack
 
     public void SetNormalizedTime(float normalizedTime)
     {
-        // Re-queued tags are appended at the end, so the time order may no longer hold after a
-        // seek.
+        // The tag queue is rebuilt in time order after a seek.
         RefreshTagEvent(length * normalizedTime);
         _elapsedTime = length * normalizedTime;
     }
@@ -249,13 +261,15 @@ public class NsAnimationTrack
     //Dequeue했던 이벤트를 다시 Queue에 넣어주는 함수
     private void RefreshTagEvent(float currTime)
     {
+        List<NsTagEventInfo> pending = new List<NsTagEventInfo>(_eventList);
+        _eventList.Clear();
         for (int i = 0; i < _aniInfo.tagEventList.Count; ++i)
         {
             NsTagEventInfo tagEvent = _aniInfo.tagEventList[i];
             float tagEventTime = tagEvent.time;
-            // Only tags at or after the new time are re-added. Contains stops duplicates of tags
-            // that were still pending.
-            if (currTime <= tagEventTime && false == _eventList.Contains(tagEvent))
+            // Tags at or after the new time, and tags that were still pending, are queued again in
+            // list order.
+            if (currTime <= tagEventTime || pending.Contains(tagEvent))
             {
                 _eventList.Enqueue(tagEvent);
             }
