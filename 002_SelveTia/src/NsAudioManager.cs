@@ -52,10 +52,11 @@ public class NsAudioManager : NsSingletonBehaviour<NsAudioManager>
 	}
 
 	/// <summary>
-	/// Sets the listener volume only; _totalVolume is left alone, so StartScene sets it back to 1.
+	/// Sets the listener volume and stores it in _totalVolume, so StartScene reapplies it.
 	/// </summary>
 	public void SetGlobalVolume(float volumeScale)
 	{
+		_totalVolume = volumeScale;
 		AudioListener.volume = volumeScale;
 	}
 
