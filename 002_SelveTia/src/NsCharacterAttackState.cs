@@ -69,7 +69,7 @@ public sealed class NsCharacterAttackState : NsObjectBaseState<NsCharacterObject
 
         // A node hidden by a visible_node tag is shown again when the state ends.
         if (0 < _visibleNodeName.Length) {
-            _owner.SetVisibleNode(_visibleNodeName, false);
+            _owner.SetVisibleNode(_visibleNodeName, true);
         }
 
         if (null != _currSlot) {
