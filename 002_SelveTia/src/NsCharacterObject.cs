@@ -1077,6 +1077,12 @@ public class NsCharacterObject : NsBaseObject
         // The target lies distance along dir, with its peak maxY above the target's height. The
         // calculator takes half of the total time, which looks like the time to reach the peak.
         // For example, time 1.0 passes 0.5.
+        if (null != _uniformForceCoroutine)
+        {
+            NsCoroutine.KillCoroutine(_uniformForceCoroutine);
+            _uniformForceCoroutine = null;
+        }
+
         _forceUniform.Initialize(pos, dir2, dir2.y + maxY, time*0.5f, accel, true);
 
         // Only the handle of the most recent coroutine is kept. OnDamage and Deactive stop the
@@ -1393,14 +1399,13 @@ public class NsCharacterObject : NsBaseObject
 
         if (type == StatusType.SPEED)
         {
-            // The cache takes baseValue here, but in SetStatusValue and AddStatusValue it takes
-            // status.currValue. If ChangeStatus keeps the current value, the cache still follows
-            // the new base value.
-            _statusMoveSpeed = baseValue;
+            // The cache takes status.currValue, as in SetStatusValue and AddStatusValue, so it
+            // matches the stored current value whether or not it was kept.
+            _statusMoveSpeed = status.currValue;
         }
         else if(type == StatusType.SPEED_RUN)
         {
-            _statusRunSpeed = baseValue;
+            _statusRunSpeed = status.currValue;
         }
     }
 
