@@ -83,8 +83,8 @@ public sealed class NsCharacterRetreatState : NsObjectBaseState<NsCharacterObjec
         yield return NsCoroutine.WaitForSeconds(_owner.aniManager.GetAnimationLength());
 
         Vector3 pos = _owner.position;
-        // The teleport always moves along +x by distance, whichever way the character faces.
-        pos.x += _currentInfo.distance;
+        // The teleport moves backward from the facing direction by distance.
+        pos -= _owner.viewDir.normalized * _currentInfo.distance;
         owner.SetTeleportPosition(pos);
 
         if (_currentInfo.animationTeleportEnd != AnimationIndex.None)
