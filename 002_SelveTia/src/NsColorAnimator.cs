@@ -82,7 +82,11 @@ public class NsColorAnimator : MonoBehaviour
             newColor = Color.Lerp( this._fromColor, this._toColor, this._accumDelta );
         }
 
-        Renderer[] renderers = _renderers.Target as Renderer[];
+        Renderer[] renderers = _renderers == null ? null : _renderers.Target as Renderer[];
+        if( renderers == null )
+        {
+            return;
+        }
         foreach( Renderer renderer in renderers )
         {
             // Power scales the colour, so with a power of 3 and a max of 1 the channels can reach
