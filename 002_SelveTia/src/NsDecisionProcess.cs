@@ -43,7 +43,7 @@ public class NsDecisionProcess
             NsPlayScene playScene = (NsPlayScene)NsSingletonBehaviour<NsSceneManager>.instance.curScene;
 
             int damageIndex = info.damageIndex == -1 ? info.skill.damageIndex : info.damageIndex;
-            victim.OnDamage(info.attacker, info.damageIndex);
+            victim.OnDamage(info.attacker, damageIndex);
             bool isProgress = true;
 
             if (playScene.isBossCommandMode)
