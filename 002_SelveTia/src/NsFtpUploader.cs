@@ -123,10 +123,12 @@ public class NsFtpUploader : NsSingletonManaged<NsFtpUploader>
         // minute get the same name.
         string time = DateTime.Now.ToString("yyMMdd.hhmm");
         string sessionId = NsSingletonManaged<NsMyInfo>.instance._sessionId.ToString();
-        // The zip name doubles as the remote file name, built from time and session id.
-        _localFileFullPath = time + "(userID:" + sessionId + ").zip";
+        // The remote file name is built from time and session id; the local zip name is the same
+        // without the colon, which Windows does not allow in file names.
+        string remoteFileName = time + "(userID:" + sessionId + ").zip";
+        _localFileFullPath = remoteFileName.Replace(":", "_");
 
-        Uri serverUri = new Uri("ftp://" + NsSingletonBehaviour<NsMainScript>.instance._logServerIp + "/" + Path.Combine(NsSingletonBehaviour<NsMainScript>.instance._logServerPath, _localFileFullPath));
+        Uri serverUri = new Uri("ftp://" + NsSingletonBehaviour<NsMainScript>.instance._logServerIp + "/" + Path.Combine(NsSingletonBehaviour<NsMainScript>.instance._logServerPath, remoteFileName));
         FtpWebRequest reqFTP = (FtpWebRequest)FtpWebRequest.Create(serverUri);
         reqFTP.Method = WebRequestMethods.Ftp.UploadFile;
         reqFTP.Credentials = new NetworkCredential(NsSingletonBehaviour<NsMainScript>.instance._logServerId, NsSingletonBehaviour<NsMainScript>.instance._logServerPass);
