@@ -67,7 +67,7 @@ public class SaveAndPauseTests
         Assert.False(save._isNotificationPush);
         Assert.False(save._isAskRate);
         Assert.Equal(-1, save.questIndex);
-        Assert.Empty(save.usedCoupon);
+        Assert.Equal(new[] { "C1" }, save.usedCoupon);
     }
 
     [Fact]

@@ -298,6 +298,9 @@ public class NsGameSaveData : NsSingletonManaged<NsGameSaveData> {
 			// Versions 4 to 7 read only the fields they had. Version 5 added no field of its own,
 			// so its case matches 4. Fields missing from the save keep constructor defaults, and
 			// the next WriteSaveData rewrites the save at currentVersion.
+			if (result._version >= 3 && result._version <= 7) {
+				LoadUsedCouponOld(result, elemRoot);
+			}
 			switch (result._version) {
 			case 4:
 				LoadVersionFrom4(result, elemRoot);
@@ -317,6 +320,17 @@ public class NsGameSaveData : NsSingletonManaged<NsGameSaveData> {
 		}
 
 		return result;
+	}
+
+	private void LoadUsedCouponOld(NsDetail saveData, XmlElement elemRoot) {
+		// Version 3
+		var usedcouponNodeLists = elemRoot.SelectSingleNode(SAVE_DATA_XML_USED_COUPON) as XmlElement;
+		if (null == usedcouponNodeLists) {
+			return;
+		}
+		for (var i = 0; i < usedcouponNodeLists.Attributes.Count; i++) {
+			saveData.AddNotifiedCoupon(usedcouponNodeLists.GetAttribute(SAVE_DATA_XML_INDEX + i.ToString()));
+		}
 	}
 
 	private void LoadVersionFrom4(NsDetail saveData, XmlElement elemRoot) {
