@@ -364,6 +364,9 @@ public class NsGlobalScreenUI : NsSingletonBehaviour<NsGlobalScreenUI>
         if (null == content)
             return;
 
+        // Any scale tween still running is completed first, so a pending close finishes before this dialog opens.
+        _dialogBox.transform.DOKill(true);
+
         _dialogBox.gameObject.SetActive(true);
 
         // Grows from zero scale as its opening animation.
