@@ -45,11 +45,6 @@ public class NsIngameOptionWindow : NsSingletonBehaviour<NsIngameOptionWindow>
         _isImmediateSkill = new bool[11];
         SetImmediateSkill(false);
         _isUseMouseDirSkill = true;
-
-        // Screen size is read once at construction, so a later resolution change does not resize
-        // the window.
-        float windowWidth = Screen.width / 2f - _margin;
-        _windowRect = new Rect( Screen.width / 2f - windowWidth / 2f, _margin, windowWidth, Screen.height - _margin * 2 );        
     }
 
     public bool isUseMouseDirSkill
@@ -72,6 +67,14 @@ public class NsIngameOptionWindow : NsSingletonBehaviour<NsIngameOptionWindow>
     {
         if (_isShow == false)
             return;
+
+        // Screen size is read once, the first time the window is shown, so a later resolution
+        // change does not resize the window.
+        if (_windowRect.width <= 0f)
+        {
+            float windowWidth = Screen.width / 2f - _margin;
+            _windowRect = new Rect( Screen.width / 2f - windowWidth / 2f, _margin, windowWidth, Screen.height - _margin * 2 );
+        }
 
         _windowRect = GUILayout.Window( _windowId, _windowRect, OptionWindow, "옵션창" );
     }
