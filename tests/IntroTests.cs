@@ -85,6 +85,17 @@ public class IntroTests
         Assert.Equal(150 - price, _account.GetCurrency("GM"));
     }
 
+    // A payment that the server fails (here a lost session) frees the screen again.
+    [Fact]
+    public void AFailedUpgradePaymentUnlocksTheScreen()
+    {
+        Intro(money: 150);
+        GameRun.Do("click UpgradeButton", "wait 1");
+        PlayFabStandIn.Reset();
+        ClickRow("UpgradePanel", 0);
+        Assert.False(NsGUIManager.instance.introSceneUI.UILock);
+    }
+
     [Fact]
     public void SkillStoreSellsAndEquipsASkillAndRefusesWhenShort()
     {
@@ -122,6 +133,17 @@ public class IntroTests
         Assert.Equal(9, NsPlayPowerManager.instance.numAll);
         Assert.Equal(1, NsMyInfo.instance.currentStage);
         GameRun.WaitUntil(() => NsSceneManager.instance.curScene is NsPlayScene, 20);
+    }
+
+    // A bought stage that then lacks play power does not start, and the jump's money comes back.
+    [Fact]
+    public void AStageJumpRefusedForPlayPowerGivesItsMoneyBack()
+    {
+        Intro(money: 150, pp: 0, status: new[] { (int)TutorialStep.End, 0, 1, 2, 0 });
+        GameRun.Do("click PlayButton", "wait 0.5", "click StageSelectPanel/2/Texture", "click StageSelectPanel/PlayGameButton", "wait 0.5");
+        Assert.Equal(Localization.Get("NotEnoughPlayPower"), Dialog());
+        Assert.Equal(150, _account.GetCurrency("GM"));
+        Assert.Equal(150, NsMyInfo.instance.money);
     }
 
     [Fact]

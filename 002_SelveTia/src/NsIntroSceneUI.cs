@@ -48,6 +48,7 @@ public class NsIntroSceneUI : NsSceneUI
     private GameObject _cashStorePanel;
     private UIScrollView _cashStoreScrollView;
     private UIGrid _cashStoreGrid;
+    private Dictionary<GameObject, NsCashStoreItemsScript> _cashStoreItemScripts = new Dictionary<GameObject, NsCashStoreItemsScript>();
 
     private GameObject _inputCouponScreen;
     private UIInput _couponInput;
@@ -863,6 +864,7 @@ public class NsIntroSceneUI : NsSceneUI
             }
 
             GameObject addedObject = AddScrollviewItem(_cashStoreGrid, _cashStoreScrollView, "StoreScrollItemPrefab");
+            _cashStoreItemScripts[addedObject] = script;
 
             var expText = FFNGUIUtil.FindUI<UILabel>(addedObject.transform, "ExplanationLabel");
             expText.text = string.Format(Localization.Get(script.explanationStringKey), script.numAquire);
@@ -908,6 +910,7 @@ public class NsIntroSceneUI : NsSceneUI
 
 
             GameObject addedObject = AddScrollviewItem(_cashStoreGrid, _cashStoreScrollView, "StoreScrollItemPrefab");
+            _cashStoreItemScripts[addedObject] = script;
 
             var expText = FFNGUIUtil.FindUI<UILabel>(addedObject.transform, "ExplanationLabel");
             expText.text = string.Format(Localization.Get(script.explanationStringKey), script.numAquire);
@@ -947,6 +950,7 @@ public class NsIntroSceneUI : NsSceneUI
             }
 
             GameObject addedObject = AddScrollviewItem(_cashStoreGrid, _cashStoreScrollView, "StoreScrollItemPrefab");
+            _cashStoreItemScripts[addedObject] = script;
 
             var expText = FFNGUIUtil.FindUI<UILabel>(addedObject.transform, "ExplanationLabel");
             expText.text = string.Format(Localization.Get(script.explanationStringKey), script.numAquire);
@@ -1518,6 +1522,7 @@ public class NsIntroSceneUI : NsSceneUI
             },
             () =>
             {
+                ClearUILock();
                 NsGlobalScreenUI.instance.ShowLoadingIndicator(false);
             });
     }
@@ -1602,6 +1607,7 @@ public class NsIntroSceneUI : NsSceneUI
                 },
                 () =>
                 {
+                    ClearUILock();
                     NsGlobalScreenUI.instance.ShowLoadingIndicator(false);
                 });
         }
@@ -1788,7 +1794,11 @@ public class NsIntroSceneUI : NsSceneUI
 
         for (int i = 0; i < toggles.Count; i++)
         {
-            NsCashStoreItemsScript script = NsScriptManager.instance.cashStoreScript[i];
+            NsCashStoreItemsScript script;
+            if (!_cashStoreItemScripts.TryGetValue(toggles[i].gameObject, out script))
+            {
+                continue;
+            }
 
             var expText = FFNGUIUtil.FindUI<UILabel>(toggles[i], "ExplanationLabel");
             expText.text = string.Format(Localization.Get(script.explanationStringKey), script.numAquire);
@@ -1798,7 +1808,7 @@ public class NsIntroSceneUI : NsSceneUI
                 expText.text += string.Format(" [c][FF00B8FF]( +{0}% Bonus! )[-][/c]", (script.bonusString));
             }
 
-            RefreshCashStoreItem(toggles[i].gameObject, NsScriptManager.instance.cashStoreScript[i], saveData, DateTime.MaxValue);
+            RefreshCashStoreItem(toggles[i].gameObject, script, saveData, DateTime.MaxValue);
         }
 
     }
@@ -2484,6 +2494,7 @@ public class NsIntroSceneUI : NsSceneUI
                 },
                 () =>
                 {
+                    ClearUILock();
                     NsGlobalScreenUI.instance.ShowLoadingIndicator(false);
                 });
         }
@@ -2510,6 +2521,17 @@ public class NsIntroSceneUI : NsSceneUI
                     Localization.Get("NotEnoughPlayPower"), DislogBoxType.OneButton, null);
 
                 ClearUILock();
+
+                if (_selectedStage > 1)
+                {
+                    NsPlayfabManager.instance.RequestAddVirtualCurrency("GM",
+                        NsPlayConstant.instance.MinCostJumpStage * (_selectedStage - 1),
+                        (ModifyUserVirtualCurrencyResult result) =>
+                        {
+                            NsMyInfo.instance.money = result.Balance;
+                            RefreshMyWealthInfo();
+                        });
+                }
             }
             else
             {
@@ -2526,6 +2548,7 @@ public class NsIntroSceneUI : NsSceneUI
         },
         () =>
         {
+            ClearUILock();
             NsGlobalScreenUI.instance.ShowLoadingIndicator(false);
         });
     }
