@@ -148,6 +148,7 @@ public class NsLegacyAnimationHelper : NsAnimationHelper
         {
             this._currAnimInfo.speed = -1.0f;
             this._currAnimInfo.time = this._currAnimInfo.length;
+            this._prevTime = this._currAnimInfo.time;
             // Backward playback uses the engine's CrossFade instead of the manual weight blend.
             isCustomBlending = false;
         }
