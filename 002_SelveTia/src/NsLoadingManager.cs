@@ -178,7 +178,7 @@ public class NsLoadingManager : NsSingletonManaged<NsLoadingManager>
 			NsCharacterLoadInfo loadInfo = loadingInfo._npcList[i];
 			// loadInfo is a copy of the struct. Overwriting characterIndex below changes only what
 			// gets checked here, not the entry in _npcList.
-			var npcGenPoint = mapScript.GetNpcGenPointInfoById(loadInfo.genPointID);
+			var npcGenPoint = mapScript == null ? null : mapScript.GetNpcGenPointInfoById(loadInfo.genPointID);
 
 			// npc의 캐릭터 인덱스가 잘못 되면 제대로 존위치에 배치되지 않읕. 강제로 제니포인트 인포의 캐릭터 인덱스로 설정하여 비교.
 			if( npcGenPoint != null )
@@ -194,7 +194,7 @@ public class NsLoadingManager : NsSingletonManaged<NsLoadingManager>
 
 		// 2. 오브젝트
 		checkedList.Clear();
-		List<NsWorldObjectGenPointInfo> objList = mapScript.worldObjectGenPointList;
+		List<NsWorldObjectGenPointInfo> objList = mapScript != null ? mapScript.worldObjectGenPointList : new List<NsWorldObjectGenPointInfo>();
 
 		for (int i = 0; i < objList.Count; ++i)
 		{
@@ -220,7 +220,7 @@ public class NsLoadingManager : NsSingletonManaged<NsLoadingManager>
 		}
 
 		// 3. 트리거 
-		List<NsTriggerInfo> triggerList = mapScript.triggerList;
+		List<NsTriggerInfo> triggerList = mapScript != null ? mapScript.triggerList : new List<NsTriggerInfo>();
 
 		for (int i = 0; i < triggerList.Count; ++i)
 		{
@@ -892,7 +892,7 @@ public class NsLoadingManager : NsSingletonManaged<NsLoadingManager>
 		//=======================================================
 		_maxLoadingCount += _loadingScenes.Count > 0 ? 1 : 0;		// 로드할 씬
 		_maxLoadingCount += loadBundleList.Count;					// 번들
-		_maxLoadingCount += mapScript.colliderList.Count;			// 맵
+		_maxLoadingCount += mapScript != null ? mapScript.colliderList.Count : 0;			// 맵
 		_maxLoadingCount += _loadingInfo._playerList.Count;			// pc
 		_maxLoadingCount += _loadingInfo._npcList.Count;			// npc
 		// This must stay after CollectSceneLoadInfo, because that call reserves the map BGM into
