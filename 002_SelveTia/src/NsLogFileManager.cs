@@ -121,6 +121,8 @@ public sealed class NsLogFileManager : NsSingletonManaged<NsLogFileManager>
                 if (_exitThread)
                     break;
                 _workController.Reset();    // 잠시 쓰레드를 멈춥니다.
+                if (_logQueue.Count > 0 || _exitThread)
+                    _workController.Set();
                 continue;
             }
             #endregion
@@ -212,7 +214,7 @@ public sealed class NsLogFileManager : NsSingletonManaged<NsLogFileManager>
             default:
                 // 그 외 플랫폼에 대해서는 로그파일 미제공
                 Debug.LogError("[" + platform.ToString() + "]은 Log를 지원하지 않습니다.");
-                break;
+                return string.Empty;
         }
 
         // 로그 파일의 최종 경로를 결정 짓습니다.
