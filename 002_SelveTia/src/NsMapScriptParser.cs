@@ -339,9 +339,11 @@ public class NsMapScriptParser
             TriggerActionType type = NsStringUtil.ToEnum<TriggerActionType>(actionNode.GetAttribute("TYPE"));
             // A missing ACTION_TARGET defaults to TriggerOwner.
             TriggerActionTargetType targetType = NsStringUtil.ToEnum<TriggerActionTargetType>(actionNode.GetAttribute("ACTION_TARGET"), TriggerActionTargetType.TriggerOwner);
-            // For an action type with no case in CreateActionInfo, this returns null and the next
-            // line throws.
+            // For an action type with no case in CreateActionInfo, this returns null and the
+            // remaining actions are not loaded.
             NsActionInfo actionInfo = CreateActionInfo(type, actionNode);
+            if (actionInfo == null)
+                return false;
             actionInfo.actionType = type;
             actionInfo.actionTargetType = targetType;
 
