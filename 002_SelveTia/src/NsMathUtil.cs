@@ -58,7 +58,7 @@ public struct NsMath
 	/// </summary>
 	public static float CalcRot(Vector3 lhs, Vector3 rhs)
 	{
-		float radian = Mathf.Acos(Vector3.Dot(lhs, rhs));
+		float radian = Mathf.Acos(Mathf.Clamp(Vector3.Dot(lhs, rhs), -1.0f, 1.0f));
 		if (Vector3.Cross(lhs, rhs).y < 0.0f)
 		{
 			radian = -radian;
