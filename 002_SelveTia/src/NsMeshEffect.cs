@@ -22,7 +22,10 @@ public class NsMeshEffect : NsBaseEffect
     public override void PlayBackTime( float playBackTime, float currTime, bool play = false, bool reStart = true )
     {
         if (null != _animation)
-            _animation.playbackTime = playBackTime;
+        {
+            _animation.Play( _animation.GetCurrentAnimatorStateInfo( 0 ).fullPathHash, 0, 0f );
+            _animation.Update( playBackTime );
+        }
     }
 
     public override void Simulate( float unscaledDeltaTime )

@@ -87,7 +87,10 @@ public class NsParticleEffect : NsBaseEffect
         }
 
         for (int i = 0; i < _animators.Length; i++)
-            _animators[i].playbackTime = playBackTime;
+        {
+            _animators[i].Play( _animators[i].GetCurrentAnimatorStateInfo( 0 ).fullPathHash, 0, 0f );
+            _animators[i].Update( playBackTime );
+        }
     }
 
     public override void Simulate( float unscaledDeltaTime )

@@ -39,6 +39,8 @@ namespace UnityEngine
     {
         internal float _time, _length;
         internal bool _loop;
+        internal int _hash;
+        public int fullPathHash { get { return _hash; } }
         public float normalizedTime { get { return _length > 0f ? _time / _length : 0f; } }
         public float length { get { return _length; } }
         public bool loop { get { return _loop; } }
@@ -80,11 +82,6 @@ namespace UnityEngine
         public Vector3 deltaPosition { get { return Vector3.zero; } }
         public Vector3 bodyPosition { get { return transform.position; } }
 
-        public float playbackTime
-        {
-            set { _time = value; }
-        }
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             RuntimeAnimatorController c = runtimeAnimatorController;
@@ -92,7 +89,7 @@ namespace UnityEngine
             {
                 return new AnimatorStateInfo();
             }
-            return new AnimatorStateInfo { _time = _time, _length = _current.length, _loop = _current.wrapMode == WrapMode.Loop };
+            return new AnimatorStateInfo { _time = _time, _length = _current.length, _loop = _current.wrapMode == WrapMode.Loop, _hash = _current.name.GetHashCode() };
         }
 
         public bool IsInTransition(int layerIndex)
@@ -111,6 +108,21 @@ namespace UnityEngine
             _current = clip;
             _time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * clip.length;
             _transition = 0f;
+        }
+
+        public void Play(int stateNameHash, int layer, float normalizedTime)
+        {
+            AnimationClip clip = runtimeAnimatorController._clips.Find(c => c.name.GetHashCode() == stateNameHash);
+            if (clip != null)
+            {
+                Play(clip.name, layer, normalizedTime);
+            }
+        }
+
+        // Advances the current state by the given seconds at once, as a manual update does.
+        public void Update(float deltaTime)
+        {
+            _time += deltaTime * speed;
         }
 
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTime)
