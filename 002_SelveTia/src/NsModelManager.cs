@@ -268,6 +268,9 @@ public class NsModelManager : MonoBehaviour
     /// </summary>
     public void ChangeModel(string prefabName)
     {
+        // Saved before ResetModel, which resets the current color to white.
+        Color colorBuffer = _currentMaterialColor;
+
         ResetModel();
 
         // Detaches all of the owner's children, not only the model, before the old model goes back
@@ -283,9 +286,6 @@ public class NsModelManager : MonoBehaviour
         _prefabName = prefabName;
 
         _meshRenderers = _model.GetComponentsInChildren<Renderer>();
-
-        // Saved before InitMaterial, which resets the current color to white.
-        Color colorBuffer = _currentMaterialColor;
 
         InitMaterial();
         if(_isMaterialColorProcess)
@@ -705,9 +705,9 @@ public class NsModelManager : MonoBehaviour
 
     public void SetVisibleNode(string nodeName, bool isVisible)
     {
-        // Here false brings back a node hidden earlier: it is shown again (SetActive(false) would
-        // hide it) and dropped from the list. Only the first match by name is handled.
-        if (false == isVisible)
+        // Here true brings back a node hidden earlier: it is shown again and dropped from the
+        // list. Only the first match by name is handled.
+        if (isVisible)
         {
             for (int i = 0; i < _hideNodes.Count; ++i)
             {
@@ -721,7 +721,7 @@ public class NsModelManager : MonoBehaviour
         }
         else
         {
-            // Here true hides the named node and keeps it so ResetModel can show it again.
+            // Here false hides the named node and keeps it so ResetModel can show it again.
             Transform node = null;
             NsFindComponent.FindTransformByName(_model, nodeName, out node);
             if (node)
