@@ -86,11 +86,15 @@ public class NsPlayPowerManager : NsSingletonBehaviour<NsPlayPowerManager>
 
         if (isReqChargeTime)
         {
-            // A zero time keeps whatever countdown was already stored, so a caller that has no
-            // server time can leave it out.
+            // A zero time keeps whatever countdown was already stored, or starts a full period when
+            // none is stored, so a caller that has no server time can leave it out.
             if (chargingTime != 0)  // 충전시간은 선택사항임
             {
                 _chargingTime = chargingTime;
+            }
+            else if (_chargingTime <= 0 && null == _coroutineChecker)
+            {
+                _chargingTime = 600;
             }
 
             _isCharging = true;
