@@ -1500,7 +1500,11 @@ public class NsPlaySceneUI : NsSceneUI
             _bossCommand.gameObject.SetActive(false);
         });
 
-        _bossCommandMoverTween.Kill(false);
+        if (null != _bossCommandMoverTween)
+        {
+            _bossCommandMoverTween.Kill(false);
+            _bossCommandMoverTween = null;
+        }
     }
 
     /// <summary>
