@@ -295,6 +295,7 @@ public class NsPlayfabManager : NsSingletonBehaviour<NsPlayfabManager>
         {
             NsSingletonBehaviour<NsGlobalScreenUI>.instance.ShowDialogBox("Critical error : " + result.Error.StackTrace, DislogBoxType.OneButton);
             NsLog.Error("Playfab error : {0}", result.Error.StackTrace);
+            OnFailedResultCommon();
         }
         else
         {
@@ -434,7 +435,7 @@ public class NsPlayfabManager : NsSingletonBehaviour<NsPlayfabManager>
         request.FunctionName = "customCoupon";
         request.FunctionParameter = new { playfabId = _playFabId, couponCode = code };
         request.GeneratePlayStreamEvent = true;
-        PlayFabClientAPI.ExecuteCloudScript(request, OnSuccessReceiveCustomCoupon, OnPlayfabError);
+        PlayFabClientAPI.ExecuteCloudScript(request, OnSuccessReceiveCustomCoupon, error => { OnPlayfabError(error); OnFailedResultCommon(); });
     }
 
     private void OnSuccessReceiveCustomCoupon(ExecuteCloudScriptResult result)
