@@ -120,9 +120,8 @@ public class NsPjtCtrlFollowTarget : NsProjectileControll
     //-------------------------
     public override void Update(NsProjectileObject projectile, float multiplySpeed)
     {
-        // The step uses the fixed delta time while life counts down by the frame delta, because
-        // Update runs per frame.
-        float seed = ( NsTimeUtil.FixedDeltaTime() * projectile.property.speed * multiplySpeed );
+        // The step and the life countdown both use the frame delta, because Update runs per frame.
+        float seed = ( Time.deltaTime * projectile.property.speed * multiplySpeed );
         projectile.progressDistance += seed;
 
         // Needs a live target; a collected target makes the getter null and this throws.
@@ -167,7 +166,7 @@ public class NsPjtCtrlBoomerang : NsProjectileControll
     //-------------------------
     public override void Update(NsProjectileObject target, float multiplySpeed)
     {
-        float seed = ( NsTimeUtil.FixedDeltaTime() * target.property.speed * multiplySpeed );
+        float seed = ( Time.deltaTime * target.property.speed * multiplySpeed );
 
         // On the way back the projectile steers toward the owner's current position and is removed
         // within 0.3 units of them.
