@@ -336,7 +336,8 @@ public class NsRankSceneUI : NsSceneUI
 		{
 			ClearLeaderboardUI();
 			UpdateLeaderboardUI(_allLeaderboard, false);
-			UpdateMyRankUI(_myRankInAllLeaderboard.Position + 1, _myRankInAllLeaderboard.StatValue, _myRankInAllLeaderboard.DisplayName, false);
+			if (_myRankInAllLeaderboard != null)
+				UpdateMyRankUI(_myRankInAllLeaderboard.Position + 1, _myRankInAllLeaderboard.StatValue, _myRankInAllLeaderboard.DisplayName, false);
 		}
 	}
 
@@ -366,7 +367,8 @@ public class NsRankSceneUI : NsSceneUI
 			UpdateFacebookPostingButton(true);
 			ClearLeaderboardUI();
 			UpdateLeaderboardUI(_friendLeaderboard, true);
-			UpdateMyRankUI(_myRankInFriendLeaderboard.Position + 1, _myRankInFriendLeaderboard.StatValue, _myRankInFriendLeaderboard.DisplayName, true);
+			if (_myRankInFriendLeaderboard != null)
+				UpdateMyRankUI(_myRankInFriendLeaderboard.Position + 1, _myRankInFriendLeaderboard.StatValue, _myRankInFriendLeaderboard.DisplayName, true);
 		}
 	}
 
@@ -467,6 +469,10 @@ public class NsRankSceneUI : NsSceneUI
 				info.OnProfileImageLoaded += OnLoadedFacebookProfileImage;
 				info.LoadProfileImage(FB_ProfileImageSize.square);
 			}
+		}
+		else
+		{
+			RequestFacebookLeaderboard();
 		}
 	}
 
