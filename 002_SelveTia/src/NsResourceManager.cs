@@ -195,6 +195,10 @@ public class NsResourceManager : NsSingletonBehaviour<NsResourceManager>
         if (info._fileName == null)
         {
             NsLog.Warning("Empty filename LoadAsyncInternal");
+            if (info._completeHandler != null)
+            {
+                info._completeHandler(info._assetBundleName, null);
+            }
             _isCurrentLoadComplete = true;
             yield break;
         }
@@ -423,8 +427,8 @@ public class NsResourceManager : NsSingletonBehaviour<NsResourceManager>
 
 
     /// <summary>
-    /// Coroutines are stopped by method name, which only affects ones started with the string form
-    /// of StartCoroutine.
+    /// Stops every coroutine running on this component, including loads started with the
+    /// IEnumerator form of StartCoroutine.
     /// </summary>
     public void Destroy()
     {
@@ -437,6 +441,7 @@ public class NsResourceManager : NsSingletonBehaviour<NsResourceManager>
         StopCoroutine(loadAssetBundleInternal.Method.Name);
         StopCoroutine(loadFromAssetBundleAsync.Method.Name);
         StopCoroutine(beginLoad.Method.Name);
+        StopAllCoroutines();
 
         DestroyResources();
         DestroyBundles();

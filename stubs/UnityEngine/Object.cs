@@ -100,5 +100,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Loop.StartCoroutine(this, routine, null);
         public void StopCoroutine(IEnumerator routine) => Loop.StopCoroutines(this, c => c.root == routine);
         public void StopCoroutine(string methodName) => Loop.StopCoroutines(this, c => c.method == methodName);
+        public void StopAllCoroutines() => Loop.StopCoroutines(this, c => true);
     }
 }
