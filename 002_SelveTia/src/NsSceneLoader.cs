@@ -78,9 +78,17 @@ public class NsSceneLoader : NsSingletonBehaviour<NsSceneLoader>
             NsLog.Log("LoadLevelSync [{0}] time : {1}", values.Current, watch.Elapsed);
         }
 
-        if (_completeHandler != null)
+        StartCoroutine(NotifyCompleteNextFrame(_completeHandler));
+    }
+
+    // LoadScene finishes loading only in the next frame, so the handler waits for it.
+    private IEnumerator NotifyCompleteNextFrame(NotifyLoadComplete handler)
+    {
+        yield return null;
+
+        if (handler != null)
         {
-            _completeHandler();
+            handler();
         }
     }
 
