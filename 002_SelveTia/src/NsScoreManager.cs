@@ -36,6 +36,7 @@ public class NsScoreManager : NsSingletonManaged<NsScoreManager>
     /// 얻은 성공률(정확도)의 평균값을 의미
     /// </summary>
     private byte[] _averageAccuracy;
+    private int _accuracyCount;
     #endregion
     
     public int score
@@ -133,12 +134,13 @@ public class NsScoreManager : NsSingletonManaged<NsScoreManager>
         this.feverGaugePoint = 0f;
         this.money = 0f;
         this.averageAccuracy = 0f;
+        _accuracyCount = 0;
 
         _onCrazyTimeOver = null;
         _onChangedCrazyMultiplier = null;
 
-        // Also resets the crazy-combo state and drops the timer handle; the callbacks are cleared
-        // first, so a running timer would not fire them.
+        // Also stops a running timer, resets the crazy-combo state and drops the timer handle.
+        NsCoroutine.KillCoroutine(_crazyComboCoroutine);
         this.OnEndCrazyCombo();
     }
 
@@ -299,7 +301,8 @@ public class NsScoreManager : NsSingletonManaged<NsScoreManager>
     public NsTuple<int, int> AddScore(float accuracy, float baseMultiply, bool isBoss, bool isFeverMode)
     {
         // 평균 정확도 계산
-        this.averageAccuracy = (this.averageAccuracy + accuracy) * 0.5f;
+        _accuracyCount++;
+        this.averageAccuracy = this.averageAccuracy + (accuracy - this.averageAccuracy) / _accuracyCount;
 
         // 일단 콤보 배수를 제외한 스코어 계산
         float baseScore = ((isBoss) ? NsPlayConstant.instance.ScorePerBossNpc : NsPlayConstant.instance.ScorePerNormalNpc) * baseMultiply * accuracy;
