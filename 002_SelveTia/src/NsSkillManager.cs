@@ -75,9 +75,9 @@ public class NsSkillManager {
         _reservedSlotIndex  = SkillSlot.None;
         _currSlot           = null;
 
-        // Only the Special0 skill goes into the common list, and it is stored with MaxSkillSlot as
+        // Only the Special0 skill goes into the common list, and it is stored with Special0 as
         // its slot index.
-        NsSkillSlot act = NsSkillSlot.CreateSkillSlot(script.slotSkills[(int)SkillSlot.Special0], true, SkillSlot.MaxSkillSlot, _owner);
+        NsSkillSlot act = NsSkillSlot.CreateSkillSlot(script.slotSkills[(int)SkillSlot.Special0], true, SkillSlot.Special0, _owner);
         if (null != act) {
             _commonSkillList.Add(act);
         }
