@@ -124,10 +124,12 @@ public class NsSkillSlotSet {
         }
         else {
             for (int i = 0; i < SlotCount; i++) {
-                NsSkillSlot.DeActiveSlot(_currSet[i]);
+                if (null != _currSet[i] && !_currSet[i].isBase) {
+                    NsSkillSlot.DeActiveSlot(_currSet[i]);
+                }
 			    _currSet[i] = null;
             }
-            _currSet    = _baseSet;
+            System.Array.Copy(_baseSet, _currSet, SlotCount);
         }
     }
 
