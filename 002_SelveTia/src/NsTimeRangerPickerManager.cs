@@ -220,11 +220,16 @@ public class NsTimeRangerPickerManager
             return TimingResult.TooEarly;
         }
 
+        if (null == check)
+        {
+            return TimingResult.None;
+        }
+
         // Once a result is latched, further presses return the stored result without judging
         // again.
         if (null != m_lastResultInfo)
         {
-            // When the manager is disabled and no timing exists, check is null at this point.
+            // A timing always exists at this point.
             return check.m_result;
         }
 
@@ -316,7 +321,10 @@ public class NsTimeRangerPickerManager
             {
                 timing.m_isEnabled = false;
                 timing.m_result = TimingResult.TooLate;
-                m_lastResultInfo = m_defaultResult;
+                if (null == m_lastResultInfo)
+                {
+                    m_lastResultInfo = m_defaultResult;
+                }
             }
         }
     }
