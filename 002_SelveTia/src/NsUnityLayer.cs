@@ -15,8 +15,8 @@ public static class NsUnityLayer
     public static LayerMask LayerTransparentFX = LayerMask.NameToLayer("LayerTransparentFX");// XXX - 이팩트 전용 레이어 사용은 LayerTransperentFX로 통일되었다.
     public static LayerMask LayerMaskTransparentFX = LayerMask.GetMask("LayerTransparentFX");
 
-    public static LayerMask LayerIgnoreRaycast = LayerMask.NameToLayer("IgnoreRaycast");
-    public static LayerMask LayerMaskIgnoreRaycast = LayerMask.GetMask("IgnoreRaycast");
+    public static LayerMask LayerIgnoreRaycast = LayerMask.NameToLayer("Ignore Raycast");
+    public static LayerMask LayerMaskIgnoreRaycast = LayerMask.GetMask("Ignore Raycast");
 
     public static LayerMask LayerWater = LayerMask.NameToLayer("Water");
     public static LayerMask LayerMaskWater = LayerMask.GetMask("Water");
