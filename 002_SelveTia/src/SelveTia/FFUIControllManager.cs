@@ -109,6 +109,7 @@ namespace SelveTia
             if(m_customLabelList.ContainsKey(label.m_labelIndex))
             {
                 Debug.Log(string.Format("AddLabel! 키 중복!!key={0} LabelName = {1}", label.m_labelIndex, label.m_text.text));
+                return;
             }
             m_customLabelList.Add(label.m_labelIndex, label);
         }
