@@ -140,6 +140,8 @@ namespace UnityEngine
             }
             set { _shared = _own = value; }
         }
+
+        public Material sharedMaterial { get { return _shared; } }
     }
 
     public class MeshRenderer : Renderer

@@ -65,8 +65,8 @@ namespace SelveTia
 		//--------------------------------------------------------------
 		public static Material GetMaterialByName(GameObject current, string name)
 		{
-			if(null != current.GetComponent<Renderer>() && null != current.GetComponent<Renderer>().material && 
-			   current.GetComponent<Renderer>().material.name == name)
+			if(null != current.GetComponent<Renderer>() && null != current.GetComponent<Renderer>().sharedMaterial && 
+			   current.GetComponent<Renderer>().sharedMaterial.name == name)
 			{
 				return current.GetComponent<Renderer>().material;
 			}
