@@ -119,10 +119,14 @@ public class UnityAdsHelper
 		{
 			Debug.LogWarning( string.Format( "Unable to show ad. The ad placement zone {0} is not ready.",
 				object.ReferenceEquals( zoneID, null ) ? "default" : zoneID ) );
-            // When the placement is not ready only the failure handler runs; onContinue does not.
+            // When the placement is not ready the failure handler runs, then onContinue.
             if (handleFailed != null)
             {
                 handleFailed();
+            }
+            if (onContinue != null)
+            {
+                onContinue();
             }
 		}
 	}
