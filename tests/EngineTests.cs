@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 3: the 001_part texture animators and the game's material animators run frame by frame on the engine stand-in.
+// The 001_part texture animators and the game's material animators run frame by frame on the engine stand-in.
 public class EngineTests
 {
     static T Make<T>() where T : Component

@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: the game's added types at work: the scene flow, an FFAiManager NPC, the behaviour-tree parser.
+// The game's added types at work: the scene flow, an FFAiManager NPC, the behaviour-tree parser.
 public class GameTypeTests
 {
     const string AiXml =

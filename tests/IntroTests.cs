@@ -3,7 +3,7 @@ using PlayFab;
 using UnityEngine;
 using Xunit;
 
-// The intro screen's jobs (issue 9), driven through the Player's loop and the screen's buttons.
+// The intro screen's jobs, driven through the Player's loop and the screen's buttons.
 public class IntroTests
 {
     static PlayFabAccount _account;

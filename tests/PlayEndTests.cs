@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static PlayRun;
 
-// The ends of a stage's play (issue 8, last bullet), on the branches the played-stage tests (PlayTests) leave:
+// The ends of a stage's play, on the branches the played-stage tests (PlayTests) leave:
 // a Perfect kill's share of the fever gauge, the chargers left at fever's end and the last stage's all clear,
 // a boss command failed by a tap outside its window and a tap after its last window, and the dead menu's
 // refused money continue and its exit to game over, which keeps a better earlier score on the leaderboard.

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static PlayRun;
 
-// The play scene's jobs (issue 8): the scene flow into play and out, a played stage (waves, timing taps, the hit,
+// The play scene's jobs: the scene flow into play and out, a played stage (waves, timing taps, the hit,
 // score, death, stage clear), fever, the boss command, the player's death with continue and game over.
 public class PlayTests
 {

@@ -3,7 +3,7 @@ using PlayFab;
 using UnityEngine;
 using Xunit;
 
-// The systems under play (issue 10): buffs, map triggers, projectiles, world objects and the camera, on the test
+// The systems under play: buffs, map triggers, projectiles, world objects and the camera, on the test
 // map (mapList ID 100 "TriggerMap": an event box at x 2..4 with a speed-up buff, a 3 s time trigger on the
 // player's gen point with the invincible buff, a barrel), entered as the stage select's play button enters a stage.
 public class SystemsTests

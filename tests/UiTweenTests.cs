@@ -3,7 +3,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// Issue 4: Localization in the language NsMainScript picks, DOTween through NsUIButton's squash, MEC through NsCoroutine.
+// Localization in the language NsMainScript picks, DOTween through NsUIButton's squash, MEC through NsCoroutine.
 public class UiTweenTests
 {
     static void StartIn(string culture, bool fresh)
