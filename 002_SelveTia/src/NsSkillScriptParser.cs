@@ -1,276 +1,266 @@
 using UnityEngine;
-using System;
 using System.Collections.Generic;
-using System.Linq;
+using System.Xml;
 
 /// <summary>
-/// One skill row, edited through the editor attributes. Index fields default to -1 to mean unset.
+/// Parses the encrypted skill tables: the list of skill files, each file's skills with their event
+/// actions, and the skill sets that map slot numbers to skill IDs.
 /// </summary>
-[Serializable]
-public class NsSkillScript
-{	
-	// 스킬 ID
-	[NsEditorUIAttribute("ID", true, isDisable = true)]
-	public int skillID;
-
-	// 스킬 이름
-	[NsEditorUIAttribute("NAME", true, width = 100f)]
-	public string name;
-
-	// 스킬이 시작됬을 때 재생할 애니메이션
-	[NsEditorUIAttribute("ANIMATION_START", true)]
-	public AnimationIndex	aniIndexStart;
-
-	// 스킬 시전 중에 반복재생할 애니메이션
-	[NsEditorUIAttribute("ANIMATION_ING", true)]
-	public AnimationIndex	aniIndexIng;
-
-	// 스킬 시전이 종료될 때 재생할 애니메이션
-	[NsEditorUIAttribute("ANIMATION_END", true)]
-	public AnimationIndex	aniIndexEnd;
-
-	// 스킬 사용시 상대 캐릭터에 설정된 Notice 상태의 캐릭터들의 Animation.
-	[NsEditorUIAttribute("NOTICE_ANIMATION", true)]
-	public AnimationIndex aniIndexNotice;
-
-	// 스킬 사용 후 다음 스킬을 사용가능하게 될때까지의 시간
-	[NsEditorUIAttribute("COOLTIME", true)]
-	public float		coolTime;
-
-	// 스킬 시전 중에 새로운 스킬입력에 반응하는 최소시점
-	[NsEditorUIAttribute("INPUT_TIME", true)]
-	public float 		inputTime;
-
-	// 스킬 시전 중에 새로운 스킬입력이 씹히는 최대시간
-	[NsEditorUIAttribute("IGNORE_INPUT_TIME", true)]
-	public float		ignoreInputTime;
-
-	// 충돌체 모양
-	[NsEditorUIAttribute("COLLIDER_SHAPE", true, tooltip = "충돌체 모양")]
-	public ColliderShape		colliderShape;
-
-	// 충돌체 타입에 따라 바뀌는 정보
-	[NsEditorUICustomAttribute("Collider Info 0", typeof(NsSkillScript), "ShowColliderInfo0Editor", tooltip = "충돌체 타입에 따라 바뀌는 정보")]
-	public float		colliderInfo0X;
-
-	/// <summary>
-	/// Collider Info 0–2 form one vector read by GetColliderInfo0; what the components mean depends
-	/// on colliderShape.
-	/// </summary>
-	[NsEditorUICustomAttribute("Collider Info 1", typeof(NsSkillScript), "ShowColliderInfo0Editor", tooltip = "충돌체 타입에 따라 바뀌는 정보")]
-	public float		colliderInfo0Y;
-
-	[NsEditorUICustomAttribute("Collider Info 2", typeof(NsSkillScript), "ShowColliderInfo0Editor", tooltip = "충돌체 타입에 따라 바뀌는 정보")]
-	public float		colliderInfo0Z;
-
-	// 충돌체 타입에 따라 바뀌는 정보
-	[NsEditorUICustomAttribute("Collider Info 3", typeof(NsSkillScript), "ShowColliderInfo1Editor", tooltip = "충돌체 타입에 따라 바뀌는 정보")]
-	public float		colliderInfo1X;
-
-	[NsEditorUICustomAttribute("Collider Info 4", typeof(NsSkillScript), "ShowColliderInfo1Editor", tooltip = "충돌체 타입에 따라 바뀌는 정보")]
-	public float		colliderInfo1Y;
-
-	[NsEditorUICustomAttribute("Collider Info 5", typeof(NsSkillScript), "ShowColliderInfo1Editor", tooltip = "충돌체 타입에 따라 바뀌는 정보")]
-	public float		colliderInfo1Z;
-
-	// 스킬 적용 사정거리
-	[NsEditorUIAttribute("RANGE", true)]
-	public float 		skillRange;
-
-	// 스킬 사운드 파일이름
-	[NsEditorUIAttribute("SKILL_SOUND", true, width = 100f)]
-	public string		sound;
-
-	// 스킬 시전 중에 이동가능한지?
-	[NsEditorUIAttribute("IS_MOVABLE", true)]
-	public bool			isMoveable;
-
-	// 캐릭터 회전고정 여부
-	[NsEditorUIAttribute("FIX_ROTATE", true)]
-	public bool		    isFixRotate;
-    
-    // 충돌체 추적 여부
-    [NsEditorUIAttribute("IS_COLLIDER_FOLLOW", true)]
-    public bool		    isColliderFollow;
-
-	// 중복 충돌 허용 여부
-	[NsEditorUIAttribute("IS_ALLOW_DUPLICATE_COLLISION", true)]
-	public bool			isAllowDuplicateCollision;
-
-	// 피격시 현재동작을 멈추고 스킬을 재생할지에 대한 여부
-	[NsEditorUIAttribute("IS_BREAK_ATTACK", true)]
-	public bool			isBreakAttack;
-
-	// 스킬 설명 스트링 키
-	[NsEditorUIAttribute("DESC_STRING_KEY", true)]
-	public string		descStringKey;
-
-	// 캐릭터에 적용할 버프 인덱스
-	[NsEditorUIAttribute("BUFF_INDEX", true)]
-	public int 			buffIndex;
-
-	[NsEditorUILinkAttribute("HIT_EFFECT_INDEX", typeof(NsSkillScript), "OnEffectIndexLink")]
-	public int 			hitEffectIndex;
-
-	[NsEditorUILinkAttribute("DAMAGE_INDEX", typeof(NsSkillScript), "OnDamageIndexLink")]
-	public int 			damageIndex;
-
-	[NsEditorUILinkAttribute("SKILL_CAMERA", typeof(NsSkillScript), "OnCameraShakeLink", tooltip = "스킬 사용시 카메라 shake")]
-	public int 			skillCameraIndex;
-
-	[NsEditorUILinkAttribute("COLLISION_CAMERA", typeof(NsSkillScript), "OnCameraShakeLink", tooltip = "스킬 적중시 카메라 shake")] 
-	public int 			collisionCameraIndex;
-
-	// 스킬 사용 슬롯에 쓰일 아이콘 파일명
-	[NsEditorUIAttribute("스킬 아이콘 파일 경로(Texture/UI/부터)", true, width = 150f)]
-	public string		iconFileName;
-
-
-	[NsEditorUIAttribute("TELEPORT_X", true)]
-	public float		teleportX;
-
-	[NsEditorUIAttribute("TELEPORT_Z", true)]
-	public float		teleportZ;
-
-	[NsEditorUIAttribute("TELEPORT_ANGLE", true)]
-	public float		teleportAngle;
-
-	[NsEditorUIAttribute("SKILL_AREA_TYPE", true, tooltip = "스킬 영역 표시 타입")]
-	public NsSkillAreaType	skillAreaType;
-
-	
-	//	스킬 이벤트 맵
-	public Dictionary<SkillEventType, List<NsSkillActionInfo>> eventMap;
-	
-	
-	public NsSkillScript ()
+public class NsSkillScriptParser
+{
+	//---------------------------------------------------------------------------------------------
+	public static void LoadAllSkill(ref List<NsSkillBundle> bundleList)
 	{
-		skillID = -1;
-		name = string.Empty;
-		aniIndexStart = AnimationIndex.None;
-		aniIndexIng = AnimationIndex.None;
-		aniIndexEnd = AnimationIndex.None;
-		aniIndexNotice = AnimationIndex.None;
-		coolTime = 0;
-		inputTime = 0;
-		ignoreInputTime = 0;
-		colliderShape = ColliderShape.None;
-		colliderInfo0X = 0;
-		colliderInfo0Y = 0;
-		colliderInfo0Z = 0;
+		// The caller's list is emptied first, so a reload replaces its contents instead of
+		// appending to them.
+		bundleList.Clear();
+		List<NsSkillListInfo> skillInfoList = new List< NsSkillListInfo >();
 
-		colliderInfo1X = 0;
-		colliderInfo1Y = 0;
-		colliderInfo1Z = 0;
+		// If SkillList has no root element, LoadSkillInfo logs and returns with the list empty, so
+		// no bundles are loaded.
+		LoadSkillInfo(ref skillInfoList);
 
-		isMoveable = false;
-		isFixRotate = false;
-        isColliderFollow = false;
-		isAllowDuplicateCollision = false;
-		isBreakAttack = false;
-		buffIndex = -1;
-		hitEffectIndex = -1;
-		damageIndex = -1;
-		skillCameraIndex = -1;
-		collisionCameraIndex = -1;
-		iconFileName = string.Empty;
-		teleportX = 0;
-		teleportZ = 0;
-		teleportAngle = 0;
-
-		sound = string.Empty;
-
-		// Every event type from 0 up to Max gets an empty list, so GetActionList never misses a
-		// key for values in that range. The enum values must be contiguous from 0.
-		eventMap = new Dictionary<SkillEventType, List<NsSkillActionInfo>>();
-
-		for(int i=0; i<(int)SkillEventType.Max; ++i)
+		// This document is passed in, but LoadSkillBundle overwrites its parameter with a freshly
+		// decrypted one, so it is never read.
+		XmlDocument xmlDoc = new XmlDocument();
+		for(int i = 0;i < skillInfoList.Count;i++)
 		{
-			eventMap.Add((SkillEventType)i, new List<NsSkillActionInfo>());
+			NsSkillListInfo info = skillInfoList[i];
+			NsSkillBundle bundle = LoadSkillBundle(info, xmlDoc);
+			bundleList.Add(bundle);
 		}
 	}
 
-	public Vector3 GetColliderInfo0()
+	//---------------------------------------------------------------------------------------------
+	public static void LoadSkillInfo(ref List<NsSkillListInfo> skillList)
 	{
-		return new Vector3(colliderInfo0X, colliderInfo0Y, colliderInfo0Z);
-	}
-
-	public Vector3 GetColliderInfo1()
-	{
-		return new Vector3(colliderInfo1X, colliderInfo1Y, colliderInfo1Z);
-	}
-
-	/// <summary>
-	/// Array sized by SkillAnimationNode.Max; aniIndexNotice is not included, and any extra nodes
-	/// stay at the enum's zero value.
-	/// </summary>
-	public AnimationIndex[] GetAnimationIndex()
-	{
-		AnimationIndex[] result = new AnimationIndex[(int)(SkillAnimationNode.Max)];
-		result[(int)SkillAnimationNode.Enter] = aniIndexStart;
-		result[(int)SkillAnimationNode.Ing] = aniIndexIng;
-		result[(int)SkillAnimationNode.Exit] = aniIndexEnd;
-
-		return result;
-	}
-
-	/// <summary>
-	/// Throws KeyNotFoundException for SkillEventType.Max or any value outside the range filled in
-	/// the constructor.
-	/// </summary>
-	public List<NsSkillActionInfo> GetActionList (SkillEventType eventType)
-	{
-		return eventMap[eventType];
-	}
-}
-
-/// <summary>
-/// Maps each SkillSlot position to a skill id; the array length always equals MaxAllSkillSlot.
-/// </summary>
-public class NsSkillSetScript
-{
-	public int					index;
-	public string				name = string.Empty;
-
-	public int[]				slotSkills;		// 스킬 슬롯에 할당된 스킬 아이디   // SkillSlot 갯수 만큼
-
-	public NsSkillSetScript()
-	{
-		slotSkills = new int[(int)SkillSlot.MaxAllSkillSlot];
-	}
-
-	/// <summary>
-	/// Returns the first matching slot. MaxAllSkillSlot means not found. Searching for 0 matches
-	/// any slot never assigned, since new int arrays start zeroed.
-	/// </summary>
-	public SkillSlot FindSlot(int skillIndex)
-	{
-		for (int i = 0; i < slotSkills.Length; ++i)
+		// Unlike the other loaders, this one checks for a missing root. A missing INFO_LIST
+		// element still throws when SelectNodes is called on null.
+		XmlDocument doc = NsSecurity.LoadXmlDecrypt("ScriptEncrypted/Skill/SkillList");
+		
+		XmlElement xmlRoot = doc.DocumentElement;
+		if(null == xmlRoot)
 		{
-			if (slotSkills[i] == skillIndex)
-				return (SkillSlot)i;
+			NsLog.Error("Cannot Load SkillList Xml.");
+			return;
 		}
 		
-		return SkillSlot.MaxAllSkillSlot;
-	}
-}
+		XmlNode rootNode = null;
+		
+		rootNode = xmlRoot.SelectSingleNode("INFO_LIST");
 
-/// <summary>
-/// Skills parsed from one list file together with that file's info; SetSkillMap indexes them by
-/// skillID.
-/// </summary>
-public class NsSkillBundle
-{
-	public NsSkillListInfo			info;
-	public List<NsSkillScript>		skillList;
-	
-	public NsSkillBundle()
-	{
-		skillList = new List<NsSkillScript>();
+		XmlNodeList nodeList = rootNode.SelectNodes("INFO");
+		for(int i = 0;i < nodeList.Count;i++)
+		{
+			XmlElement element = nodeList[i] as XmlElement;
+			
+			// The fields are assigned one by one without "new", so the info type must be a struct
+			// and every field has to be set before Add copies it.
+			NsSkillListInfo info;
+			// A missing or unparsable LIST_ID becomes 0, so several broken rows can share the same
+			// ID.
+			info.listID = NsStringUtil.ToInt(element.GetAttribute("LIST_ID"), 0);
+			info.fileName = element.GetAttribute("NAME");
+
+			skillList.Add(info);
+		}
 	}
-	
-	public void Reset()
+
+	//---------------------------------------------------------------------------------------------
+	public static NsSkillBundle LoadSkillBundle(NsSkillListInfo info, XmlDocument xmlDoc = null)
 	{
-		skillList.Clear();
+		// NAME is appended to the folder unchanged. An empty NAME points the load at the folder
+		// path itself.
+		string filePath = string.Format("{0}{1}", "ScriptEncrypted/Skill/", info.fileName);
+
+		xmlDoc = NsSecurity.LoadXmlDecrypt(filePath);
+
+		NsSkillBundle bundle = new NsSkillBundle();
+		bundle.info = info;
+
+		// There is no null check here. A file without a root or INFO_LIST throws and stops the
+		// whole LoadAllSkill pass.
+		XmlElement xmlRoot = xmlDoc.DocumentElement;
+		
+		XmlNode rootNode = xmlRoot.SelectSingleNode("INFO_LIST");
+		
+		XmlNodeList nodeList = rootNode.SelectNodes("INFO");
+
+		for(int i = 0;i < nodeList.Count;i++)
+		{
+			XmlElement element = nodeList[i] as XmlElement;
+			
+			NsSkillScript skill = LoadSkill(element);
+			bundle.skillList.Add(skill);
+		}
+	
+		return bundle;
+	}
+
+//---------------------------------------------------------------------------------------------
+//---------------------------------------------------------------------------------------------
+	public static NsSkillScript LoadSkill(XmlElement elemNode)
+	{
+		NsSkillScript script = new NsSkillScript();
+
+		script.skillID =					NsStringUtil.ToInt(elemNode.GetAttribute("ID"), 0);
+		script.name =						elemNode.GetAttribute("NAME");
+
+		script.aniIndexStart =				NsStringUtil.ToEnum<AnimationIndex>(elemNode.GetAttribute("ANIMATION_START"), AnimationIndex.None);
+		script.aniIndexIng =				NsStringUtil.ToEnum<AnimationIndex>(elemNode.GetAttribute("ANIMATION_ING"), AnimationIndex.None);
+		script.aniIndexEnd =				NsStringUtil.ToEnum<AnimationIndex>(elemNode.GetAttribute("ANIMATION_END"), AnimationIndex.None);
+		script.aniIndexNotice =				NsStringUtil.ToEnum<AnimationIndex>(elemNode.GetAttribute("NOTICE_ANIMATION"), AnimationIndex.None);
+
+		script.coolTime =					NsStringUtil.ToFloat(elemNode.GetAttribute("COOLTIME"), 0);		//< 쿨타임
+		script.inputTime =					NsStringUtil.ToFloat(elemNode.GetAttribute("INPUT_TIME"), 0);	// 입력 딜레이
+		script.ignoreInputTime =			NsStringUtil.ToFloat(elemNode.GetAttribute("IGNORE_INPUT_TIME"), 0);	// 타격같은 게 들어오면 시간되도 받지 않는다
+
+		script.colliderShape =				NsStringUtil.ToEnum<ColliderShape>(elemNode.GetAttribute("COLLIDER_SHAPE"), ColliderShape.None);
+		// The six COLLIDER_INFO values are read as two XYZ triples. What they mean depends on
+		// colliderShape.
+		script.colliderInfo0X =				NsStringUtil.ToFloat(elemNode.GetAttribute("COLLIDER_INFO_0"), 0);
+		script.colliderInfo0Y =				NsStringUtil.ToFloat(elemNode.GetAttribute("COLLIDER_INFO_1"), 0);
+		script.colliderInfo0Z =				NsStringUtil.ToFloat(elemNode.GetAttribute("COLLIDER_INFO_2"), 0);
+		script.colliderInfo1X =				NsStringUtil.ToFloat(elemNode.GetAttribute("COLLIDER_INFO_3"), 0);
+		script.colliderInfo1Y =				NsStringUtil.ToFloat(elemNode.GetAttribute("COLLIDER_INFO_4"), 0);
+		script.colliderInfo1Z =				NsStringUtil.ToFloat(elemNode.GetAttribute("COLLIDER_INFO_5"), 0);
+
+		script.skillRange =					NsStringUtil.ToFloat(elemNode.GetAttribute("RANGE"), 0);
+
+		script.isMoveable =					NsStringUtil.ToBoolean(elemNode.GetAttribute("IS_MOVABLE"), false);				// 스킬 설정 상태에서 움직일 수 있다
+		script.isFixRotate =				NsStringUtil.ToBoolean(elemNode.GetAttribute("FIX_ROTATE"), false);				// 스킬 모션 동안 회전을 고정한다
+		script.isColliderFollow =			NsStringUtil.ToBoolean(elemNode.GetAttribute("IS_COLLIDER_FOLLOW"), false);		// 충돌이벤트 처리시 충돌체 위치 갱신 여부
+		script.isAllowDuplicateCollision =	NsStringUtil.ToBoolean(elemNode.GetAttribute("IS_ALLOW_DUPLICATE_COLLISION"), false);
+		script.isBreakAttack =				NsStringUtil.ToBoolean(elemNode.GetAttribute("IS_BREAK_ATTACK"), false);		// 타격을 받을시 취소될 수 있는 지 여부
+
+		script.descStringKey =				elemNode.GetAttribute("DESC_STRING_KEY");
+
+		script.buffIndex =					NsStringUtil.ToInt(elemNode.GetAttribute("BUFF_INDEX"), -1);						// 스킬 버프
+		script.hitEffectIndex =				NsStringUtil.ToInt(elemNode.GetAttribute("HIT_EFFECT_INDEX"), -1);					// 히트 시 이펙트
+		script.damageIndex =				NsStringUtil.ToInt(elemNode.GetAttribute("DAMAGE_INDEX"), 0);					// 스킬 데미지 인덱스
+		script.skillCameraIndex =			NsStringUtil.ToInt(elemNode.GetAttribute("SKILL_CAMERA"), 0);
+		script.collisionCameraIndex =		NsStringUtil.ToInt(elemNode.GetAttribute("COLLISION_CAMERA"), 0);
+
+		script.iconFileName =				elemNode.GetAttribute("UI_ICON");
+
+		script.teleportX =					NsStringUtil.ToFloat(elemNode.GetAttribute("TELEPORT_X"), 0);
+		script.teleportZ =					NsStringUtil.ToFloat(elemNode.GetAttribute("TELEPORT_Z"), 0);
+		script.teleportAngle =   			NsStringUtil.ToFloat(elemNode.GetAttribute("TELEPORT_ANGLE"), 0);
+
+		// The default is Arrow, not None, so a skill without SKILL_AREA_TYPE still gets an arrow
+		// marker.
+		script.skillAreaType =				NsStringUtil.ToEnum<NsSkillAreaType>(elemNode.GetAttribute("SKILL_AREA_TYPE"), NsSkillAreaType.Arrow);
+
+		script.sound =						elemNode.GetAttribute("SKILL_SOUND");
+
+		//------------------------------------------------------------------------------
+		XmlNode eventListNode = elemNode.SelectSingleNode("EVENT_LIST");
+
+		// EVENT_LIST is optional. A skill without it keeps empty action lists.
+		if(null != eventListNode)
+		{
+			XmlNodeList nodeList = eventListNode.SelectNodes("EVENT");
+
+			for(int i = 0;i < nodeList.Count; i++)
+			{
+				XmlElement element = nodeList[i] as XmlElement;
+
+				// An unknown TYPE falls back to SkillEventType.None, and its actions go into
+				// whatever list GetActionList returns for None.
+				SkillEventType eventType = NsStringUtil.ToEnum<SkillEventType>(element.GetAttribute("TYPE"), SkillEventType.None);
+
+				List<NsSkillActionInfo> actionList = script.GetActionList(eventType);
+				// ACTION_LIST is not null-checked. An EVENT without one throws.
+				XmlNode actionNode = element.SelectSingleNode("ACTION_LIST");				
+				XmlNodeList actionNodeList = actionNode.SelectNodes("ACTION");
+				
+				for(int j = 0;j < actionNodeList.Count;j++)
+				{
+					XmlElement actElement = actionNodeList[j] as XmlElement;
+					
+					// A null result means the action type is not one of the two that Create knows.
+					// Those actions are dropped silently.
+					NsSkillActionInfo normalMove = CreateActionInfoXml(actElement);
+					
+					if(null != normalMove)
+					{
+						actionList.Add(normalMove);
+					}
+				}
+			}
+		}
+		
+		return script;
+	}
+
+	//---------------------------------------------------------------------------------------------
+	static NsSkillActionInfo CreateActionInfoXml(XmlElement elemNode)
+	{
+		// Both action types read the same INDEX attribute. It means a skill ID for ActiveSkill and
+		// a buff group for ActiveBuff.
+		SkillActionType actionType = NsStringUtil.ToEnum<SkillActionType>(elemNode.GetAttribute("TYPE"), SkillActionType.None);
+
+		// Create returns null for every type other than ActiveSkill and ActiveBuff. The switch
+		// below then matches neither case, and null is returned.
+		NsSkillActionInfo actionInfo = NsSkillActionInfo.Create(actionType);
+
+		switch (actionType)
+		{
+		case SkillActionType.ActiveSkill :
+			NsActiveSkillInfo activeSkllInfo = actionInfo as NsActiveSkillInfo;
+			activeSkllInfo.skillID = NsStringUtil.ToInt(elemNode.GetAttribute("INDEX"), 0);
+			break;
+
+		case SkillActionType.ActiveBuff :
+			NsActiveBuffInfo buffInfo = actionInfo as NsActiveBuffInfo;
+			buffInfo.buffGroupIndex = NsStringUtil.ToInt(elemNode.GetAttribute("INDEX"), 0);
+			break;
+		}
+
+		return actionInfo;
+	}
+
+	//---------------------------------------------------------------------------------------------
+	public static void LoadSkillSet(ref Dictionary< int, NsSkillSetScript > skillSetMap)
+	{
+		// Add throws on a repeated INDEX, so each skill set needs a unique INDEX. Rows without an
+		// INDEX all map to 0 and collide.
+		skillSetMap.Clear();
+
+		XmlDocument doc = NsSecurity.LoadXmlDecrypt("ScriptEncrypted/Skill/SkillSetScript");
+
+		XmlElement xmlRoot = doc.DocumentElement;
+		// This takes the root's first child, not INFO_LIST by name. A comment or other node placed
+		// first would break the lookup.
+		XmlNode rootNode = xmlRoot.FirstChild;
+
+		XmlNodeList nodeList = rootNode.SelectNodes("INFO");
+		for(int i = 0;i < nodeList.Count;i++)
+		{
+			XmlElement element = nodeList[i] as XmlElement;
+			
+			NsSkillSetScript skillSet = new NsSkillSetScript();
+			skillSet.index = NsStringUtil.ToInt(element.GetAttribute("INDEX"), 0);
+			skillSet.name = element.GetAttribute("NAME");
+
+			// The slot order is fixed: 0 is the basic attack, 1-4 are SKILL0-3, 5-9 are SPECIAL0-4
+			// and 10 is PLAYER_SKILL0. slotSkills must hold at least 11 entries.
+			skillSet.slotSkills[0] = NsStringUtil.ToInt(element.GetAttribute("ATTACK"), 0);
+			skillSet.slotSkills[1] = NsStringUtil.ToInt(element.GetAttribute("SKILL0"), 0);
+			skillSet.slotSkills[2] = NsStringUtil.ToInt(element.GetAttribute("SKILL1"), 0);
+			skillSet.slotSkills[3] = NsStringUtil.ToInt(element.GetAttribute("SKILL2"), 0);
+			skillSet.slotSkills[4] = NsStringUtil.ToInt(element.GetAttribute("SKILL3"), 0);
+
+			skillSet.slotSkills[5] = NsStringUtil.ToInt(element.GetAttribute("SPECIAL0"), 0);
+			skillSet.slotSkills[6] = NsStringUtil.ToInt(element.GetAttribute("SPECIAL1"), 0);
+			skillSet.slotSkills[7] = NsStringUtil.ToInt(element.GetAttribute("SPECIAL2"), 0);
+			skillSet.slotSkills[8] = NsStringUtil.ToInt(element.GetAttribute("SPECIAL3"), 0);
+			
+			skillSet.slotSkills[9] = NsStringUtil.ToInt(element.GetAttribute("SPECIAL4"), 0);
+
+			skillSet.slotSkills[10] = NsStringUtil.ToInt(element.GetAttribute("PLAYER_SKILL0"), 0);
+			
+			skillSetMap.Add(skillSet.index, skillSet);
+		}
 	}
 }
