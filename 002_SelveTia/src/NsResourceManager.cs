@@ -432,15 +432,6 @@ public class NsResourceManager : NsSingletonBehaviour<NsResourceManager>
     /// </summary>
     public void Destroy()
     {
-        Func<NsLoadingInfo, IEnumerator> loadAsyncInternal = LoadAsyncInternal;
-        Func<NsLoadingInfo, IEnumerator> loadAssetBundleInternal = LoadAssetBundleInternal;
-        Func<NsLoadingInfo, IEnumerator> loadFromAssetBundleAsync = LoadFromAssetBundleAsync;
-        Func<IEnumerator> beginLoad = BeginLoad;
-
-        StopCoroutine(loadAsyncInternal.Method.Name);
-        StopCoroutine(loadAssetBundleInternal.Method.Name);
-        StopCoroutine(loadFromAssetBundleAsync.Method.Name);
-        StopCoroutine(beginLoad.Method.Name);
         StopAllCoroutines();
 
         DestroyResources();

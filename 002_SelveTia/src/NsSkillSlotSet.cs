@@ -115,22 +115,12 @@ public class NsSkillSlotSet {
     }
 
     public void Reset() {
-        if (_baseSet == _currSet) {
-            for (int i = 0; i < SlotCount; i++) {
-                if (null != _currSet[i]) {
-                    _currSet[i].Reset();
-                }
+        for (int i = 0; i < SlotCount; i++) {
+            if (null != _currSet[i] && !_currSet[i].isBase) {
+                NsSkillSlot.DeActiveSlot(_currSet[i]);
             }
         }
-        else {
-            for (int i = 0; i < SlotCount; i++) {
-                if (null != _currSet[i] && !_currSet[i].isBase) {
-                    NsSkillSlot.DeActiveSlot(_currSet[i]);
-                }
-			    _currSet[i] = null;
-            }
-            System.Array.Copy(_baseSet, _currSet, SlotCount);
-        }
+        System.Array.Copy(_baseSet, _currSet, SlotCount);
     }
 
     public void OnChangeSkillSet() {
