@@ -100,7 +100,7 @@ namespace UnityEngine
         static void Message(MonoBehaviour mb, string name)
         {
             if (Find(mb.GetType(), name, null) == null) return;
-            if (Call(mb, name, null) is IEnumerator e) StartCoroutine(mb, e, name);
+            if (Call(mb, name, null) is IEnumerator e) StartCoroutine(mb, e);
         }
 
         internal static void Reconcile(GameObject root)
@@ -175,7 +175,7 @@ namespace UnityEngine
             components.Remove(c);
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null) return null;
             if (mb.destroyed || !mb.go.activeInHierarchy)
@@ -183,7 +183,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { owner = mb, root = routine, method = method };
+            Coroutine c = new Coroutine { owner = mb, root = routine };
             c.stack.Push(routine);
             routines.Add(c);
             Advance(c);
@@ -325,7 +325,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator root;
-        internal string method;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal Func<bool> ready;
         internal bool endOfFrame, done;

@@ -97,9 +97,8 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, onEnabled, started;
-        public Coroutine StartCoroutine(IEnumerator routine) => Loop.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => Loop.StartCoroutine(this, routine);
         public void StopCoroutine(IEnumerator routine) => Loop.StopCoroutines(this, c => c.root == routine);
-        public void StopCoroutine(string methodName) => Loop.StopCoroutines(this, c => c.method == methodName);
         public void StopAllCoroutines() => Loop.StopCoroutines(this, c => true);
     }
 }
