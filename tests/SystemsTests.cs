@@ -128,6 +128,50 @@ public class SystemsTests
         Assert.DoesNotContain(boomerang, npc.projectileManager.projectileList);
         Assert.Contains(toRange, npc.projectileManager.projectileList);
         GameRun.WaitUntil(() => !npc.projectileManager.projectileList.Contains(toRange), 0.5f);
+
+        NsProjectileObject seeker = Shoot(npc, 6);
+        seeker.SetTarget(Player);
+        float gap = Vector3.Distance(seeker.position, Player.position);
+        GameRun.Do("wait 0.3");
+        Assert.True(Vector3.Distance(seeker.position, Player.position) < gap - 2f);
+    }
+
+    // A group entry for all enemy NPCs reaches the NPCs of the other team and no player character.
+    [Fact]
+    public void AGroupBuffForAllEnemyNpcsReachesOnlyThoseNpcs()
+    {
+        Stage();
+        Until(5.5f);
+        NsNPCObject npc = Npc(Player.position.x + 6, true);
+        NsBuffTrigger.ApplyBuff(10, Player, npc);
+        Assert.False(Player.buffManager.IsActiveBuff(BuffType.Stun));
+        NsBuffTrigger.ApplyBuff(10, npc, Player);
+        Assert.True(npc.buffManager.IsActiveBuff(BuffType.Stun));
+    }
+
+    // A combo from the common special slot becomes that slot until its input time is over, then the
+    // special skill is back.
+    [Fact]
+    public void ASpecialComboTakesTheSlotUntilItTimesOut()
+    {
+        Stage();
+        NsSkillManager skills = Player.skillManager;
+        NsSkillSlot special = skills.UseSkill(SkillSlot.Special0);
+        Assert.True(skills.CheckInput(SkillSlot.Special0));
+        NsSkillSlot combo = skills.UseSkill(SkillSlot.Special0);
+        Assert.Equal(1006, combo.script.skillID);
+        Assert.Same(combo, skills.GetSkillSlot(SkillSlot.Special0));
+        GameRun.Do("wait 0.5");
+        Assert.Same(special, skills.GetSkillSlot(SkillSlot.Special0));
+    }
+
+    [Fact]
+    public void ApproximatelyEqualFloatsDifferOnlyByRounding()
+    {
+        float sum = 0f;
+        for (int i = 0; i < 10; ++i) sum += 0.1f;
+        Assert.True(NsMath.Approximately(sum, 1f) && NsMath.Approximately(new Vector3(sum, 0, 0), Vector3.right));
+        Assert.False(NsMath.Approximately(1f, 1.01f));
     }
 
     [Fact]

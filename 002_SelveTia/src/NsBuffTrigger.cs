@@ -84,7 +84,7 @@ public class NsBuffTrigger {
 	}
 
 	/// <summary>
-	/// Both PC and NPC targets take candidates from the character list.
+	/// PC and NPC targets take as candidates the characters of that object type from the character list.
 	/// </summary>
 	public static bool CheckIsMultiTarget(BuffTargetObject buffTarget, BuffTargetTeam buffTargetTeam, out NsBaseObject[] candidates) {
 		if (buffTargetTeam == BuffTargetTeam.EnemyAll
@@ -92,13 +92,13 @@ public class NsBuffTrigger {
 			switch (buffTarget) {
 			case BuffTargetObject.PC:
 				{
-					candidates = NsSingletonManaged<NsClientObjectManager>.instance.characterList.ToArray();
+					candidates = NsSingletonManaged<NsClientObjectManager>.instance.characterList.FindAll(c => CheckObjectType(c, buffTarget)).ToArray();
 					return true;
 				}
 
 			case BuffTargetObject.NPC:
 				{
-					candidates = NsSingletonManaged<NsClientObjectManager>.instance.characterList.ToArray();
+					candidates = NsSingletonManaged<NsClientObjectManager>.instance.characterList.FindAll(c => CheckObjectType(c, buffTarget)).ToArray();
 					return true;
 				}
 			}

@@ -76,12 +76,12 @@ public struct NsMath
 	// 두 숫자(벡터)가 일치하는지 검사한다.
 	// 단, 실수연산에서 오는 오차범위를 단위 미만으로 아주 근접하게 두 숫자를 검사한다.
 	//***************************************************************
-	public static bool Approximately(Vector3 lhs, Vector3 rhs, float tolerance = float.Epsilon)
+	public static bool Approximately(Vector3 lhs, Vector3 rhs, float tolerance = 0.0001f)
 	{
 		return Approximately(lhs.x, rhs.x, tolerance) && Approximately(lhs.y, rhs.y, tolerance) && Approximately(lhs.z, rhs.z, tolerance);
 	}
 
-	public static bool Approximately(float lhs, float rhs, float tolerance = float.Epsilon)
+	public static bool Approximately(float lhs, float rhs, float tolerance = 0.0001f)
 	{
 		return Mathf.Abs(lhs - rhs) < tolerance;
 	}

@@ -3,8 +3,7 @@ using UnityEngine;
 public class NsProjectileControllFactory
 {
     /// <summary>
-    /// Indexed by ProjectileControllType, so this order must match the enum. The follow-target
-    /// controller has no entry.
+    /// Indexed by ProjectileControllType, so this order must match the enum.
     /// </summary>
     static NsProjectileControll[] ctrlArray = new NsProjectileControll[]
     {
@@ -12,12 +11,12 @@ public class NsProjectileControllFactory
         new NsPjtCtrlPoint(),
         new NsPjtCtrlBoomerang(),
         new NsPjtCtrlPointAfterEffect(),
+        new NsPjtCtrlFollowTarget(),
     };
 
     public static NsProjectileControll GetControll( ProjectileControllType ctrl )
     {
-        // Only the upper bound is checked, so a negative value or an enum value without an entry
-        // would index out of range.
+        // Only the upper bound is checked, so a negative value would index out of range.
         if( (int)ProjectileControllType.MAX <= (int)ctrl )
         {
             NsLog.Error("Invalid Controll Type: type: {0}", ctrl);

@@ -97,6 +97,10 @@ public class NsSkillManager {
         for (int i = 0; i < _commonSkillList.Count; i++) {
             NsSkillSlot act = _commonSkillList[i];
             act.Update(deltaTime);
+            if (!act.isBase && act.IsTimeOut()) {
+                NsSkillSlot.DeActiveSlot(act);
+                _commonSkillList.RemoveAt(i--);
+            }
         }
     }
 
@@ -111,11 +115,14 @@ public class NsSkillManager {
         }
         // 기본 스킬이 사용된 스킬슬롯이라면 새로운 스킬슬롯 생성.
         if (skillSlot.IsSkillChanged()) {
-            // The new slot replaces the entry in the current set, except for common slots, which
-            // stay out of the set arrays.
+            // The new slot replaces the entry in the current set; a common slot's goes first in the
+            // common list until it times out.
             skillSlot = NsSkillSlot.CreateSkillSlot(skillSlot.reservedSkillID, false, slotIndex, _owner);
             if (!IsCommonSkillSlot(slotIndex)) {
                 _currSet.SetSkillSlot(slotIndex, skillSlot);
+            }
+            else if (null != skillSlot) {
+                _commonSkillList.Insert(0, skillSlot);
             }
         }
         else if (!skillSlot.IsInputCheckTime()) {
