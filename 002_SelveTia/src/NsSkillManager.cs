@@ -115,8 +115,8 @@ public class NsSkillManager {
         }
         // 기본 스킬이 사용된 스킬슬롯이라면 새로운 스킬슬롯 생성.
         if (skillSlot.IsSkillChanged()) {
-            // The new slot replaces the entry in the current set; a common slot's goes first in the
-            // common list until it times out.
+            // The new slot replaces the entry in the current set; for a common slot it goes first in
+            // the common list until it times out.
             skillSlot = NsSkillSlot.CreateSkillSlot(skillSlot.reservedSkillID, false, slotIndex, _owner);
             if (!IsCommonSkillSlot(slotIndex)) {
                 _currSet.SetSkillSlot(slotIndex, skillSlot);
